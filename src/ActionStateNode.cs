@@ -231,7 +231,7 @@ public class ActionStateNode : StateNode {
             // With WhenCompleted the node stays running until the action finishes, unless there is
             // no owner or no action, in which case nothing will ever report completion and it
             // finishes at once.
-            if ((actionOwner == null) || (actionEnum == ObjectControl.Actions.NoAction))
+            if ((actionOwner == null) || (actionEnum == ObjectControl.Actions.None))
             { done = true;
             running = false;
             }
@@ -240,7 +240,7 @@ public class ActionStateNode : StateNode {
         {
             theBox.invokeNextWithTime(VariableParser.parseToFloat(advanceTime));
         }
-        else if (advanceMode == AdvanceMode.WhenClicked)
+        else if (advanceMode == AdvanceMode.OnClick)
         {
 
             theBox.EnableNextButton();
@@ -349,7 +349,7 @@ public class ActionStateNode : StateNode {
         else
             if (advanceMode == AdvanceMode.WhenCompleted)
             {
-                if ((actionOwner == null) || (actionEnum == ObjectControl.Actions.NoAction))
+                if ((actionOwner == null) || (actionEnum == ObjectControl.Actions.None))
                 {
                     completedMe();
                 }
@@ -360,7 +360,7 @@ public class ActionStateNode : StateNode {
                 // can't start a coroutine itself.
                 GameControl.instance.StartCoroutine(completedMeWait(VariableParser.parseToFloat(advanceTime)));
             }
-            else if (advanceMode == AdvanceMode.WhenClicked)
+            else if (advanceMode == AdvanceMode.OnClick)
             {
                 completedMe();
             }

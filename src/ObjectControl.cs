@@ -648,7 +648,7 @@ public class ObjectControl : MonoBehaviour {
 		}
 	}
 
-	public void flip(bool horizontal, bool vertical, ActionStateNode asn) {
+	public void flip(bool horizontal, bool vertical, ActionStateNode asn = null) {
 		// Flipping negates the stored size sign instead of the scale; setAsClickable reads
 		// localScale signs, so it relies on FurnitureControl reflecting this in the scale.
 		Vector2 sizeDelta = gameObject.GetComponent<FurnitureControl>().getSizeDelta();
@@ -765,7 +765,7 @@ public class ObjectControl : MonoBehaviour {
 	/// Children are destroyed before this object, depth first, and each is taken out of
 	/// sceneObjects before its GameObject is destroyed at the end of the frame.
 	/// </summary>
-	public void destroyThis(bool forChildrenToo) {
+	public void destroyThis(bool forChildrenToo = true) {
 		if (forChildrenToo) {
 			//destroy all children too
 			List<ObjectControl> childList = SceneSaveLoadInstance.instance.getChildList(this);
@@ -782,7 +782,7 @@ public class ObjectControl : MonoBehaviour {
 
 	}
 
-	public void typeText(string newText, float lettersPerSecond, ActionStateNode asn) {
+	public void typeText(string newText, float lettersPerSecond, ActionStateNode asn = null) {
 		lettersPerSecond = Mathf.Abs(lettersPerSecond);
 		if (lettersPerSecond == 0) {
 			if (newText != null) {
@@ -873,7 +873,7 @@ public class ObjectControl : MonoBehaviour {
 		return "#" + incoming;
 	}
 
-	public void changeColor(string toColor, ActionStateNode asn) {
+	public void changeColor(string toColor, ActionStateNode asn = null) {
 		if (toColor == null) {
 			//default is white
 			toColor = "fff";
@@ -914,7 +914,7 @@ public class ObjectControl : MonoBehaviour {
 		}
 	}
 
-	public void changeTextColor(string toColor, ActionStateNode asn) {
+	public void changeTextColor(string toColor, ActionStateNode asn = null) {
 		if (myText != null) {
 			if (toColor == null) {
 				//default is black
@@ -936,7 +936,7 @@ public class ObjectControl : MonoBehaviour {
 		}
 	}
 
-	public void changeFont(int fontSize, ActionStateNode asn) {
+	public void changeFont(int fontSize, ActionStateNode asn = null) {
 		if (myText != null) {
 			myText.fontSize = fontSize;
 		}
@@ -951,7 +951,7 @@ public class ObjectControl : MonoBehaviour {
 		}
 	}
 
-	public void changeValue(float newValue, float time, string easing, ActionStateNode asn) {
+	public void changeValue(float newValue, float time, string easing = "", ActionStateNode asn = null) {
 		// Unlike the other timed actions, time is not made absolute; a negative time runs the
 		// coroutine, whose loop ends at once and snaps to the final value.
 		if (time == 0) {

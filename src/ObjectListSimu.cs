@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.UI.SpriteAssetUtilities;
 
 // Accessible object from scripts
 public class ObjectListSimu : MonoBehaviour

@@ -72,7 +72,7 @@ public class SceneSaveLoadInstance : MonoBehaviour {
         }
 	}
 
-    public GameObject CreateBackgroundObject(string backgroundName, bool toClear) {
+    public GameObject CreateBackgroundObject(string backgroundName, bool toClear = false) {
 
         GameObject returnObject = null;
         // Every background gets the new image. With toClear set, objects parented under the
@@ -109,7 +109,7 @@ public class SceneSaveLoadInstance : MonoBehaviour {
         
     }
 
-    public GameObject CreateObject(string nameIs, Vector2 posIs, Vector2 sizeIs, float rotation, bool visible, bool locked) {
+    public GameObject CreateObject(string nameIs, Vector2 posIs, Vector2 sizeIs, float rotation, bool visible = true, bool locked = false) {
         //For representation to create items
         ObjectControl.ObjectType theType = ObjectControl.ObjectType.Object;
         // The part of the name before "(" is used for type checks and as the image name, so

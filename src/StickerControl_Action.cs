@@ -212,7 +212,7 @@ public class StickerControl_Action : MonoBehaviour {
 				theDropdown.onValueChanged.AddListener(delegate {
 					dropdownChanged_fromArr(theDropdown.value, thisVar.name, zorder_json);
 				});
-			} else if (thisVar.type == VarType.String || thisVar.type == VarType.Number || thisVar.type == VarType.Int) {
+			} else if (thisVar.type == VarType.String || thisVar.type == VarType.Float || thisVar.type == VarType.Int) {
 				Text theTitle = getNextTitle();
 				theTitle.text = thisVar.readableName + ":";
 

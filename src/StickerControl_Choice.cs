@@ -230,7 +230,7 @@ public class StickerControl_Choice : MonoBehaviour{
 			sc.addStringNode(clc.wordsInput.transform);
 		}
 			
-		clc.deleteButton = sc.addDeleteNode(clc,null,this);
+		clc.deleteButton = sc.addDeleteNode(clc,null,this,null);
 		clc.bottomLine = sc.addHorizontalLine();
 
 		// Pads sn.choices up to choiceList.Count with blank entries. The first branch needs the
@@ -295,7 +295,7 @@ public class StickerControl_Choice : MonoBehaviour{
 		clc.onceToggle = sc.addToggle();
 
 		sc.addStringNode(clc.titleIs.transform);
-		clc.deleteButton = sc.addDeleteNode(clc,null,this);
+		clc.deleteButton = sc.addDeleteNode(clc,null,this,null);
 		clc.bottomLine = sc.addHorizontalLine();
 
 		clc.setVisible(false);

@@ -26,7 +26,7 @@ public class VariableControl : MonoBehaviour {
 		// fresh value on every read.
 		VariableControl.randVA = new VariableAtom(VariableControl.randString, VarKind.Null);
 		VariableControl.randVA.type = VarType.Float;
-		Project toProject = SaveToPrefs.grabProjectByName(GameControl.instance.projectName);
+		ProjectInfo toProject = SaveToPrefs.grabProjectByName(GameControl.instance.projectName);
 		List<VariableAtom> theAtoms = toProject.globalVariables;
 		if (theAtoms == null)
 			return;

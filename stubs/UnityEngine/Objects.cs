@@ -1,0 +1,467 @@
+// Stand-in for the Unity engine (UnityEngine): Object, GameObject, Component, Transform, RectTransform,
+// Behaviour and MonoBehaviour, with Unity's lifecycle run by Player. Written for this project.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine.SceneManagement;
+
+namespace UnityEngine
+{
+	// Fields that Instantiate does not copy.
+	[AttributeUsage(AttributeTargets.Field)]
+	internal class NoCloneAttribute : Attribute { }
+
+	public enum HideFlags { None = 0, HideAndDontSave = 61 }
+	public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
+	public enum Space { World, Self }
+
+	public class Object
+	{
+		[NoClone] internal bool destroyed;
+		[NoClone] int instanceId = ++lastId;
+		static int lastId;
+		[NoClone] string objectName = "";
+		public HideFlags hideFlags;
+
+		public virtual string name { get { return objectName; } set { objectName = value ?? ""; } }
+		public int GetInstanceID() { return instanceId; }
+
+		static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
+		public static bool operator ==(Object a, Object b)
+		{
+			if (IsNull(a) || IsNull(b)) return IsNull(a) && IsNull(b);
+			return ReferenceEquals(a, b);
+		}
+		public static bool operator !=(Object a, Object b) { return !(a == b); }
+		public static implicit operator bool(Object o) { return !IsNull(o); }
+		public override bool Equals(object other) { return other is Object o ? this == o : other == null && IsNull(this); }
+		public override int GetHashCode() { return instanceId; }
+		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
+
+		public static void Destroy(Object obj) { Player.QueueDestroy(obj, 0f); }
+		public static void Destroy(Object obj, float t) { Player.QueueDestroy(obj, t); }
+		public static void DestroyImmediate(Object obj) { Player.DestroyNow(obj); }
+		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { Player.DestroyNow(obj); }
+		public static void DontDestroyOnLoad(Object target)
+		{
+			GameObject go = target as GameObject ?? (target as Component)?.gameObject;
+			if (go != null) go.transform.root.gameObject.sceneIndex = Player.DontDestroyScene;
+		}
+
+		public static Object Instantiate(Object original) { return Cloner.Clone(original, null, false); }
+		public static Object Instantiate(Object original, Transform parent) { return Cloner.Clone(original, parent, false); }
+		public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) { return Cloner.Clone(original, parent, instantiateInWorldSpace); }
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
+		{
+			Object o = Cloner.Clone(original, null, false);
+			Transform t = (o as GameObject)?.transform ?? (o as Component)?.transform;
+			if (t != null) { t.position = position; t.rotation = rotation; }
+			return o;
+		}
+		public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original, null, false); }
+		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Cloner.Clone(original, parent, false); }
+		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Cloner.Clone(original, parent, worldPositionStays); }
+
+		public static T FindObjectOfType<T>() where T : Object { return FindObjectsOfType<T>().FirstOrDefault(); }
+		public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
+		public static Object[] FindObjectsOfType(Type type)
+		{
+			var list = new List<Object>();
+			foreach (GameObject go in Player.LiveObjects())
+			{
+				if (!go.activeInHierarchy) continue;
+				if (type.IsInstanceOfType(go)) list.Add(go);
+				foreach (Component c in go.components)
+					if (type.IsInstanceOfType(c) && (!(c is Behaviour b) || b.enabled)) list.Add(c);
+			}
+			return list.ToArray();
+		}
+	}
+
+	public sealed class GameObject : Object
+	{
+		[NoClone] internal List<Component> components = new List<Component>();
+		[NoClone] internal bool activeSelfFlag = true;
+		[NoClone] internal bool isTemplate;
+		[NoClone] internal int sceneIndex;
+		public string tag = "Untagged";
+		public int layer;
+
+		public GameObject() : this("New Game Object") { }
+		public GameObject(string name) : this(name, new Type[0]) { }
+		public GameObject(string name, params Type[] types)
+		{
+			this.name = name;
+			isTemplate = Player.BuildingTemplate;
+			bool rect = types.Any(t => typeof(RectTransform).IsAssignableFrom(t));
+			Transform tr = rect ? new RectTransform() : new Transform();
+			tr.gameObjectRef = this;
+			components.Add(tr);
+			Player.Register(this);
+			foreach (Type t in types) if (!typeof(Transform).IsAssignableFrom(t)) AddComponent(t);
+		}
+
+		public Transform transform { get { return (Transform)components[0]; } }
+		public GameObject gameObject { get { return this; } }
+		public bool activeSelf { get { return activeSelfFlag; } }
+		public bool activeInHierarchy
+		{
+			get
+			{
+				for (Transform t = transform; t != null; t = t.parent)
+					if (!t.gameObject.activeSelfFlag) return false;
+				return true;
+			}
+		}
+		public Scene scene { get { return Player.SceneOf(this); } }
+
+		public void SetActive(bool value)
+		{
+			if (value == activeSelfFlag) return;
+			bool was = activeInHierarchy;
+			if (!value && was) Player.Deactivating(this);
+			activeSelfFlag = value;
+			if (value && activeInHierarchy) Player.Activated(this);
+		}
+
+		public bool CompareTag(string t) { return tag == t; }
+
+		public Component AddComponent(Type type)
+		{
+			if (type == typeof(Transform)) return transform;
+			if (type == typeof(RectTransform))
+			{
+				if (transform is RectTransform rt) return rt;
+				var nrt = new RectTransform();
+				Transform old = transform;
+				nrt.CopyTransform(old);
+				nrt.gameObjectRef = this;
+				nrt.parentRef = old.parentRef;
+				if (old.parentRef != null) old.parentRef.children[old.parentRef.children.IndexOf(old)] = nrt;
+				nrt.children.AddRange(old.children);
+				foreach (Transform child in old.children) child.parentRef = nrt;
+				components[0] = nrt;
+				return nrt;
+			}
+			var c = (Component)Activator.CreateInstance(type, true);
+			c.gameObjectRef = this;
+			components.Add(c);
+			foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
+				foreach (Type rt in new[] { req.m_Type0, req.m_Type1 })
+					if (rt != null && GetComponent(rt) == null) AddComponent(rt);
+			Player.ComponentAdded(c);
+			return c;
+		}
+		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
+
+		public Component GetComponent(Type type) { return components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c)); }
+		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
+		public Component GetComponent(string type) { return components.FirstOrDefault(c => !c.destroyed && c.GetType().Name == type); }
+		public T[] GetComponents<T>() { return components.Where(c => !c.destroyed && c is T).Cast<T>().ToArray(); }
+		public T GetComponentInChildren<T>() { return transform.GetComponentInChildren<T>(); }
+		public T GetComponentInChildren<T>(bool includeInactive) { return transform.GetComponentInChildren<T>(includeInactive); }
+		public T[] GetComponentsInChildren<T>() { return transform.GetComponentsInChildren<T>(); }
+		public T[] GetComponentsInChildren<T>(bool includeInactive) { return transform.GetComponentsInChildren<T>(includeInactive); }
+		public T GetComponentInParent<T>() { return transform.GetComponentInParent<T>(); }
+
+		public void SendMessage(string methodName) { SendMessage(methodName, null); }
+		public void SendMessage(string methodName, object value)
+		{
+			foreach (Component c in components.ToArray())
+				if (c is MonoBehaviour mb) Player.CallMethod(mb, methodName, value);
+		}
+
+		public static GameObject Find(string name) { return Player.Find(name); }
+		public static GameObject FindWithTag(string tag) { return Player.LiveObjects().FirstOrDefault(g => g.tag == tag && g.activeInHierarchy); }
+		public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
+		public static GameObject[] FindGameObjectsWithTag(string tag) { return Player.LiveObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray(); }
+		public static GameObject CreatePrimitive(PrimitiveType type) { return new GameObject(type.ToString()); }
+	}
+
+	public class Component : Object
+	{
+		[NoClone] internal GameObject gameObjectRef;
+		public GameObject gameObject { get { return gameObjectRef; } }
+		public Transform transform { get { return gameObjectRef.transform; } }
+		public override string name { get { return gameObjectRef.name; } set { gameObjectRef.name = value; } }
+		public string tag { get { return gameObjectRef.tag; } set { gameObjectRef.tag = value; } }
+		public bool CompareTag(string t) { return gameObjectRef.tag == t; }
+
+		public Component GetComponent(Type type) { return gameObjectRef.GetComponent(type); }
+		public T GetComponent<T>() { return gameObjectRef.GetComponent<T>(); }
+		public Component GetComponent(string type) { return gameObjectRef.GetComponent(type); }
+		public T[] GetComponents<T>() { return gameObjectRef.GetComponents<T>(); }
+		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
+		public T GetComponentInChildren<T>(bool includeInactive) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
+		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
+		public T[] GetComponentsInChildren<T>(bool includeInactive)
+		{
+			var list = new List<T>();
+			Collect(transform, includeInactive, list);
+			return list.ToArray();
+		}
+		static void Collect<T>(Transform t, bool includeInactive, List<T> list)
+		{
+			if (!includeInactive && !t.gameObject.activeInHierarchy) return;
+			list.AddRange(t.gameObject.GetComponents<T>());
+			foreach (Transform child in t.children.ToArray()) Collect(child, includeInactive, list);
+		}
+		public T GetComponentInParent<T>()
+		{
+			for (Transform t = transform; t != null; t = t.parent)
+			{
+				if (!t.gameObject.activeInHierarchy) continue;
+				T c = t.gameObject.GetComponent<T>();
+				if (c != null && !(c is Object o && o == null)) return c;
+			}
+			return default(T);
+		}
+		public T[] GetComponentsInParent<T>()
+		{
+			var list = new List<T>();
+			for (Transform t = transform; t != null; t = t.parent) list.AddRange(t.gameObject.GetComponents<T>());
+			return list.ToArray();
+		}
+		public void SendMessage(string methodName) { gameObjectRef.SendMessage(methodName, null); }
+		public void SendMessage(string methodName, object value) { gameObjectRef.SendMessage(methodName, value); }
+	}
+
+	public class Transform : Component, IEnumerable
+	{
+		[NoClone] internal Transform parentRef;
+		[NoClone] internal List<Transform> children = new List<Transform>();
+		[NoClone] Vector3 localPos;
+		[NoClone] Quaternion localRot = Quaternion.identity;
+		[NoClone] Vector3 localScl = Vector3.one;
+
+		internal virtual void CopyTransform(Transform from)
+		{
+			localPos = from.localPos; localRot = from.localRot; localScl = from.localScl;
+		}
+
+		public Transform parent { get { return parentRef; } set { SetParent(value, true); } }
+		public Transform root { get { Transform t = this; while (t.parentRef != null) t = t.parentRef; return t; } }
+		public int childCount { get { return children.Count; } }
+		public Transform GetChild(int index) { return children[index]; }
+		public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
+
+		public Vector3 localPosition { get { return localPos; } set { localPos = value; } }
+		public Quaternion localRotation { get { return localRot; } set { localRot = value; } }
+		public Vector3 localScale { get { return localScl; } set { localScl = value; } }
+		public Vector3 localEulerAngles { get { return localRot.eulerAngles; } set { localRot = Quaternion.Euler(value); } }
+
+		public Matrix4x4 localToWorldMatrix
+		{
+			get
+			{
+				Matrix4x4 m = Matrix4x4.TRS(localPos, localRot, localScl);
+				return parentRef == null ? m : parentRef.localToWorldMatrix * m;
+			}
+		}
+		public Matrix4x4 worldToLocalMatrix { get { return localToWorldMatrix.inverse; } }
+		public Vector3 position
+		{
+			get { return parentRef == null ? localPos : parentRef.TransformPoint(localPos); }
+			set { localPos = parentRef == null ? value : parentRef.InverseTransformPoint(value); }
+		}
+		public Quaternion rotation
+		{
+			get { return parentRef == null ? localRot : parentRef.rotation * localRot; }
+			set { localRot = parentRef == null ? value : Quaternion.Inverse(parentRef.rotation) * value; }
+		}
+		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
+		public Vector3 lossyScale
+		{
+			get
+			{
+				Vector3 s = localScl;
+				for (Transform p = parentRef; p != null; p = p.parentRef) s = Vector3.Scale(s, p.localScl);
+				return s;
+			}
+		}
+		public Vector3 right { get { return rotation * Vector3.right; } }
+		public Vector3 up { get { return rotation * Vector3.up; } }
+		public Vector3 forward { get { return rotation * Vector3.forward; } }
+
+		public Vector3 TransformPoint(Vector3 p) { return localToWorldMatrix.MultiplyPoint3x4(p); }
+		public Vector3 InverseTransformPoint(Vector3 p) { return worldToLocalMatrix.MultiplyPoint3x4(p); }
+		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
+		public void Translate(Vector3 v) { Translate(v, Space.Self); }
+		public void Translate(Vector3 v, Space space) { position += space == Space.World ? v : rotation * v; }
+		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
+		public void Rotate(Vector3 euler) { localRot = localRot * Quaternion.Euler(euler); }
+		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
+		public void LookAt(Transform target) { }
+
+		public void SetParent(Transform p) { SetParent(p, true); }
+		public void SetParent(Transform p, bool worldPositionStays)
+		{
+			if (p == this) return;
+			Vector3 wp = position; Quaternion wr = rotation; Vector3 ws = lossyScale;
+			bool wasActive = gameObject.activeInHierarchy;
+			if (wasActive && p != null && !p.gameObject.activeInHierarchy) Player.Deactivating(gameObject);
+			parentRef?.children.Remove(this);
+			parentRef = p;
+			if (p != null)
+			{
+				p.children.Add(this);
+				gameObject.sceneIndex = p.gameObject.sceneIndex;
+			}
+			if (worldPositionStays)
+			{
+				position = wp; rotation = wr;
+				Vector3 ps = p == null ? Vector3.one : p.lossyScale;
+				localScale = new Vector3(ps.x == 0 ? ws.x : ws.x / ps.x, ps.y == 0 ? ws.y : ws.y / ps.y, ps.z == 0 ? ws.z : ws.z / ps.z);
+			}
+			if (!wasActive && gameObject.activeInHierarchy) Player.Activated(gameObject);
+		}
+
+		public int GetSiblingIndex() { return parentRef == null ? Player.RootIndex(this) : parentRef.children.IndexOf(this); }
+		public void SetSiblingIndex(int index)
+		{
+			if (parentRef == null) return;
+			parentRef.children.Remove(this);
+			parentRef.children.Insert(Mathf.Clamp(index, 0, parentRef.children.Count), this);
+		}
+		public void SetAsFirstSibling() { SetSiblingIndex(0); }
+		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
+		public void DetachChildren() { foreach (Transform c in children.ToArray()) c.SetParent(null); }
+		public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.parentRef) if (t == p) return true; return false; }
+
+		public Transform Find(string path)
+		{
+			Transform t = this;
+			foreach (string part in path.Split('/'))
+			{
+				t = t.children.FirstOrDefault(c => !c.destroyed && c.name == part);
+				if (t == null) return null;
+			}
+			return t;
+		}
+		public Transform FindChild(string path) { return Find(path); }
+	}
+
+	public class RectTransform : Transform
+	{
+		public Vector2 anchorMin = new Vector2(0.5f, 0.5f);
+		public Vector2 anchorMax = new Vector2(0.5f, 0.5f);
+		public Vector2 pivot = new Vector2(0.5f, 0.5f);
+		public Vector2 sizeDelta = new Vector2(100f, 100f);
+		public enum Axis { Horizontal, Vertical }
+		public enum Edge { Left, Right, Top, Bottom }
+
+		internal override void CopyTransform(Transform from)
+		{
+			base.CopyTransform(from);
+			if (from is RectTransform r) { anchorMin = r.anchorMin; anchorMax = r.anchorMax; pivot = r.pivot; sizeDelta = r.sizeDelta; }
+		}
+
+		// No layout engine: the anchored position is the local position.
+		public Vector2 anchoredPosition
+		{
+			get { return new Vector2(localPosition.x, localPosition.y); }
+			set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
+		}
+		public Vector3 anchoredPosition3D { get { return localPosition; } set { localPosition = value; } }
+		public Rect rect { get { return new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y); } }
+		public Vector2 offsetMin
+		{
+			get { return anchoredPosition - Vector2.Scale(sizeDelta, pivot); }
+			set { Vector2 max = offsetMax; sizeDelta = max - value; anchoredPosition = value + Vector2.Scale(sizeDelta, pivot); }
+		}
+		public Vector2 offsetMax
+		{
+			get { return anchoredPosition + Vector2.Scale(sizeDelta, Vector2.one - pivot); }
+			set { Vector2 min = offsetMin; sizeDelta = value - min; anchoredPosition = min + Vector2.Scale(sizeDelta, pivot); }
+		}
+		public void SetSizeWithCurrentAnchors(Axis axis, float size)
+		{
+			if (axis == Axis.Horizontal) sizeDelta = new Vector2(size, sizeDelta.y); else sizeDelta = new Vector2(sizeDelta.x, size);
+		}
+		public void SetInsetAndSizeFromParentEdge(Edge edge, float inset, float size)
+		{
+			SetSizeWithCurrentAnchors(edge == Edge.Left || edge == Edge.Right ? Axis.Horizontal : Axis.Vertical, size);
+		}
+		public void GetWorldCorners(Vector3[] corners)
+		{
+			Rect r = rect;
+			corners[0] = TransformPoint(new Vector3(r.xMin, r.yMin));
+			corners[1] = TransformPoint(new Vector3(r.xMin, r.yMax));
+			corners[2] = TransformPoint(new Vector3(r.xMax, r.yMax));
+			corners[3] = TransformPoint(new Vector3(r.xMax, r.yMin));
+		}
+		public void GetLocalCorners(Vector3[] corners)
+		{
+			Rect r = rect;
+			corners[0] = new Vector3(r.xMin, r.yMin); corners[1] = new Vector3(r.xMin, r.yMax);
+			corners[2] = new Vector3(r.xMax, r.yMax); corners[3] = new Vector3(r.xMax, r.yMin);
+		}
+		public void ForceUpdateRectTransforms() { }
+	}
+
+	public class Behaviour : Component
+	{
+		[NoClone] bool enabledFlag = true;
+		public bool enabled
+		{
+			get { return enabledFlag; }
+			set
+			{
+				if (enabledFlag == value) return;
+				enabledFlag = value;
+				Player.EnabledChanged(this, value);
+			}
+		}
+		internal void SetEnabledRaw(bool v) { enabledFlag = v; }
+		public bool isActiveAndEnabled { get { return enabledFlag && gameObject.activeInHierarchy; } }
+	}
+
+	public class MonoBehaviour : Behaviour
+	{
+		[NoClone] internal bool awoken, started;
+		public bool useGUILayout;
+
+		public Coroutine StartCoroutine(IEnumerator routine) { return Player.StartCoroutine(this, routine); }
+		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
+		public Coroutine StartCoroutine(string methodName, object value)
+		{
+			return Player.StartCoroutine(this, (IEnumerator)Player.CallMethod(this, methodName, value), methodName);
+		}
+		public void StopCoroutine(Coroutine routine) { Player.StopCoroutine(this, routine); }
+		public void StopCoroutine(IEnumerator routine) { Player.StopCoroutine(this, routine); }
+		public void StopCoroutine(string methodName) { Player.StopCoroutine(this, methodName); }
+		public void StopAllCoroutines() { Player.StopAllCoroutines(this); }
+		public void Invoke(string methodName, float time) { Player.Invoke(this, methodName, time, -1f); }
+		public void InvokeRepeating(string methodName, float time, float repeatRate) { Player.Invoke(this, methodName, time, repeatRate); }
+		public void CancelInvoke() { Player.CancelInvoke(this, null); }
+		public void CancelInvoke(string methodName) { Player.CancelInvoke(this, methodName); }
+		public bool IsInvoking(string methodName) { return Player.IsInvoking(this, methodName); }
+		public static void print(object message) { Debug.Log(message); }
+	}
+
+	public class ScriptableObject : Object
+	{
+		public static T CreateInstance<T>() where T : ScriptableObject { return (T)Activator.CreateInstance(typeof(T), true); }
+		public static ScriptableObject CreateInstance(Type t) { return (ScriptableObject)Activator.CreateInstance(t, true); }
+	}
+
+	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+	public class RequireComponent : Attribute
+	{
+		public Type m_Type0, m_Type1;
+		public RequireComponent(Type t) { m_Type0 = t; }
+		public RequireComponent(Type t0, Type t1) { m_Type0 = t0; m_Type1 = t1; }
+	}
+	[AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
+	[AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
+	[AttributeUsage(AttributeTargets.Class)] public class ExecuteInEditMode : Attribute { }
+	[AttributeUsage(AttributeTargets.Class)] public class DisallowMultipleComponent : Attribute { }
+	[AttributeUsage(AttributeTargets.Field)] public class HeaderAttribute : Attribute { public HeaderAttribute(string h) { } }
+	[AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : Attribute { public TooltipAttribute(string t) { } }
+	[AttributeUsage(AttributeTargets.Field)] public class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float h) { } }
+	[AttributeUsage(AttributeTargets.Field)] public class TextAreaAttribute : Attribute { public TextAreaAttribute() { } public TextAreaAttribute(int a, int b) { } }
+	[AttributeUsage(AttributeTargets.Field)] public class MultilineAttribute : Attribute { public MultilineAttribute() { } public MultilineAttribute(int l) { } }
+	[AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
+}

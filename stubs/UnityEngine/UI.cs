@@ -1,0 +1,772 @@
+// Stand-in for the Unity engine (UnityEngine.UI, and the UnityEngine types it uses: Canvas, CanvasGroup, Font,
+// TextAnchor, RectTransformUtility ...): the UI components with their values and events, no drawing and no
+// layout engine. Written for this project.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.RegularExpressions;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine
+{
+	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+	public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
+	public enum HorizontalWrapMode { Wrap, Overflow }
+	public enum VerticalWrapMode { Truncate, Overflow }
+	public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
+
+	public class Font : Object
+	{
+		public Font() { }
+		public Font(string name) { this.name = name; }
+		public bool dynamic = true;
+		public int fontSize;
+		public static Font CreateDynamicFontFromOSFont(string fontname, int size) { return new Font(fontname) { fontSize = size }; }
+	}
+
+	[Serializable]
+	public class RectOffset
+	{
+		public int left, right, top, bottom;
+		public RectOffset() { }
+		public RectOffset(int left, int right, int top, int bottom) { this.left = left; this.right = right; this.top = top; this.bottom = bottom; }
+		public int horizontal { get { return left + right; } }
+		public int vertical { get { return top + bottom; } }
+	}
+
+	public struct UILineInfo { public int startCharIdx; public int height; public float topY; public float leading; }
+
+	// Line breaking estimated from the text, the font size and the width: no glyphs here.
+	public class TextGenerator
+	{
+		readonly List<UILineInfo> lineList = new List<UILineInfo>();
+		public IList<UILineInfo> lines { get { return lineList; } }
+		public int lineCount { get { return lineList.Count; } }
+		public int characterCount { get; private set; }
+
+		internal void Populate(string text, int fontSize, float lineSpacing, float width)
+		{
+			lineList.Clear();
+			characterCount = text.Length;
+			if (text.Length == 0) return;
+			float charW = Math.Max(1, fontSize) * 0.5f, lineH = Math.Max(1, fontSize) * 1.15f * lineSpacing;
+			int perLine = width > 0f ? Math.Max(1, (int)(width / charW)) : int.MaxValue;
+			int start = 0;
+			foreach (string para in text.Split('\n'))
+			{
+				int pos = 0;
+				do
+				{
+					int len = para.Length - pos;
+					if (len > perLine)
+					{
+						int brk = para.LastIndexOf(' ', pos + perLine, perLine);
+						len = brk > pos ? brk - pos + 1 : perLine;
+					}
+					lineList.Add(new UILineInfo { startCharIdx = start + pos, height = (int)lineH, topY = -lineList.Count * lineH });
+					pos += len;
+				}
+				while (pos < para.Length);
+				start += para.Length + 1;
+			}
+		}
+	}
+
+	public class Canvas : Behaviour
+	{
+		public RenderMode renderMode = RenderMode.ScreenSpaceOverlay;
+		public int sortingOrder;
+		public bool overrideSorting, pixelPerfect;
+		public float scaleFactor = 1f, planeDistance = 100f, referencePixelsPerUnit = 100f;
+		public string sortingLayerName = "Default";
+		public Camera worldCamera;
+		public bool isRootCanvas { get { return transform.parent == null || transform.parent.GetComponentInParent<Canvas>() == null; } }
+		public Canvas rootCanvas
+		{
+			get
+			{
+				Canvas root = this;
+				for (Transform t = transform.parent; t != null; t = t.parent) { Canvas c = t.gameObject.GetComponent<Canvas>(); if (c != null) root = c; }
+				return root;
+			}
+		}
+		public static void ForceUpdateCanvases() { }
+	}
+
+	public class CanvasGroup : Behaviour
+	{
+		public float alpha = 1f;
+		public bool interactable = true, blocksRaycasts = true, ignoreParentGroups;
+	}
+
+	// With an overlay canvas one screen pixel is one world unit, so a screen point is a world point; the camera is not used.
+	public static class RectTransformUtility
+	{
+		public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint) { return RectangleContainsScreenPoint(rect, screenPoint, null); }
+		public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam)
+		{
+			if (rect == null) return false;
+			Vector3 local = rect.InverseTransformPoint(new Vector3(screenPoint.x, screenPoint.y, rect.position.z));
+			return rect.rect.Contains(new Vector2(local.x, local.y));
+		}
+		public static bool ScreenPointToLocalPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector2 localPoint)
+		{
+			Vector3 local = rect.InverseTransformPoint(new Vector3(screenPoint.x, screenPoint.y, rect.position.z));
+			localPoint = new Vector2(local.x, local.y);
+			return true;
+		}
+		public static bool ScreenPointToWorldPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector3 worldPoint)
+		{
+			worldPoint = new Vector3(screenPoint.x, screenPoint.y, rect.position.z);
+			return true;
+		}
+		public static Vector2 WorldToScreenPoint(Camera cam, Vector3 worldPoint) { return new Vector2(worldPoint.x, worldPoint.y); }
+	}
+}
+
+namespace UnityEngine.UI
+{
+	[RequireComponent(typeof(RectTransform))]
+	public abstract class Graphic : UIBehaviour
+	{
+		[SerializeField] Color m_Color = Color.white;
+		[SerializeField] bool m_RaycastTarget = true;
+		[SerializeField] Material m_Material;
+
+		public virtual Color color { get { return m_Color; } set { m_Color = value; } }
+		public virtual bool raycastTarget { get { return m_RaycastTarget; } set { m_RaycastTarget = value; } }
+		public virtual Material material { get { return m_Material; } set { m_Material = value; } }
+		public RectTransform rectTransform { get { return transform as RectTransform; } }
+		public Canvas canvas { get { return GetComponentInParent<Canvas>(); } }
+		public void SetAllDirty() { }
+	}
+
+	public abstract class MaskableGraphic : Graphic
+	{
+		public bool maskable = true;
+	}
+
+	public class Text : MaskableGraphic, IShowable
+	{
+		static readonly Regex richTag = new Regex("</?(b|i|color|size|material|quad)(=[^>]*)?>");
+		[SerializeField] string m_Text = "";
+		public Font font;
+		public int fontSize = 14;
+		public FontStyle fontStyle;
+		public TextAnchor alignment = TextAnchor.UpperLeft;
+		public float lineSpacing = 1f;
+		public bool supportRichText = true, resizeTextForBestFit, alignByGeometry;
+		public int resizeTextMinSize = 10, resizeTextMaxSize = 40;
+		public HorizontalWrapMode horizontalOverflow = HorizontalWrapMode.Wrap;
+		public VerticalWrapMode verticalOverflow = VerticalWrapMode.Truncate;
+		[NoClone] TextGenerator generator;
+
+		public Text() { color = new Color(0.196f, 0.196f, 0.196f, 1f); }
+
+		public virtual string text { get { return m_Text; } set { m_Text = value ?? ""; } }
+
+		string Plain { get { return supportRichText ? richTag.Replace(m_Text, "") : m_Text; } }
+		float Width { get { RectTransform rt = rectTransform; return rt == null ? 0f : rt.rect.width; } }
+
+		public TextGenerator cachedTextGenerator
+		{
+			get
+			{
+				if (generator == null) generator = new TextGenerator();
+				generator.Populate(Plain, fontSize, lineSpacing, horizontalOverflow == HorizontalWrapMode.Wrap ? Width : 0f);
+				return generator;
+			}
+		}
+		public TextGenerator cachedTextGeneratorForLayout { get { return cachedTextGenerator; } }
+		public float preferredWidth { get { return Plain.Split('\n').Max(l => l.Length) * fontSize * 0.5f; } }
+		public float preferredHeight { get { return cachedTextGenerator.lineCount * fontSize * 1.15f * lineSpacing; } }
+
+		string IShowable.Shown() { return m_Text.Length == 0 ? null : m_Text.Replace("\n", "\\n"); }
+	}
+
+	public class Image : MaskableGraphic, IShowable
+	{
+		public enum Type { Simple, Sliced, Tiled, Filled }
+		public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
+
+		[SerializeField] Sprite m_Sprite;
+		[NoClone] Sprite m_OverrideSprite;
+		[SerializeField] float m_FillAmount = 1f;
+		public Type type;
+		public FillMethod fillMethod = FillMethod.Radial360;
+		public bool preserveAspect, fillCenter = true, fillClockwise = true;
+		public int fillOrigin;
+
+		public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; } }
+		public Sprite overrideSprite { get { return m_OverrideSprite != null ? m_OverrideSprite : m_Sprite; } set { m_OverrideSprite = value; } }
+		public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = Mathf.Clamp01(value); } }
+		public void SetNativeSize()
+		{
+			Sprite s = overrideSprite;
+			if (s != null && rectTransform != null) rectTransform.sizeDelta = new Vector2(s.rect.width, s.rect.height);
+		}
+
+		string IShowable.Shown() { Sprite s = overrideSprite; return s == null ? null : "image: " + s.name; }
+	}
+
+	[Serializable]
+	public struct ColorBlock
+	{
+		public Color normalColor, highlightedColor, pressedColor, disabledColor;
+		public float colorMultiplier, fadeDuration;
+		public static ColorBlock defaultColorBlock
+		{
+			get
+			{
+				return new ColorBlock
+				{
+					normalColor = Color.white, highlightedColor = new Color(0.96f, 0.96f, 0.96f, 1f), pressedColor = new Color(0.78f, 0.78f, 0.78f, 1f),
+					disabledColor = new Color(0.78f, 0.78f, 0.78f, 0.5f), colorMultiplier = 1f, fadeDuration = 0.1f
+				};
+			}
+		}
+	}
+
+	public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler, ISelectHandler, IDeselectHandler
+	{
+		public enum Transition { None, ColorTint, SpriteSwap, Animation }
+
+		[SerializeField] bool m_Interactable = true;
+		[SerializeField] Graphic m_TargetGraphic;
+		[SerializeField] ColorBlock m_Colors = ColorBlock.defaultColorBlock;
+		public Transition transition = Transition.ColorTint;
+
+		public bool interactable { get { return m_Interactable; } set { m_Interactable = value; } }
+		public Graphic targetGraphic { get { return m_TargetGraphic; } set { m_TargetGraphic = value; } }
+		public ColorBlock colors { get { return m_Colors; } set { m_Colors = value; } }
+		public Image image { get { return m_TargetGraphic as Image; } set { m_TargetGraphic = value; } }
+
+		// Interactable unless a canvas group above it says otherwise.
+		public virtual bool IsInteractable()
+		{
+			if (!m_Interactable) return false;
+			for (Transform t = transform; t != null; t = t.parent)
+			{
+				bool stop = false;
+				foreach (CanvasGroup g in t.gameObject.GetComponents<CanvasGroup>())
+				{
+					if (!g.enabled) continue;
+					if (!g.interactable) return false;
+					if (g.ignoreParentGroups) stop = true;
+				}
+				if (stop) break;
+			}
+			return true;
+		}
+
+		public virtual void Select()
+		{
+			EventSystem es = EventSystem.current;
+			if (es == null || es.alreadySelecting) return;
+			es.SetSelectedGameObject(gameObject);
+		}
+
+		public virtual void OnPointerDown(PointerEventData eventData)
+		{
+			if (eventData.button != PointerEventData.InputButton.Left) return;
+			EventSystem es = EventSystem.current;
+			if (IsInteractable() && es != null) es.SetSelectedGameObject(gameObject, eventData);
+		}
+		public virtual void OnPointerUp(PointerEventData eventData) { }
+		public virtual void OnPointerEnter(PointerEventData eventData) { }
+		public virtual void OnPointerExit(PointerEventData eventData) { }
+		public virtual void OnSelect(BaseEventData eventData) { }
+		public virtual void OnDeselect(BaseEventData eventData) { }
+	}
+
+	public class Button : Selectable, IPointerClickHandler, ISubmitHandler
+	{
+		[Serializable] public class ButtonClickedEvent : UnityEvent { }
+
+		[SerializeField] ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
+		public ButtonClickedEvent onClick { get { return m_OnClick; } set { m_OnClick = value; } }
+
+		void Press()
+		{
+			if (!IsActive() || !IsInteractable()) return;
+			m_OnClick.Invoke();
+		}
+		public virtual void OnPointerClick(PointerEventData eventData) { if (eventData.button == PointerEventData.InputButton.Left) Press(); }
+		public virtual void OnSubmit(BaseEventData eventData) { Press(); }
+	}
+
+	public class Toggle : Selectable, IPointerClickHandler, ISubmitHandler, IShowable
+	{
+		public enum ToggleTransition { None, Fade }
+		[Serializable] public class ToggleEvent : UnityEvent<bool> { }
+
+		[SerializeField] bool m_IsOn;
+		public ToggleTransition toggleTransition = ToggleTransition.Fade;
+		public Graphic graphic;
+		public ToggleEvent onValueChanged = new ToggleEvent();
+
+		public bool isOn { get { return m_IsOn; } set { Set(value, true); } }
+		public void SetIsOnWithoutNotify(bool value) { Set(value, false); }
+
+		void Set(bool value, bool notify)
+		{
+			if (m_IsOn == value) return;
+			m_IsOn = value;
+			if (notify) onValueChanged.Invoke(m_IsOn);
+		}
+
+		void Flip()
+		{
+			if (!IsActive() || !IsInteractable()) return;
+			isOn = !isOn;
+		}
+		public virtual void OnPointerClick(PointerEventData eventData) { if (eventData.button == PointerEventData.InputButton.Left) Flip(); }
+		public virtual void OnSubmit(BaseEventData eventData) { Flip(); }
+
+		string IShowable.Shown() { return "toggle: " + (m_IsOn ? "on" : "off"); }
+	}
+
+	public class InputField : Selectable, IPointerClickHandler, ISubmitHandler, IShowable
+	{
+		public enum ContentType { Standard, Autocorrected, IntegerNumber, DecimalNumber, Alphanumeric, Name, EmailAddress, Password, Pin, Custom }
+		public enum LineType { SingleLine, MultiLineSubmit, MultiLineNewline }
+		public enum InputType { Standard, AutoCorrect, Password }
+		public enum CharacterValidation { None, Integer, Decimal, Alphanumeric, Name, EmailAddress }
+		public delegate char OnValidateInput(string text, int charIndex, char addedChar);
+		[Serializable] public class SubmitEvent : UnityEvent<string> { }
+		[Serializable] public class OnChangeEvent : UnityEvent<string> { }
+
+		[SerializeField] string m_Text = "";
+		[SerializeField] Text m_TextComponent;
+		[SerializeField] Graphic m_Placeholder;
+		[SerializeField] ContentType m_ContentType;
+		[SerializeField] LineType m_LineType;
+		[SerializeField] int m_CharacterLimit;
+		[SerializeField] bool m_ReadOnly;
+		[SerializeField] SubmitEvent m_OnEndEdit = new SubmitEvent();
+		[SerializeField] OnChangeEvent m_OnValueChanged = new OnChangeEvent();
+		public OnValidateInput onValidateInput;
+		public InputType inputType;
+		public char asteriskChar = '*';
+		public float caretBlinkRate = 0.85f;
+		[NoClone] bool focused, canceled;
+		[NoClone] int anchor, caret;
+		[NoClone] string original = "";
+
+		public string text { get { return m_Text; } set { SetText(value, true); } }
+		public void SetTextWithoutNotify(string value) { SetText(value, false); }
+		public Text textComponent { get { return m_TextComponent; } set { m_TextComponent = value; UpdateLabel(); } }
+		public Graphic placeholder { get { return m_Placeholder; } set { m_Placeholder = value; UpdateLabel(); } }
+		public ContentType contentType { get { return m_ContentType; } set { m_ContentType = value; } }
+		public LineType lineType { get { return m_LineType; } set { m_LineType = value; } }
+		public bool multiLine { get { return m_LineType != LineType.SingleLine; } }
+		public int characterLimit { get { return m_CharacterLimit; } set { m_CharacterLimit = Math.Max(0, value); } }
+		public bool readOnly { get { return m_ReadOnly; } set { m_ReadOnly = value; } }
+		public SubmitEvent onEndEdit { get { return m_OnEndEdit; } set { m_OnEndEdit = value; } }
+		public OnChangeEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
+		public bool isFocused { get { return focused; } }
+		public bool wasCanceled { get { return canceled; } }
+		public int caretPosition { get { return caret; } set { anchor = caret = Mathf.Clamp(value, 0, m_Text.Length); } }
+		public int selectionAnchorPosition { get { return anchor; } set { anchor = Mathf.Clamp(value, 0, m_Text.Length); } }
+		public int selectionFocusPosition { get { return caret; } set { caret = Mathf.Clamp(value, 0, m_Text.Length); } }
+		public void MoveTextEnd(bool shift) { caret = m_Text.Length; if (!shift) anchor = caret; }
+		public void MoveTextStart(bool shift) { caret = 0; if (!shift) anchor = 0; }
+		public void ForceLabelUpdate() { UpdateLabel(); }
+
+		void SetText(string value, bool notify)
+		{
+			string v = value ?? "";
+			if (m_LineType == LineType.SingleLine) v = v.Replace("\r", "").Replace("\n", "");
+			if (onValidateInput != null || m_ContentType == ContentType.IntegerNumber || m_ContentType == ContentType.DecimalNumber || m_ContentType == ContentType.Alphanumeric)
+			{
+				var sb = new System.Text.StringBuilder();
+				foreach (char ch in v)
+				{
+					char c = onValidateInput != null ? onValidateInput(sb.ToString(), sb.Length, ch) : Validate(sb.ToString(), ch);
+					if (c != '\0') sb.Append(c);
+				}
+				v = sb.ToString();
+			}
+			if (m_CharacterLimit > 0 && v.Length > m_CharacterLimit) v = v.Substring(0, m_CharacterLimit);
+			if (v == m_Text) return;
+			m_Text = v;
+			anchor = Math.Min(anchor, v.Length); caret = Math.Min(caret, v.Length);
+			UpdateLabel();
+			if (notify) m_OnValueChanged.Invoke(m_Text);
+		}
+
+		char Validate(string sofar, char ch)
+		{
+			switch (m_ContentType)
+			{
+				case ContentType.IntegerNumber: return char.IsDigit(ch) || ch == '-' && sofar.Length == 0 ? ch : '\0';
+				case ContentType.DecimalNumber: return char.IsDigit(ch) || ch == '-' && sofar.Length == 0 || ch == '.' && !sofar.Contains('.') ? ch : '\0';
+				case ContentType.Alphanumeric: return char.IsLetterOrDigit(ch) ? ch : '\0';
+				default: return ch;
+			}
+		}
+
+		void UpdateLabel()
+		{
+			if (m_TextComponent != null) m_TextComponent.text = m_ContentType == ContentType.Password ? new string(asteriskChar, m_Text.Length) : m_Text;
+			if (m_Placeholder != null) m_Placeholder.enabled = m_Text.Length == 0;
+		}
+
+		public void ActivateInputField()
+		{
+			if (!IsActive() || !IsInteractable()) return;
+			if (!focused) { original = m_Text; canceled = false; }
+			focused = true;
+			anchor = 0; caret = m_Text.Length;
+		}
+
+		// Ending the edit sends onEndEdit with the text.
+		public void DeactivateInputField()
+		{
+			if (!focused) return;
+			focused = false;
+			m_OnEndEdit.Invoke(m_Text);
+		}
+
+		public override void OnSelect(BaseEventData eventData) { base.OnSelect(eventData); ActivateInputField(); }
+		public override void OnDeselect(BaseEventData eventData) { DeactivateInputField(); base.OnDeselect(eventData); }
+		public override void OnPointerDown(PointerEventData eventData)
+		{
+			base.OnPointerDown(eventData);
+			EventSystem es = EventSystem.current;
+			if (es == null || es.currentSelectedGameObject == gameObject) ActivateInputField();
+		}
+		public virtual void OnPointerClick(PointerEventData eventData) { }
+		public virtual void OnSubmit(BaseEventData eventData) { if (!focused) ActivateInputField(); }
+
+		// While focused, the frame's typed characters (Input.inputString) go into the text; Return ends a single line's edit,
+		// Escape cancels it.
+		void LateUpdate()
+		{
+			if (!focused) return;
+			if (Input.GetKeyDown(KeyCode.Escape)) { canceled = true; SetText(original, true); DeactivateInputField(); return; }
+			string typed = Input.inputString;
+			if (Input.GetKeyDown(KeyCode.Backspace) && !typed.Contains('\b')) typed += "\b";
+			if ((Input.GetKeyDown(KeyCode.Return) || Input.GetKeyDown(KeyCode.KeypadEnter)) && !typed.Contains('\n') && !typed.Contains('\r')) typed += "\n";
+			foreach (char ch in typed)
+			{
+				if (!focused) return;
+				if (ch == '\b') { if (m_Text.Length > 0 && !m_ReadOnly) { SetText(m_Text.Substring(0, m_Text.Length - 1), true); caret = anchor = m_Text.Length; } }
+				else if (ch == '\n' || ch == '\r')
+				{
+					if (m_LineType == LineType.MultiLineNewline) { if (!m_ReadOnly) { SetText(m_Text + "\n", true); caret = anchor = m_Text.Length; } }
+					else DeactivateInputField();
+				}
+				else if (!m_ReadOnly && !char.IsControl(ch)) { SetText(m_Text + ch, true); caret = anchor = m_Text.Length; }
+			}
+		}
+
+		string IShowable.Shown() { return "input: " + m_Text.Replace("\n", "\\n"); }
+	}
+
+	public class Dropdown : Selectable, IPointerClickHandler, ISubmitHandler, IShowable
+	{
+		[Serializable]
+		public class OptionData
+		{
+			public string text;
+			public Sprite image;
+			public OptionData() { }
+			public OptionData(string text) { this.text = text; }
+			public OptionData(Sprite image) { this.image = image; }
+			public OptionData(string text, Sprite image) { this.text = text; this.image = image; }
+		}
+		[Serializable] public class DropdownEvent : UnityEvent<int> { }
+
+		[SerializeField] RectTransform m_Template;
+		[SerializeField] Text m_CaptionText, m_ItemText;
+		[SerializeField] Image m_CaptionImage, m_ItemImage;
+		[SerializeField] int m_Value;
+		[SerializeField] List<OptionData> m_Options = new List<OptionData>();
+		[SerializeField] DropdownEvent m_OnValueChanged = new DropdownEvent();
+
+		public RectTransform template { get { return m_Template; } set { m_Template = value; } }
+		public Text captionText { get { return m_CaptionText; } set { m_CaptionText = value; RefreshShownValue(); } }
+		public Image captionImage { get { return m_CaptionImage; } set { m_CaptionImage = value; RefreshShownValue(); } }
+		public Text itemText { get { return m_ItemText; } set { m_ItemText = value; } }
+		public Image itemImage { get { return m_ItemImage; } set { m_ItemImage = value; } }
+		public List<OptionData> options { get { return m_Options; } set { m_Options = value ?? new List<OptionData>(); RefreshShownValue(); } }
+		public DropdownEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
+
+		// Clamped to the options; with no options, or no change, setting it does nothing.
+		public int value { get { return m_Value; } set { Set(value, true); } }
+		public void SetValueWithoutNotify(int input) { Set(input, false); }
+		void Set(int v, bool notify)
+		{
+			if (m_Options.Count == 0) return;
+			v = Mathf.Clamp(v, 0, m_Options.Count - 1);
+			if (v == m_Value) return;
+			m_Value = v;
+			RefreshShownValue();
+			if (notify) m_OnValueChanged.Invoke(m_Value);
+		}
+
+		public void RefreshShownValue()
+		{
+			OptionData o = m_Value >= 0 && m_Value < m_Options.Count ? m_Options[m_Value] : null;
+			if (m_CaptionText != null) m_CaptionText.text = o != null ? o.text ?? "" : "";
+			if (m_CaptionImage != null) { m_CaptionImage.sprite = o?.image; m_CaptionImage.enabled = o?.image != null; }
+		}
+
+		public void AddOptions(List<OptionData> options) { m_Options.AddRange(options); RefreshShownValue(); }
+		public void AddOptions(List<string> options) { m_Options.AddRange(options.Select(s => new OptionData(s))); RefreshShownValue(); }
+		public void AddOptions(List<Sprite> options) { m_Options.AddRange(options.Select(s => new OptionData(s))); RefreshShownValue(); }
+		public void ClearOptions() { m_Options.Clear(); m_Value = 0; RefreshShownValue(); }
+
+		// The list would open here; the player's `choose` sets the value.
+		public virtual void OnPointerClick(PointerEventData eventData) { }
+		public virtual void OnSubmit(BaseEventData eventData) { }
+
+		string IShowable.Shown()
+		{
+			string caption = m_CaptionText != null ? m_CaptionText.text : m_Value < m_Options.Count ? m_Options[m_Value].text : "";
+			return "dropdown: " + caption;
+		}
+	}
+
+	public class Slider : Selectable
+	{
+		public enum Direction { LeftToRight, RightToLeft, BottomToTop, TopToBottom }
+		[Serializable] public class SliderEvent : UnityEvent<float> { }
+
+		[SerializeField] float m_MinValue, m_MaxValue = 1f, m_Value;
+		[SerializeField] bool m_WholeNumbers;
+		public Direction direction;
+		public RectTransform fillRect, handleRect;
+		public SliderEvent onValueChanged = new SliderEvent();
+
+		public float minValue { get { return m_MinValue; } set { m_MinValue = value; Set(m_Value, true); } }
+		public float maxValue { get { return m_MaxValue; } set { m_MaxValue = value; Set(m_Value, true); } }
+		public bool wholeNumbers { get { return m_WholeNumbers; } set { m_WholeNumbers = value; Set(m_Value, true); } }
+		public float value { get { return m_Value; } set { Set(value, true); } }
+		public void SetValueWithoutNotify(float input) { Set(input, false); }
+		public float normalizedValue
+		{
+			get { return Mathf.Approximately(m_MinValue, m_MaxValue) ? 0f : Mathf.InverseLerp(m_MinValue, m_MaxValue, m_Value); }
+			set { this.value = Mathf.Lerp(m_MinValue, m_MaxValue, value); }
+		}
+
+		void Set(float v, bool notify)
+		{
+			v = Mathf.Clamp(v, Mathf.Min(m_MinValue, m_MaxValue), Mathf.Max(m_MinValue, m_MaxValue));
+			if (m_WholeNumbers) v = Mathf.Round(v);
+			if (v == m_Value) return;
+			m_Value = v;
+			if (notify) onValueChanged.Invoke(v);
+		}
+	}
+
+	public class Scrollbar : Selectable
+	{
+		public enum Direction { LeftToRight, RightToLeft, BottomToTop, TopToBottom }
+		[Serializable] public class ScrollEvent : UnityEvent<float> { }
+
+		[SerializeField] float m_Value, m_Size = 0.2f;
+		[SerializeField] int m_NumberOfSteps;
+		public Direction direction;
+		public RectTransform handleRect;
+		public ScrollEvent onValueChanged = new ScrollEvent();
+
+		public float size { get { return m_Size; } set { m_Size = Mathf.Clamp01(value); } }
+		public int numberOfSteps { get { return m_NumberOfSteps; } set { m_NumberOfSteps = value; } }
+		public float value
+		{
+			get { return m_NumberOfSteps > 1 ? Mathf.Round(m_Value * (m_NumberOfSteps - 1)) / (m_NumberOfSteps - 1) : m_Value; }
+			set { Set(value, true); }
+		}
+		public void SetValueWithoutNotify(float input) { Set(input, false); }
+		void Set(float v, bool notify)
+		{
+			float old = value;
+			m_Value = Mathf.Clamp01(v);
+			if (old != value && notify) onValueChanged.Invoke(value);
+		}
+	}
+
+	// Positions are computed from the content's and the viewport's rectangles; there is no inertia or elasticity.
+	public class ScrollRect : UIBehaviour, IScrollHandler
+	{
+		public enum MovementType { Unrestricted, Elastic, Clamped }
+		public enum ScrollbarVisibility { Permanent, AutoHide, AutoHideAndExpandViewport }
+		[Serializable] public class ScrollRectEvent : UnityEvent<Vector2> { }
+
+		public RectTransform content, viewport;
+		public bool horizontal = true, vertical = true, inertia = true;
+		public MovementType movementType = MovementType.Elastic;
+		public float elasticity = 0.1f, decelerationRate = 0.135f, scrollSensitivity = 1f;
+		public Scrollbar horizontalScrollbar, verticalScrollbar;
+		public Vector2 velocity;
+		public ScrollRectEvent onValueChanged = new ScrollRectEvent();
+		[NoClone] UnityAction<float> hListener, vListener;
+
+		RectTransform ViewRect { get { return viewport != null ? viewport : transform as RectTransform; } }
+
+		public Vector2 normalizedPosition
+		{
+			get { return new Vector2(horizontalNormalizedPosition, verticalNormalizedPosition); }
+			set { SetNormalized(value.x, 0); SetNormalized(value.y, 1); }
+		}
+		public float horizontalNormalizedPosition { get { return GetNormalized(0); } set { SetNormalized(value, 0); } }
+		public float verticalNormalizedPosition { get { return GetNormalized(1); } set { SetNormalized(value, 1); } }
+		public void StopMovement() { velocity = Vector2.zero; }
+
+		// The content's rectangle in the viewport's local space.
+		bool Bounds(out Rect view, out Rect inner)
+		{
+			view = inner = new Rect();
+			RectTransform vr = ViewRect;
+			if (content == null || vr == null) return false;
+			var c = new Vector3[4];
+			content.GetWorldCorners(c);
+			Vector3 a = vr.InverseTransformPoint(c[0]), b = vr.InverseTransformPoint(c[2]);
+			inner = Rect.MinMaxRect(Mathf.Min(a.x, b.x), Mathf.Min(a.y, b.y), Mathf.Max(a.x, b.x), Mathf.Max(a.y, b.y));
+			view = vr.rect;
+			return true;
+		}
+
+		float GetNormalized(int axis)
+		{
+			if (!Bounds(out Rect view, out Rect inner)) return 0f;
+			float vmin = axis == 0 ? view.xMin : view.yMin, cmin = axis == 0 ? inner.xMin : inner.yMin;
+			float hidden = axis == 0 ? inner.width - view.width : inner.height - view.height;
+			if (hidden <= 0.001f) return vmin > cmin + 0.001f ? 1f : 0f;
+			return (vmin - cmin) / hidden;
+		}
+
+		void SetNormalized(float value, int axis)
+		{
+			if (!Bounds(out Rect view, out Rect inner)) return;
+			float vmin = axis == 0 ? view.xMin : view.yMin, cmin = axis == 0 ? inner.xMin : inner.yMin;
+			float hidden = axis == 0 ? inner.width - view.width : inner.height - view.height;
+			float d = vmin - value * hidden - cmin;
+			if (Mathf.Abs(d) < 0.0001f) return;
+			RectTransform vr = ViewRect;
+			Vector3 local = axis == 0 ? new Vector3(d, 0f, 0f) : new Vector3(0f, d, 0f);
+			content.position = content.position + (vr.TransformPoint(local) - vr.TransformPoint(Vector3.zero));
+			UpdateScrollbars();
+			onValueChanged.Invoke(normalizedPosition);
+		}
+
+		void UpdateScrollbars()
+		{
+			if (!Bounds(out Rect view, out Rect inner)) return;
+			if (horizontalScrollbar != null)
+			{
+				horizontalScrollbar.size = inner.width > 0f ? Mathf.Clamp01(view.width / inner.width) : 1f;
+				horizontalScrollbar.SetValueWithoutNotify(horizontalNormalizedPosition);
+			}
+			if (verticalScrollbar != null)
+			{
+				verticalScrollbar.size = inner.height > 0f ? Mathf.Clamp01(view.height / inner.height) : 1f;
+				verticalScrollbar.SetValueWithoutNotify(verticalNormalizedPosition);
+			}
+		}
+
+		// The scrollbars move the content, as Unity wires them while the scroll rect is enabled.
+		protected virtual void OnEnable()
+		{
+			if (hListener == null) { hListener = v => SetNormalized(v, 0); vListener = v => SetNormalized(v, 1); }
+			if (horizontalScrollbar != null) horizontalScrollbar.onValueChanged.AddListener(hListener);
+			if (verticalScrollbar != null) verticalScrollbar.onValueChanged.AddListener(vListener);
+		}
+		protected virtual void OnDisable()
+		{
+			if (horizontalScrollbar != null) horizontalScrollbar.onValueChanged.RemoveListener(hListener);
+			if (verticalScrollbar != null) verticalScrollbar.onValueChanged.RemoveListener(vListener);
+		}
+
+		public virtual void OnScroll(PointerEventData data)
+		{
+			if (!IsActive()) return;
+			Vector2 d = data.scrollDelta * scrollSensitivity;
+			if (!Bounds(out Rect view, out Rect inner)) return;
+			float hh = inner.height - view.height, hw = inner.width - view.width;
+			if (vertical && hh > 0f) verticalNormalizedPosition = Mathf.Clamp01(verticalNormalizedPosition + d.y / hh);
+			if (horizontal && hw > 0f) horizontalNormalizedPosition = Mathf.Clamp01(horizontalNormalizedPosition - d.x / hw);
+		}
+	}
+
+	public abstract class LayoutGroup : UIBehaviour
+	{
+		public RectOffset padding = new RectOffset();
+		public TextAnchor childAlignment = TextAnchor.UpperLeft;
+	}
+
+	public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup
+	{
+		public float spacing;
+		public bool childForceExpandWidth = true, childForceExpandHeight = true, childControlWidth = true, childControlHeight = true;
+	}
+	public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
+	public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
+
+	public class GridLayoutGroup : LayoutGroup
+	{
+		public enum Corner { UpperLeft, UpperRight, LowerLeft, LowerRight }
+		public enum Axis { Horizontal, Vertical }
+		public enum Constraint { Flexible, FixedColumnCount, FixedRowCount }
+		public Vector2 cellSize = new Vector2(100f, 100f), spacing;
+		public Corner startCorner;
+		public Axis startAxis;
+		public Constraint constraint;
+		public int constraintCount = 2;
+	}
+
+	public class LayoutElement : UIBehaviour
+	{
+		public bool ignoreLayout;
+		public float minWidth = -1f, minHeight = -1f, preferredWidth = -1f, preferredHeight = -1f, flexibleWidth = -1f, flexibleHeight = -1f;
+		public int layoutPriority = 1;
+	}
+
+	public class ContentSizeFitter : UIBehaviour
+	{
+		public enum FitMode { Unconstrained, MinSize, PreferredSize }
+		public FitMode horizontalFit, verticalFit;
+	}
+
+	public static class LayoutRebuilder
+	{
+		public static void ForceRebuildLayoutImmediate(RectTransform layoutRoot) { }
+		public static void MarkLayoutForRebuild(RectTransform rect) { }
+	}
+
+	public class CanvasScaler : UIBehaviour
+	{
+		public enum ScaleMode { ConstantPixelSize, ScaleWithScreenSize, ConstantPhysicalSize }
+		public enum ScreenMatchMode { MatchWidthOrHeight, Expand, Shrink }
+		public ScaleMode uiScaleMode;
+		public ScreenMatchMode screenMatchMode;
+		public Vector2 referenceResolution = new Vector2(800f, 600f);
+		public float matchWidthOrHeight, scaleFactor = 1f, referencePixelsPerUnit = 100f;
+	}
+
+	public class GraphicRaycaster : BaseRaycaster
+	{
+		public enum BlockingObjects { None, TwoD, ThreeD, All }
+		public bool ignoreReversedGraphics = true;
+		public BlockingObjects blockingObjects;
+	}
+
+	public abstract class BaseMeshEffect : UIBehaviour { }
+
+	public class Shadow : BaseMeshEffect
+	{
+		public Color effectColor = new Color(0f, 0f, 0f, 0.5f);
+		public Vector2 effectDistance = new Vector2(1f, -1f);
+		public bool useGraphicAlpha = true;
+	}
+	public class Outline : Shadow { }
+
+	public class Mask : UIBehaviour
+	{
+		public bool showMaskGraphic = true;
+		public RectTransform rectTransform { get { return transform as RectTransform; } }
+	}
+}

@@ -1,0 +1,79 @@
+// Runs the game from its start in a fresh load of its assemblies (so every static starts anew), on a data
+// root of its own, and drives it with the player's commands.
+using System;
+using System.IO;
+using System.Reflection;
+using System.Runtime.Loader;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public sealed class GameRun : IDisposable
+{
+	static readonly string binDir = Path.GetDirectoryName(typeof(GameRun).Assembly.Location);
+	readonly AssemblyLoadContext context;
+	readonly Assembly game, engine;
+	readonly StringWriter output = new StringWriter();
+	public readonly string Root;
+
+	// Starts the game at scene 0 (or the named scene) on a new data root; prepare fills the root first.
+	public GameRun(Action<string> prepare = null, string scene = null)
+	{
+		Root = Path.Combine(Path.GetTempPath(), "gamerun-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(Path.Combine(Root, "Assets"));
+		CopyDir(Path.Combine(RepoDir(), "Assets"), Path.Combine(Root, "Assets"));
+		prepare?.Invoke(Root);
+		context = new AssemblyLoadContext("game-" + Guid.NewGuid().ToString("N"), true);
+		engine = context.LoadFromAssemblyPath(Path.Combine(binDir, "UnityEngine.dll"));
+		game = context.LoadFromAssemblyPath(Path.Combine(binDir, "Game.dll"));
+		Type app = engine.GetType("UnityEngine.Application");
+		app.GetField("DataRoot").SetValue(null, Root);
+		Player.GetField("Output").SetValue(null, output);
+		game.GetType("Program").GetMethod("Setup").Invoke(null, null);
+		int index = scene == null ? 0 : (int)Call(Player, "SceneIndex", scene);
+		Call(Player, "LoadNow", index);
+		Call(Player, "Run", 0.1f);
+	}
+
+	public Type Player { get { return engine.GetType("UnityEngine.Player"); } }
+	public Type GameType(string name) { return game.GetType(name) ?? engine.GetType(name); }
+
+	public static object Call(Type type, string method, params object[] args)
+	{
+		try { return type.GetMethod(method, BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Invoke(null, args); }
+		catch (TargetInvocationException ex) { throw ex.InnerException; }
+	}
+
+	// Runs a command; returns what it printed.
+	public string Do(string command)
+	{
+		output.GetStringBuilder().Clear();
+		Call(Player, "Execute", command);
+		return output.ToString();
+	}
+
+	public string Look() { return Do("look"); }
+
+	public string Errors { get { return string.Join("\n", (System.Collections.Generic.List<string>)Player.GetField("Errors").GetValue(null)); } }
+
+	public string Data(string relative) { return Path.Combine(Root, "Assets", relative); }
+
+	public static string RepoDir()
+	{
+		string dir = binDir;
+		while (dir != null && !File.Exists(Path.Combine(dir, "README.md"))) dir = Path.GetDirectoryName(dir);
+		return dir;
+	}
+
+	public static void CopyDir(string from, string to)
+	{
+		if (!Directory.Exists(from)) return;
+		foreach (string d in Directory.GetDirectories(from, "*", SearchOption.AllDirectories)) Directory.CreateDirectory(d.Replace(from, to));
+		foreach (string f in Directory.GetFiles(from, "*", SearchOption.AllDirectories)) File.Copy(f, f.Replace(from, to), true);
+	}
+
+	public void Dispose()
+	{
+		try { Directory.Delete(Root, true); } catch (IOException) { }
+	}
+}
