@@ -22,6 +22,11 @@ public static partial class Program {
 		Player.AddScene("ScenarioRunner", ScenarioRunner);
 		Player.AddPrefab("UI/ProjectButton", () => ProjectButton(true));
 		Player.AddPrefab("UI/NewProjectButton", () => ProjectButton(false));
+		ProjectScreenPrefabs();
+		RePresentTitlePrefabs();
+		SceneCreatorPrefabs();
+		ScriptorPrefabs();
+		ScenarioRunnerPrefabs();
 	}
 
 	// ---- helpers -------------------------------------------------------------------------------------
@@ -173,31 +178,5 @@ public static partial class Program {
 		Btn("EditButton", go.transform, pbc, "editMe", "Edit");
 		Btn("DuplicateButton", go.transform, pbc, "duplicateMe", "Duplicate");
 		Btn("DeleteButton", go.transform, pbc, "deleteMe", "Delete");
-	}
-
-	// ---- scenes that their issues fill in -------------------------------------------------------------
-	static void ProjectScreen(){
-		GameControlObject();
-		Events();
-	}
-
-	static void RePresentTitle(){
-		GameControlObject();
-		Events();
-	}
-
-	static void SceneCreator(){
-		GameControlObject();
-		Events();
-	}
-
-	static void Scriptor(){
-		GameControlObject();
-		Events();
-	}
-
-	static void ScenarioRunner(){
-		GameControlObject();
-		Events();
 	}
 }
