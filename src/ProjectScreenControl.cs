@@ -207,7 +207,7 @@ public class ProjectScreenControl : MonoBehaviour {
 	}
 
 	public void hitPublishButton(){
-
+		SaveToPrefs.changeProjectPublished(projectName, !SaveToPrefs.grabProjectByName(projectName).isPublished);
 	}
 
 	public void drawPublishButton(){

@@ -142,6 +142,7 @@ public class SaveToPrefs : ScriptableObject {
 	private static List<string> findListOfSubDirectories(string fullPath){
 		List<string> tempList = new List<string>();
 		string[] directories = Directory.GetDirectories (fullPath);
+		System.Array.Sort (directories, System.StringComparer.Ordinal);
 		for (int i = 0; i < directories.Length; i++) {
 			// Strips the parent path, leaving only the folder name, prefix included.
 			string tempSub = directories [i].Substring (fullPath.Length);
@@ -157,6 +158,7 @@ public class SaveToPrefs : ScriptableObject {
 	private static List<string> findListOfSubFiles(string fullPath){
 		List<string> tempList = new List<string>();
 		string[] tempFileNames = Directory.GetFiles (fullPath);
+		System.Array.Sort (tempFileNames, System.StringComparer.Ordinal);
 		for (int i = 0; i < tempFileNames.Length; i++) {
 			string tempStringFile = tempFileNames[i].Substring (fullPath.Length);
 			// Only the last dot-separated piece counts as the extension, so "a.b.json" is kept as
@@ -557,6 +559,9 @@ public class SaveToPrefs : ScriptableObject {
 		mod.sceneList.Remove(newSI);
 		projectList [grabProjectIntByName (projName)] = mod;
 		RenameAllScenesInProject (mod);
+		if (mod.initialSceneName == newSI.title) {
+			changeProjectInitialScene (projName, string.Empty);
+		}
 	}
 	public static SceneInfo grabSceneByName(string projName, string sceneName){
 		ProjectInfo mod = grabProjectByName (projName);
@@ -568,8 +573,6 @@ public class SaveToPrefs : ScriptableObject {
 		return new SceneInfo ();
 	}
 	public static int grabSceneIntByName(string projName, string sceneName){
-		// The project name may come with a numeric prefix; it is removed before lookup.
-		projName = removePrefix (projName);
 		ProjectInfo mod = grabProjectByName (projName);
 		if (mod.sceneList != null) {
 			for (int i = 0; i < mod.sceneList.Count; i++) {
@@ -630,6 +633,9 @@ public class SaveToPrefs : ScriptableObject {
 				//MOST IMPORTANT STEP!!!
 				//now check for escape stickers and names that reference this!
 				changeSceneNameEverywhere(mod, origTitle, newTitle);
+				if (mod.initialSceneName == origTitle) {
+					changeProjectInitialScene (projName, newTitle);
+				}
 
 			}
 		}

@@ -107,6 +107,10 @@ public class SceneButtonControl : MonoBehaviour {
 		}
 	}
 
+	public void highlightMe(){
+		psc.setToHighlight(this);
+	}
+
 	public void deleteMe(){
 		psc.deleteThisScene(titleText.text);
 	}

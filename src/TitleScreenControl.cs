@@ -198,6 +198,7 @@ public class TitleScreenControl : MonoBehaviour {
 			newList.Add (dupePI.sceneList [i]);
 		}
 		dupePI.sceneList = newList;
+		dupePI.globalVariables = new List<VariableAtom> (dupePI.globalVariables);
 
 		SaveToPrefs.addProject (dupePI, oldIndex);
 		populateProjects ();

@@ -2,6 +2,7 @@
 // root of its own, and drives it with the player's commands.
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.Loader;
 using Xunit;
@@ -38,9 +39,14 @@ public sealed class GameRun : IDisposable
 	public Type Player { get { return engine.GetType("UnityEngine.Player"); } }
 	public Type GameType(string name) { return game.GetType(name) ?? engine.GetType(name); }
 
+	public object Instance(string type) { return GameType(type).GetField("instance").GetValue(null); }
+	public object Get(object o, string field) { return o.GetType().GetField(field).GetValue(o); }
+
 	public static object Call(Type type, string method, params object[] args)
 	{
-		try { return type.GetMethod(method, BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Invoke(null, args); }
+		MethodInfo m = type.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)
+			.First(x => x.Name == method && x.GetParameters().Length == args.Length && x.GetParameters().Select((p, i) => args[i] == null || p.ParameterType.IsInstanceOfType(args[i])).All(b => b));
+		try { return m.Invoke(null, args); }
 		catch (TargetInvocationException ex) { throw ex.InnerException; }
 	}
 
@@ -70,6 +76,24 @@ public sealed class GameRun : IDisposable
 		if (!Directory.Exists(from)) return;
 		foreach (string d in Directory.GetDirectories(from, "*", SearchOption.AllDirectories)) Directory.CreateDirectory(d.Replace(from, to));
 		foreach (string f in Directory.GetFiles(from, "*", SearchOption.AllDirectories)) File.Copy(f, f.Replace(from, to), true);
+	}
+
+	// The shipped DefaultScene with a title written in (none when title is null).
+	public static string Scene(string title, string dictNodes = "{}")
+	{
+		string json = File.ReadAllText(Path.Combine(RepoDir(), "Assets/Resources/DefaultScene.json")).Replace("\"dictNodes\": {}", "\"dictNodes\": " + dictNodes);
+		return title == null ? json : json.Replace("\"name\": \"\"", "\"name\": \"\", \"title\": \"" + title + "\"");
+	}
+
+	// Writes a project folder with its info file and the scene files given as name, JSON, name, JSON...
+	public static void WriteProject(string root, string folder, string title, string initial, string variables, params string[] scenes)
+	{
+		string dir = Path.Combine(root, "Assets/StreamingAssets/NewProjectSystem", folder);
+		Directory.CreateDirectory(dir);
+		File.WriteAllText(Path.Combine(dir, "00_" + folder.Substring(3) + ".json"),
+			"{\"title\":\"" + title + "\",\"description\":\"\",\"initial_scene\":\"" + initial + "\",\"last_edit\":\"Never\",\"published\":\"false\"" +
+			(variables == null ? "" : ",\"variables\":[" + variables + "]") + "}");
+		for (int i = 0; i + 1 < scenes.Length; i += 2) File.WriteAllText(Path.Combine(dir, scenes[i] + ".json"), scenes[i + 1]);
 	}
 
 	public void Dispose()

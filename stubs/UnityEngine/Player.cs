@@ -48,6 +48,7 @@ namespace UnityEngine
 		static int suspended;
 		static int currentScene = -1, pendingScene = -1;
 		static GameObject lastTemplate;
+		static Action pointerDown;
 
 		// ---- setup -------------------------------------------------------------------------------------
 		public static void AddScene(string name, Action build) { scenes.Add((name, build)); }
@@ -123,11 +124,18 @@ namespace UnityEngine
 				if (go.destroyed || go.name != parts[0] || !go.activeInHierarchy) continue;
 				if (rootOnly && go.transform.parent != null) continue;
 				Transform t = go.transform;
-				for (int i = 1; i < parts.Length && t != null; i++)
-					t = t.children.FirstOrDefault(c => !c.destroyed && c.name == parts[i] && c.gameObject.activeSelf);
+				for (int i = 1; i < parts.Length && t != null; i++) t = Child(t, parts[i]);
 				if (t != null) return t.gameObject;
 			}
 			return null;
+		}
+
+		// A path's part is a name, or NAME[N] for the N-th (from 0) active child of that name, as `look` prints it.
+		static Transform Child(Transform t, string part)
+		{
+			int n = 0, open = part.LastIndexOf('[');
+			if (open > 0 && part.EndsWith("]") && int.TryParse(part.Substring(open + 1, part.Length - open - 2), out n)) part = part.Substring(0, open);
+			return t.children.Where(c => !c.destroyed && c.name == part && c.gameObject.activeSelf).Skip(n).FirstOrDefault();
 		}
 
 		// ---- lifecycle ---------------------------------------------------------------------------------
@@ -406,6 +414,9 @@ namespace UnityEngine
 			if (pendingScene >= 0) { int s = pendingScene; pendingScene = -1; LoadNow(s); }
 			Input.BeginFrame();
 			RunStarts();
+			// The event system's turn: a press goes to its object before the scripts' updates, so an object the
+			// press turns on starts, and sees the input, on the next frame, as in Unity.
+			if (pointerDown != null) { Action down = pointerDown; pointerDown = null; down(); }
 			ForEachStarted("FixedUpdate");
 			ForEachStarted("Update");
 			RunCoroutines(false);
@@ -482,6 +493,10 @@ namespace UnityEngine
 					case "mouse": { string[] p = rest.Split(' '); Input.mousePosition = new Vector3(float.Parse(p[0], CultureInfo.InvariantCulture), float.Parse(p[1], CultureInfo.InvariantCulture), 0f); break; }
 					case "mousedown": Input.SetMouse(int.Parse(rest), true); break;
 					case "mouseup": Input.SetMouse(int.Parse(rest), false); break;
+					case "press": { GameObject go = Need(rest); if (go.transform is RectTransform rt) Input.mousePosition = rt.TransformPoint(rt.rect.center); Input.SetMouse(0, true); pointerDown = () => Pointer.Down(go); break; }
+					case "hold": Input.Hold((KeyCode)Enum.Parse(typeof(KeyCode), rest, true), true); break;
+					case "release": Input.Hold((KeyCode)Enum.Parse(typeof(KeyCode), rest, true), false); break;
+					case "scroll": Input.Scroll(float.Parse(rest, CultureInfo.InvariantCulture)); break;
 					default: Output.WriteLine("unknown command: " + cmd); return;
 				}
 			}
@@ -501,7 +516,7 @@ namespace UnityEngine
 		{
 			if (go.transform is RectTransform rt) Input.mousePosition = rt.TransformPoint(rt.rect.center);
 			Input.SetMouse(0, true);
-			Pointer.Down(go);
+			pointerDown = () => Pointer.Down(go);
 			Frame();
 			Input.SetMouse(0, false);
 			Pointer.UpAndClick(go);
@@ -524,8 +539,12 @@ namespace UnityEngine
 				string shown = c is Behaviour b && !b.enabled ? null : (c as IShowable)?.Shown();
 				if (shown != null) sb.AppendLine(path + ": " + shown);
 			}
-			foreach (Transform child in t.children.ToArray())
-				if (!child.destroyed && child.gameObject.activeSelf) LookAt(child, path + "/" + child.name, sb);
+			var active = t.children.Where(c => !c.destroyed && c.gameObject.activeSelf).ToList();
+			foreach (Transform child in active)
+			{
+				var same = active.Where(c => c.name == child.name).ToList();
+				LookAt(child, path + "/" + child.name + (same.Count > 1 ? "[" + same.IndexOf(child) + "]" : ""), sb);
+			}
 		}
 	}
 
