@@ -26,8 +26,8 @@ public class CSVReaderWriter : MonoBehaviour {
 	}
 
 	static public List<List<string>> SplitCsvGrid(string csvText){
-		// Lines split on '\n' only, so a "\r" from Windows line endings stays on the last field.
-		string[] lines = csvText.Split("\n"[0]);
+		// Lines end in "\n" or "\r\n"; the last line end starts no row of its own.
+		string[] lines = csvText.Replace("\r", "").TrimEnd("\n"[0]).Split("\n"[0]);
 		
 		// finds the max width of row
 		int width = 0;

@@ -78,6 +78,7 @@ public class CustomFunctionStateNode : StateNode
 
     public override void run(GameObject info)
     {
+        done = true;
     }
     public override Dictionary<string, string> toDict(Dictionary<string, string> dict)
     {

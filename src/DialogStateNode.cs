@@ -65,6 +65,7 @@ using Newtonsoft.Json;
     public override void reset()
     {
         displayed = false;
+        done = false;
     }
 
     /// <summary>

@@ -137,8 +137,7 @@ public class EndStateNode: StateNode
     
     public override void fromDict(Dictionary<string, string> dict)
     {
-        // Defaults to lowercase "none", which does not match the "None" run compares against.
-        nextScript = "none";
+        nextScript = "None";
         transitionText = "None";
         
         if (dict.ContainsKey("nextScript"))

@@ -84,7 +84,7 @@ public class EventStateNode : StateNode {
     }
 
     public override void run(GameObject info)
-	{ }
+	{ done = true; }
 
 	public bool checkIfTriggered()
 	{

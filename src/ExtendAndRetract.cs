@@ -22,9 +22,7 @@ public class ExtendAndRetract : MonoBehaviour {
     /// This is the Update function for the ExtendAndRetract script, it slat lerps the lenght of the transform to either finish or start with.
     /// </summary>
     void Update() {
-        // Time.time > time is also required, so nothing interpolates during the first time seconds
-        // after launch.
-        if (Time.time < startTime + time && Time.time > time && started) {
+        if (Time.time < startTime + time && Time.time > startTime && started) {
             transform.GetComponent<RectTransform>().sizeDelta = new Vector3(Mathf.Lerp(beginningWidth, finishWidth, (Time.time - startTime) / time), transform.GetComponent<RectTransform>().sizeDelta.y);
         } else if(Time.time > startTime + time && started) { //this ensures that the function gets run all the way through and not starts and then stops.
             

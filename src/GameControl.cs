@@ -87,6 +87,8 @@ public class GameControl : MonoBehaviour
             collectingDataOn = false;
             floatTable = new Dictionary<string, float>();
             resources.myLoadImageControl.loadImagesFromStreamingAssets ();
+            analytics.Initialize();
+            analytics.BeginSession();
 		}
 		else if(instance != this) {
 			Destroy (gameObject);
@@ -133,7 +135,7 @@ public class GameControl : MonoBehaviour
 
     public void RestartGame()
     {
-        
+        StartCoroutine(RestartRoutine());
     }
     public void DummyTransitionCallback()
     {

@@ -675,6 +675,10 @@ public class LayerPanelAtoms : MonoBehaviour {
 				// Needs the old name, so it must run before myItem.name is changed.
 				statePair.Value.replaceObjectName(myItem.name, nameSee);
 			}
+			// The children's parent name follows the new name.
+			foreach (ObjectControl child in SceneSaveLoadInstance.instance.sceneObjects) {
+				if (child.myParentName == myItem.name) { child.myParentName = nameSee; }
+			}
 			
 			myItem.name = nameSee;
 		}

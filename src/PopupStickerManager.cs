@@ -131,6 +131,7 @@ public class PopupStickerManager : MonoBehaviour {
     public void PopupAtMouse()
     {
         iTween.Stop(gameObject);
+        prepToClose = false;
         gameObject.SetActive(true);
         transform.localScale = new Vector3(0, 0, 0);
         float mouseX = Mathf.Clamp(Input.mousePosition.x, 0, 1);

@@ -31,6 +31,7 @@ public class PrintScript {
 
 	public static string parse(string scriptContents, string theName) {
 		sceneName = theName;
+		stateNodeList = new List<StateNode> ();
 		JSONNode topJson = SimpleJSON.JSON.Parse (scriptContents);
 		createNodeList (topJson);
 		findFirstNode ();
@@ -119,7 +120,7 @@ public class PrintScript {
 				theObj.nextScriptName = dictNodes [n] ["nextScript"].Value;
 			}
 			int nextToFollow = int.Parse (dictNodes [n] ["next"].Value);
-			theObj.isAction = dictNodes [n] ["actionTarget"] != null;
+			theObj.isAction = dictNodes [n] ["actionTarget"] != null || dictNodes [n] ["type"].Value == "sound";
 			string stringChoices = dictNodes [n] ["choices"].Value;
 			string type = dictNodes [n] ["type"].Value;
 			theObj.isChoice = type == "choice";
@@ -175,7 +176,16 @@ public class PrintScript {
 		}
 	}
 
+	/// <summary>
+	/// Drops action and sound nodes; what led to one leads on to its next node.
+	/// </summary>
 	static void compressNodeList() {
+		for (var n = nodeList.Count - 1; n >= 0; n--) {
+			if (nodeList [n].isAction) {
+				removeThisNode (nodeList [n].index, nodeList [n].nodesTo.Count > 0 ? nodeList [n].nodesTo [0] : -1);
+				nodeList.RemoveAt (n);
+			}
+		}
 	}
 
 	static void removeThisNode(int replaceIndex, int withIndex) {

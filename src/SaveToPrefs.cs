@@ -127,9 +127,11 @@ public class SaveToPrefs : ScriptableObject {
 			RenameAllScenesInProject (projectList[i]);
 		}
 		if (projectList.Count > 0) {
-			GameControl.instance.projectName = projectList [0].title;
-			if (projectList [0].sceneList.Count > 0) {
-				GameControl.instance.sceneName = projectList [0].sceneList [0].title;
+			if (string.IsNullOrEmpty (GameControl.instance.projectName)) {
+				GameControl.instance.projectName = projectList [0].title;
+				if (projectList [0].sceneList.Count > 0) {
+					GameControl.instance.sceneName = projectList [0].sceneList [0].title;
+				}
 			}
 			//because there IS the possibility that the projectList is project=0 sceneList=0, we don't want to go through all that (VariableControl) ugliness
 			VariableControl.setToProject ();

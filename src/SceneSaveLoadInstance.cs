@@ -179,8 +179,9 @@ public class SceneSaveLoadInstance : MonoBehaviour {
         theoc.myFC = newFurnitureControl;
         theoc.myRT = newFurnitureControl.myRT;
         newFurnitureControl.myOC = theoc;
-        // The object must be in sceneObjects with its links set before setParentList and the
-        // attribute changes below run.
+        // The object must be in sceneObjects with its links and parent name set before
+        // setParentList and the attribute changes below run.
+        theoc.myParentName = parentName;
         theoc.setParentList(false);
 
         //set text or whatever other attributes
@@ -190,7 +191,6 @@ public class SceneSaveLoadInstance : MonoBehaviour {
         theoc.setInputFieldActive(false);
         theoc.typeText(text, 0);
         theoc.changeFont(fontsize);
-        theoc.myParentName = parentName;
 
         if (book != null) {
             newFurnitureControl.bookNavigation = book;

@@ -322,7 +322,7 @@ public class StickerControl_Choice : MonoBehaviour{
 			if(choiceList[i] == clc){
 
 				choiceList.RemoveAt(i);
-				if(i != 0){
+				if(i != 0 || choiceList.Count > 0){
 					StringNode sNodeToDestroy = sc.outputNodes[i];
 					sc.outputNodes.RemoveAt(i);
 					sNodeToDestroy.clearLines();

@@ -128,8 +128,7 @@ public class StickerManager : MonoBehaviour {
                 return;
             }
         }
-        // A null sticker clears every selection but adds null to selectedStickers;
-        // clearStickerHighlights depends on this path.
+        // A null sticker clears every selection; clearStickerHighlights depends on this path.
         for (int i = 0; i < stickers.Count; i++) {
             if (theSC != stickers[i]) {
                 stickers[i].unselectMe();
@@ -137,7 +136,7 @@ public class StickerManager : MonoBehaviour {
         }
         nvpc.setHighlighted("");
         selectedStickers.Clear();
-        selectedStickers.Add(theSC);
+        if (theSC != null) selectedStickers.Add(theSC);
     }
 
     /// <summary>

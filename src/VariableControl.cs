@@ -459,7 +459,7 @@ public class VariableControl : MonoBehaviour {
 		}
 
 		if (methodName == "visible") {
-			theOC.changeVisibility(VariableParser.parseToBool(newVal), null);
+			theOC.changeVisibility(!VariableParser.parseToBool(newVal), null);
 		}
 
 		if (methodName == "parent") {

@@ -18,11 +18,13 @@ public sealed class GameRun : IDisposable
 	public readonly string Root;
 
 	// Starts the game at scene 0 (or the named scene) on a new data root; prepare fills the root first.
-	public GameRun(Action<string> prepare = null, string scene = null)
+	// The shipped projects (StreamingAssets/NewProjectSystem) are copied only when asked for.
+	public GameRun(Action<string> prepare = null, string scene = null, bool shippedProjects = false)
 	{
 		Root = Path.Combine(Path.GetTempPath(), "gamerun-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(Path.Combine(Root, "Assets"));
 		CopyDir(Path.Combine(RepoDir(), "Assets"), Path.Combine(Root, "Assets"));
+		if (!shippedProjects) Directory.Delete(Path.Combine(Root, "Assets/StreamingAssets/NewProjectSystem"), true);
 		prepare?.Invoke(Root);
 		context = new AssemblyLoadContext("game-" + Guid.NewGuid().ToString("N"), true);
 		engine = context.LoadFromAssemblyPath(Path.Combine(binDir, "UnityEngine.dll"));

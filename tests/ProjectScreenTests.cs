@@ -81,9 +81,9 @@ public class ProjectScreenTests
 		foreach (var (button, scene) in new[] { ("LayoutButton", "sceneCreator"), ("ScriptButton", "scriptor"), ("PlayButton", "ScenarioRunner") })
 			using (var run = new GameRun(Alpha, "projectScreen"))
 			{
-				run.Do("click " + Holder + "SceneButton(Clone)[1]/" + button);
+				run.Do("click " + Holder + "SceneButton(Clone)[0]/" + button);
 				Assert.StartsWith("scene: " + scene, run.Look());
-				Assert.Equal("Outro", run.Get(run.Instance("GameControl"), "sceneName"));
+				Assert.Equal("Intro", run.Get(run.Instance("GameControl"), "sceneName"));
 			}
 	}
 

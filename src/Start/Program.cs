@@ -95,6 +95,7 @@ public static partial class Program {
 		rl.myLoadSoundControl = go.AddComponent<LoadSoundControl>();
 		rl.myLoadSoundControl.rlib = rl;
 		rl.myLoadJSONControl = go.AddComponent<LoadJSONControl>();
+		PaletteArt(rl);
 		gc.resources = rl;
 		gc.session = go.AddComponent<SessionVariables>();
 		go.AddComponent<AnalyticsDataCollector>();
@@ -124,10 +125,14 @@ public static partial class Program {
 		gc.savingNoticeControl.notice.SetActive(false);
 
 		gc.inGameMenu = Add<InGameMenuControl>("InGameMenu", go.transform);
+		Btn("ResumeButton", gc.inGameMenu.transform, gc.inGameMenu, "resumeHit", "Resume");
+		Btn("MenuButton", gc.inGameMenu.transform, gc.inGameMenu, "menuHit", "Menu");
 		gc.inGameMenu.gameObject.SetActive(false);
 
 		gc.endScenePanelControl = Add<EndScenePanelControl>("EndScenePanel", go.transform);
 		gc.endScenePanelControl.tipText = Label("TipText", gc.endScenePanelControl.transform);
+		Btn("NextButton", gc.endScenePanelControl.transform, gc.endScenePanelControl, "nextHit", "Next");
+		Btn("ReplayButton", gc.endScenePanelControl.transform, gc.endScenePanelControl, "replayHit", "Replay");
 		gc.endScenePanelControl.gameObject.SetActive(false);
 
 		BugReporterControl bug = Add<BugReporterControl>("BugReporter", go.transform);

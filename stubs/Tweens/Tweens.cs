@@ -91,7 +91,12 @@ public class iTween : MonoBehaviour
 		if (done["oncomplete"] is string onComplete) Send(done["oncompletetarget"] as GameObject ?? gameObject, onComplete, done["oncompleteparams"]);
 	}
 
-	static void Send(GameObject target, string method, object arg) { target.SendMessage(method, arg); }
+	// As iTween sends its callbacks: a target without the method is no error (DontRequireReceiver).
+	static void Send(GameObject target, string method, object arg)
+	{
+		foreach (MonoBehaviour mb in target.GetComponents<MonoBehaviour>())
+			if (mb.GetType().GetMethod(method, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic) != null) Player.CallMethod(mb, method, arg);
+	}
 }
 
 public class LTDescr

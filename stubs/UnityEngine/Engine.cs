@@ -76,7 +76,13 @@ namespace UnityEngine
 		public static bool GetMouseButton(int button) { return mouseHeld[button]; }
 		public static bool GetMouseButtonDown(int button) { return mouseDown[button]; }
 		public static bool GetMouseButtonUp(int button) { return mouseUp[button]; }
-		public static float GetAxis(string name) { return axes.TryGetValue(name, out float v) ? v : 0f; }
+		// An axis set by SetAxis, else "Horizontal" from the arrow keys and A/D as Unity's default input does (without smoothing).
+		public static float GetAxis(string name)
+		{
+			if (axes.TryGetValue(name, out float v)) return v;
+			if (name != "Horizontal") return 0f;
+			return (GetKey(KeyCode.RightArrow) || GetKey(KeyCode.D) ? 1f : 0f) - (GetKey(KeyCode.LeftArrow) || GetKey(KeyCode.A) ? 1f : 0f);
+		}
 		public static bool anyKeyDown { get { return down.Count > 0 || mouseDown[0] || mouseDown[1] || mouseDown[2]; } }
 		public static bool anyKey { get { return held.Count > 0 || mouseHeld[0] || mouseHeld[1] || mouseHeld[2]; } }
 		public static string inputString { get { return inputStringNow; } }

@@ -270,6 +270,17 @@ namespace UnityEngine
 			data.hovered = entered.ToList();
 		}
 
+		// The pointer moved: each object it was over whose rect no longer holds it gets its exit.
+		public static void Moved()
+		{
+			foreach (GameObject go in entered.ToArray())
+			{
+				if (go != null && go.transform is RectTransform rt && RectTransformUtility.RectangleContainsScreenPoint(rt, Input.mousePosition)) continue;
+				entered.Remove(go);
+				if (go != null) ExecuteEvents.Execute(go, NewData(go), ExecuteEvents.pointerExitHandler);
+			}
+		}
+
 		public static void Down(GameObject go)
 		{
 			PointerEventData data = NewData(go);

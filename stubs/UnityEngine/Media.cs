@@ -444,7 +444,7 @@ namespace UnityEngine
 		public Dictionary<string, string> headers { get { return new Dictionary<string, string> { { "Content-Type", "application/x-www-form-urlencoded" } }; } }
 	}
 
-	// File paths and http(s) URLs, fetched at once. The host-mapping setting GAME_HOST_MAP ("host=http://127.0.0.1:8765;...")
+	// File paths and http(s) URLs, fetched at once and done from the next frame. The host-mapping setting GAME_HOST_MAP ("host=http://127.0.0.1:8765;...")
 	// sends a named host or address to this machine; a relative URL is resolved against GAME_BASE_URL, as a browser does.
 	public class WWW : CustomYieldInstruction, IDisposable
 	{
@@ -455,9 +455,10 @@ namespace UnityEngine
 		public readonly string url;
 		public byte[] bytes { get; private set; } = new byte[0];
 		public string error { get; private set; }
-		public bool isDone { get { return true; } }
-		public float progress { get { return 1f; } }
-		public override bool keepWaiting { get { return false; } }
+		readonly int frame = Player.FrameCount;
+		public bool isDone { get { return Player.FrameCount > frame; } }
+		public float progress { get { return isDone ? 1f : 0f; } }
+		public override bool keepWaiting { get { return !isDone; } }
 		public Dictionary<string, string> responseHeaders { get; private set; } = new Dictionary<string, string>();
 
 		public WWW(string url) : this(url, (byte[])null) { }

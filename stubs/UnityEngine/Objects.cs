@@ -286,7 +286,12 @@ namespace UnityEngine
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
 
 		public Vector3 TransformPoint(Vector3 p) { return localToWorldMatrix.MultiplyPoint3x4(p); }
-		public Vector3 InverseTransformPoint(Vector3 p) { return worldToLocalMatrix.MultiplyPoint3x4(p); }
+		// Level by level, as Unity does: an axis scaled by 0 gives 0 there (a Vector2 scale sets z to 0) instead of no point at all.
+		public Vector3 InverseTransformPoint(Vector3 p)
+		{
+			Vector3 l = Quaternion.Inverse(localRot) * ((parentRef == null ? p : parentRef.InverseTransformPoint(p)) - localPos);
+			return new Vector3(localScl.x == 0f ? 0f : l.x / localScl.x, localScl.y == 0f ? 0f : l.y / localScl.y, localScl.z == 0f ? 0f : l.z / localScl.z);
+		}
 		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
 		public void Translate(Vector3 v) { Translate(v, Space.Self); }
 		public void Translate(Vector3 v, Space space) { position += space == Space.World ? v : rotation * v; }
@@ -348,21 +353,37 @@ namespace UnityEngine
 		public Vector2 anchorMin = new Vector2(0.5f, 0.5f);
 		public Vector2 anchorMax = new Vector2(0.5f, 0.5f);
 		public Vector2 pivot = new Vector2(0.5f, 0.5f);
-		public Vector2 sizeDelta = new Vector2(100f, 100f);
+		Vector2 size = new Vector2(100f, 100f);
 		public enum Axis { Horizontal, Vertical }
 		public enum Edge { Left, Right, Top, Bottom }
 
 		internal override void CopyTransform(Transform from)
 		{
 			base.CopyTransform(from);
-			if (from is RectTransform r) { anchorMin = r.anchorMin; anchorMax = r.anchorMax; pivot = r.pivot; sizeDelta = r.sizeDelta; }
+			if (from is RectTransform r) { anchorMin = r.anchorMin; anchorMax = r.anchorMax; pivot = r.pivot; size = r.size; }
 		}
 
-		// No layout engine: the anchored position is the local position.
+		// Children anchored away from the centre keep their place against their anchor when the size changes.
+		public Vector2 sizeDelta
+		{
+			get { return size; }
+			set
+			{
+				foreach (Transform c in children)
+					if (c is RectTransform r) r.localPosition += (Vector3)Vector2.Scale(r.AnchorAt, value - size);
+				size = value;
+			}
+		}
+
+		// The anchor's point (the middle of anchorMin and anchorMax) from the parent rect's centre, as a part of its size.
+		Vector2 AnchorAt { get { return 0.5f * (anchorMin + anchorMax) - new Vector2(0.5f, 0.5f); } }
+		Vector2 AnchorOffset { get { return parentRef is RectTransform p ? Vector2.Scale(AnchorAt, p.size) : Vector2.zero; } }
+
+		// No layout engine: the anchored position is the local position measured from the anchor's point.
 		public Vector2 anchoredPosition
 		{
-			get { return new Vector2(localPosition.x, localPosition.y); }
-			set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
+			get { return new Vector2(localPosition.x, localPosition.y) - AnchorOffset; }
+			set { Vector2 v = value + AnchorOffset; localPosition = new Vector3(v.x, v.y, localPosition.z); }
 		}
 		public Vector3 anchoredPosition3D { get { return localPosition; } set { localPosition = value; } }
 		public Rect rect { get { return new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y); } }

@@ -414,11 +414,11 @@ namespace UnityEngine
 			if (pendingScene >= 0) { int s = pendingScene; pendingScene = -1; LoadNow(s); }
 			Input.BeginFrame();
 			RunStarts();
-			// The event system's turn: a press goes to its object before the scripts' updates, so an object the
-			// press turns on starts, and sees the input, on the next frame, as in Unity.
-			if (pointerDown != null) { Action down = pointerDown; pointerDown = null; down(); }
 			ForEachStarted("FixedUpdate");
 			ForEachStarted("Update");
+			// The event system's turn: a press goes to its object after the scripts' updates, so an object that
+			// the press turns on is first updated, and sees the input, on the next frame.
+			if (pointerDown != null) { Action down = pointerDown; pointerDown = null; down(); }
 			RunCoroutines(false);
 			RunInvokes();
 			ForEachStarted("LateUpdate");
@@ -486,11 +486,12 @@ namespace UnityEngine
 					case "look": Output.Write(Look()); return;
 					case "wait": Run(float.Parse(rest, CultureInfo.InvariantCulture)); return;
 					case "click": Click(Need(rest)); break;
-					case "type": { int s = rest.IndexOf(' '); string p = s < 0 ? rest : rest.Substring(0, s); Pointer.Type(Need(p), s < 0 ? "" : rest.Substring(s + 1)); break; }
+					case "rightclick": Click(Need(rest), 1); break;
+					case "type": { int s = rest.IndexOf(' '); while (s >= 0 && Find(rest.Substring(0, s)) == null && rest.IndexOf(' ', s + 1) >= 0) s = rest.IndexOf(' ', s + 1); string p = s < 0 ? rest : rest.Substring(0, s); Pointer.Type(Need(p), s < 0 ? "" : rest.Substring(s + 1)); break; }
 					case "choose": { int s = rest.LastIndexOf(' '); Pointer.Choose(Need(rest.Substring(0, s)), int.Parse(rest.Substring(s + 1))); break; }
 					case "key": Input.Press((KeyCode)Enum.Parse(typeof(KeyCode), rest, true)); break;
 					case "keys": Input.inputStringNext += rest; break;
-					case "mouse": { string[] p = rest.Split(' '); Input.mousePosition = new Vector3(float.Parse(p[0], CultureInfo.InvariantCulture), float.Parse(p[1], CultureInfo.InvariantCulture), 0f); break; }
+					case "mouse": { string[] p = rest.Split(' '); Input.mousePosition = new Vector3(float.Parse(p[0], CultureInfo.InvariantCulture), float.Parse(p[1], CultureInfo.InvariantCulture), 0f); Pointer.Moved(); break; }
 					case "mousedown": Input.SetMouse(int.Parse(rest), true); break;
 					case "mouseup": Input.SetMouse(int.Parse(rest), false); break;
 					case "press": { GameObject go = Need(rest); if (go.transform is RectTransform rt) Input.mousePosition = rt.TransformPoint(rt.rect.center); Input.SetMouse(0, true); pointerDown = () => Pointer.Down(go); break; }
@@ -512,13 +513,13 @@ namespace UnityEngine
 		}
 
 		// The pointer goes down on the object, then up, then clicks, a frame apart.
-		public static void Click(GameObject go)
+		public static void Click(GameObject go, int button = 0)
 		{
 			if (go.transform is RectTransform rt) Input.mousePosition = rt.TransformPoint(rt.rect.center);
-			Input.SetMouse(0, true);
+			Input.SetMouse(button, true);
 			pointerDown = () => Pointer.Down(go);
 			Frame();
-			Input.SetMouse(0, false);
+			Input.SetMouse(button, false);
 			Pointer.UpAndClick(go);
 		}
 
