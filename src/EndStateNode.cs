@@ -96,7 +96,8 @@ public class EndStateNode: StateNode
         else
         {
             // Stored statically so the text survives the scene load started from the transition
-            // callback.
+            // callback; the end panel's replay goes back to the one before.
+            GameControl.previousTransitionText = GameControl.transitionText;
             GameControl.transitionText = this.transitionText;
 
             // The scene switch waits for the transition panel to cover the screen before

@@ -22,6 +22,7 @@ public class ScriptorSceneControl : MonoBehaviour {
 	bool ran;
 	bool ended;
 	bool blocked;
+	bool sent;
 	string choiceStartTime;
 	List<IndexAndContent> shownChoices;
 	List<StateNode> parallelNodes = new List<StateNode>();
@@ -43,8 +44,6 @@ public class ScriptorSceneControl : MonoBehaviour {
 	/// </summary>
 	void Start(){
 		GameControl.instance.transition.ShowMessageAndHide(GameControl.transitionText);
-		// Kept so that the end panel's replay shows this scene's lead-in again.
-		GameControl.previousTransitionText = GameControl.transitionText;
 		JsonFileName = GameControl.instance.sceneName;
 		sceneData = new SceneData();
 		sceneData.scene_name = GameControl.instance.sceneName;
@@ -52,6 +51,7 @@ public class ScriptorSceneControl : MonoBehaviour {
 		AnalyticsDataCollector.instance.analyticsData.scenes.Add(sceneData);
 		sceneStates = SceneStates.instance;
 		sceneStates.start();
+		RepresentTracker.defaultTips(JsonFileName);
 	}
 
 	void Update(){
@@ -91,8 +91,10 @@ public class ScriptorSceneControl : MonoBehaviour {
 					dialogBox.SetChoices(shownChoices);
 				}
 			}
+			RepresentTracker.hitNode(node.index, JsonFileName);
 			node.run(infoFor(node));
 			if (node is EndStateNode) {
+				GameControl.instance.endScenePanelControl.showPanel((EndStateNode)node);
 				sceneEnded();
 			}
 		}
@@ -157,10 +159,14 @@ public class ScriptorSceneControl : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The scene's flow has ended: a next of -1, or an End node (the game end or the next scene).
+	/// The scene's flow has ended: a next of -1, or an End node (the game end or the next scene). With data
+	/// collection on, the session's record is sent once.
 	/// </summary>
 	void sceneEnded(){
-		// issue 8: the analytics upload when a scene ends goes here.
+		if (GameControl.collectingDataOn && !sent) {
+			sent = true;
+			AnalyticsDataCollector.instance.Send(1);
+		}
 	}
 
 	void runBeside(StateNode node){

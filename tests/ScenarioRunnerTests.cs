@@ -285,6 +285,32 @@ public class ScenarioRunnerTests
 	}
 
 	[Fact]
+	public void PlayingToTheEndWithDataOnPostsTheSessionRecord()
+	{
+		string served = Path.Combine(Path.GetTempPath(), "served-" + System.Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(served);
+		using (var server = AssetServer.Start(served, 0))
+		using (var run = Run(new[] { "score:Int:0" }, ("Main", new Dictionary<string, object>[0], new[] { "1|dialogue|2|content=Ready",
+			"2|variable|3|owner={score}|newValue=5", "3|end|-1" })))
+		{
+			run.GameType("UnityEngine.WWW").GetField("HostMap").SetValue(null, "analytics.example=" + server.Url);
+			Click(run);
+			run.Do("click SceneCanvas/SharedNav/TopBar/DataToggle");
+			run.Do("click SceneCanvas/ScreenClick");
+			run.Do("wait 1");
+			string file = Directory.GetFiles(Path.Combine(served, "uploads")).Single();
+			Assert.Matches("default__Demo__[a-z0-9]+\\.json$", file);
+			using (JsonDocument record = JsonDocument.Parse(File.ReadAllText(file)))
+			{
+				Assert.Equal("Main", record.RootElement.GetProperty("scenes")[0].GetProperty("scene_name").GetString());
+				Assert.Contains("\"5\"", record.RootElement.GetProperty("variable_values").ToString());
+				Assert.Equal(1, record.RootElement.GetProperty("was_completed").GetInt32());
+			}
+		}
+		Directory.Delete(served, true);
+	}
+
+	[Fact]
 	public void DataToggleAndNavBarLeaveTheRunner()
 	{
 		using (var run = Play(None, ("Main", new Dictionary<string, object>[0], new[] { "1|dialogue|-1|content=Hello" })))

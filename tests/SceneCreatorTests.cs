@@ -173,17 +173,159 @@ public class SceneCreatorTests
 			run.Do("press " + Frame + "Side0");
 			run.Do("mouse 700 400");
 			run.Do("mouseup 0");
-			Assert.Equal("x", Size(O(run, "Sign")) + " " + Pos(O(run, "Sign")) + " " + size.x);
+			Assert.Equal((float)size.y, (float)O(run, "Sign").myFC.getSizeDelta().y, 3);
+			Assert.True(O(run, "Sign").myFC.getSizeDelta().x > 300f);
 
 			// The handle turns the object; with Shift in steps of 22.5 degrees.
 			run.Do("click Canvas/SceneBack");
 			run.Do("click " + Scene + "Health");
 			run.Do("press " + Frame + "Rotate");
 			run.Do("hold LeftShift");
-			run.Do("mouse 600 300");
+			run.Do("mouse 610 300");
 			run.Do("mouseup 0");
 			run.Do("release LeftShift");
-			Assert.Equal(0f, Angle(O(run, "Health")));
+			Assert.Equal(45f, Angle(O(run, "Health")), 3);
+			Assert.Equal("", run.Errors);
+		}
+	}
+
+	[Fact]
+	public void RightClickMenuToolbarAndKeysArrangeCopyAndDelete()
+	{
+		using (var run = Room())
+		{
+			const string Menu = "Canvas/RightClickBox/";
+			run.Do("rightclick " + Scene + "Health");
+			run.Do("click " + Menu + "horizontalHit");
+			Assert.Equal(-1f, (float)O(run, "Health").transform.localScale.x);
+			run.Do("rightclick " + Scene + "Health");
+			run.Do("click " + Menu + "rotate90cwHit");
+			Assert.Equal(270f, Angle(O(run, "Health")), 3);
+			run.Do("rightclick " + Scene + "Health");
+			run.Do("click " + Menu + "rotate180Hit");
+			Assert.Equal(90f, Angle(O(run, "Health")), 3);
+			Assert.DoesNotContain("RightClickBox", run.Look());
+
+			run.Do("click Canvas/Toolbar/moveToBack");
+			Assert.Equal("Background,Health,Table,Cup,Sign,Board", Names(run));
+			run.Do("click Canvas/Toolbar/moveForward");
+			Assert.Equal("Background,Table,Cup,Health,Sign,Board", Names(run));
+			run.Do("click Canvas/Toolbar/moveToFront");
+			run.Do("click Canvas/Toolbar/moveBackward");
+			Assert.Equal("Background,Table,Cup,Sign,Health,Board", Names(run));
+
+			run.Do("hold LeftControl");
+			run.Do("key C");
+			run.Do("key V");
+			run.Do("release LeftControl");
+			Assert.Equal("Health(1)", Selected(run));
+			Assert.Equal("-200,40", Size(O(run, "Health(1)")));
+			run.Do("rightclick " + Scene + "Health(1)");
+			run.Do("click " + Menu + "duplicateHit");
+			Assert.Equal("Health(1)(1)", Selected(run));
+			run.Do("key Delete");
+			run.Do("rightclick " + Scene + "Health(1)");
+			run.Do("click " + Menu + "deleteHit");
+			run.Do("click " + Scene + "Background");
+			run.Do("key Backspace");
+			Assert.Equal("Background,Table,Cup,Sign,Health,Board", Names(run));
+			Assert.Equal("", run.Errors);
+		}
+	}
+
+	[Fact]
+	public void LayerPanelSelectsRenamesTogglesEditsAndDragsLines()
+	{
+		const string MoveTable = "{\"0\":{\"type\":\"action\",\"index\":\"0\",\"next\":\"-1\",\"actionTarget\":\"Table\",\"actionName\":\"MoveTo\"}}";
+		using (var run = new GameRun(root => { Demo(root); File.WriteAllText(Path.Combine(root, "Assets/StreamingAssets/NewProjectSystem/00_Demo/01_Room.json"),
+			File.ReadAllText(Path.Combine(root, "Assets/StreamingAssets/NewProjectSystem/00_Demo/01_Room.json")).Replace("\"dictNodes\": {}", "\"dictNodes\": " + MoveTable)); }, "sceneCreator"))
+		{
+			Assert.Contains(Lines + "[5]/Object/NameField: input: Board", run.Look());
+			run.Do("click " + Lines + "[1]/Object");
+			Assert.Equal("Table", Selected(run));
+			run.Do("type " + Lines + "[1]/Object/NameField Sign");
+			Assert.Equal("Sign(1)", O(run, "Cup").myParentName);
+			run.Do("hold LeftShift");
+			run.Do("click " + Lines + "[3]/Object");
+			run.Do("release LeftShift");
+			run.Do("click " + Lines + "[1]/Object/VisibilityToggle");
+			run.Do("click " + Lines + "[3]/Object/LockedToggle");
+			Assert.False(O(run, "Sign(1)").gameObject.activeSelf || O(run, "Sign").gameObject.activeSelf);
+			Assert.True(O(run, "Sign(1)").myFC.getLocked() && O(run, "Sign").myFC.getLocked());
+
+			run.Do("click " + Lines + "[4]/Object/VarButton");
+			Assert.Contains(Lines + "[14]/Variable/Name: value", run.Look());
+			run.Do("type " + Lines + "[5]/Variable/ValueField 50");
+			Assert.Equal("50,-200", Pos(O(run, "Health")));
+			run.Do("click " + Lines + "[4]/Object/VarButton");
+
+			// A line dropped on a row makes its object that row's child; dropped above the rows, it goes to the back.
+			// (Nothing lays the lines out: they keep the place SetParent gives them, all at screen height 0.)
+			run.Do("press " + Lines + "[2]/Object");
+			run.Do("mouse 1180 0");
+			run.Do("mouseup 0");
+			Assert.Equal("Board", O(run, "Cup").transform.parent.name);
+			run.Do("press " + Lines + "[5]/Object");
+			run.Do("mouse 1180 200");
+			run.Do("mouseup 0");
+			Assert.Equal("Background,Cup,Sign(1),Sign,Health,Board", Names(run));
+			Assert.Equal("", O(run, "Cup").myParentName);
+
+			run.Do("key Escape");
+			Assert.Contains("\"actionTarget\": \"Sign(1)\"", Saved(run, "01_Room.json"));
+			Assert.Equal("", run.Errors);
+		}
+	}
+
+	[Fact]
+	public void SavesAMinuteAfterAChangeAndOnLeavingWithAThumbnail()
+	{
+		using (var run = Room())
+		{
+			run.Do("click " + Book + "AssetsTab");
+			run.Do("click " + Palette + "[0]/Chair");
+			run.Do("key LeftArrow");
+			run.Do("wait 59");
+			Assert.DoesNotContain("\"name\": \"Chair\"", Saved(run, "01_Room.json"));
+			run.Do("wait 2");
+			Assert.Contains("\"name\": \"Chair\"", Saved(run, "01_Room.json"));
+			Assert.False(File.Exists(run.Data("StreamingAssets/NewProjectSystem/00_Demo/01_Room.png")));
+			run.Do("key Escape");
+			run.Do("wait 0.1");
+			Assert.StartsWith("scene: projectScreen", run.Look());
+			byte[] png = File.ReadAllBytes(run.Data("StreamingAssets/NewProjectSystem/00_Demo/01_Room.png"));
+			Assert.Equal("320x180", (png[18] * 256 + png[19]) + "x" + (png[22] * 256 + png[23]));
+			Assert.Contains("SceneButton(Clone)[0]/CustomSceneThumbnail", run.Look());
+			run.Do("click Canvas/ScrollView/ButtonHolder/SceneButton(Clone)[0]/LayoutButton");
+			Assert.Equal("-1,0", Pos(O(run, "Chair")));
+			Assert.Equal("Background,Table,Cup,Sign,Health,Board,Chair", Names(run));
+			Assert.Equal("", run.Errors);
+		}
+	}
+
+	[Fact]
+	public void NavBarLeadsToTheOtherScreensAndScenes()
+	{
+		using (var run = Room())
+		{
+			const string Nav = "Canvas/SharedNav/", Picker = Nav + "BottomBar/ScenePicker/Holder/ScenePickerAtom(Clone)";
+			string look = run.Look();
+			Assert.Contains(Picker + "[0]/Title: Room", look);
+			Assert.Contains(Picker + "[1]/Title: Hall", look);
+			run.Do("click " + Book + "AssetsTab");
+			run.Do("click " + Palette + "[0]/Chair");
+			run.Do("click " + Picker + "[1]");
+			run.Do("wait 0.1");
+			Assert.Contains("\"name\": \"Chair\"", Saved(run, "01_Room.json"));
+			Assert.Equal("Hall", run.Get(run.Instance("GameControl"), "sceneName"));
+			Assert.Equal("Background", Names(run));
+			foreach (var (button, scene) in new[] { ("ScriptButton", "scriptor"), ("LayoutButton", "sceneCreator"), ("PlayButton", "ScenarioRunner") })
+			{
+				run.Do("click " + Nav + "TopBar/" + button);
+				Assert.StartsWith("scene: " + scene, run.Look());
+				run.Do("wait 0.5");
+				if (scene != "ScenarioRunner") run.Do("click " + (scene == "scriptor" ? "Canvas/SharedNav/TopBar/LayoutButton" : Nav + "TopBar/LayoutButton"));
+			}
 			Assert.Equal("", run.Errors);
 		}
 	}

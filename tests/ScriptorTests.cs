@@ -135,7 +135,7 @@ public class ScriptorTests
 	[Fact]
 	public void ConnectsByDraggingAndDisconnectsByADoubleClickOrAReleaseOnNothing()
 	{
-		using (var run = Open(Node(0, "action", 200, 650, ",\"next\":\"1\""), Node(1, "dialogue", 600, 650)))
+		using (var run = Open(Node(0, "action", 200, 650, ",\"next\":\"1\""), Node(1, "dialogue", 600, 650), Node(2, "event", 600, 300)))
 		{
 			dynamic start = Stickers(run)[0].myStateNode;
 			Do(run, "wait 0.5", "click Canvas/MoveTransform/LineHolder/Line(Clone)", "click Canvas/MoveTransform/LineHolder/Line(Clone)");
@@ -145,6 +145,10 @@ public class ScriptorTests
 			Assert.Equal(1, start.next);
 			Assert.Equal(1, Lines(run));
 			Do(run, "press " + H + "Start/OutputNode", "mouseup 0");
+			Assert.Equal(-1, start.next);
+			Assert.Equal(0, Lines(run));
+			// An event sticker is never a target.
+			Do(run, "press " + H + "Start/OutputNode", "mouse 600 280", "mouseup 0");
 			Assert.Equal(-1, start.next);
 			Assert.Equal(0, Lines(run));
 			Assert.Equal("", run.Errors);

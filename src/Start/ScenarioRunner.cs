@@ -8,7 +8,9 @@ public static partial class Program {
 	// starts. SceneCanvas holds the full-screen click, the scene's objects (SceneHolder), the dialog box, GameEnd and the
 	// nav bar.
 	static void ScenarioRunner(){
-		GameControlObject();
+		GameControl gc = GameControlObject();
+		// The in-game menu is on the persistent GameControl object: the one kept from an earlier scene, if any.
+		InGameMenuControl menu = (GameControl.instance != null ? GameControl.instance : gc).inGameMenu;
 		Events();
 		RectTransform canvas = Canvas("SceneCanvas");
 		DialogBox db = canvas.gameObject.AddComponent<DialogBox>();
@@ -36,6 +38,13 @@ public static partial class Program {
 		db.defaultInputText.SetActive(false);
 		db.defaultInputButton.SetActive(false);
 		Btn("MenuButton", canvas, db, "toMenuHit", "Menu");
+		Btn("InGameMenuButton", canvas, menu, "showIt", "Pause");
+		Button muteButton = Btn("MuteButton", canvas, null, null);
+		MuteButtonControl mute = muteButton.gameObject.AddComponent<MuteButtonControl>();
+		mute.theImage = muteButton.GetComponent<Image>();
+		mute.muteSprite = Placeholder("Muted");
+		mute.unmuteSprite = Placeholder("Unmuted");
+		muteButton.onClick.AddPersistentListener(mute, "hitIt");
 
 		GameObject end = Obj("GameEnd", canvas);
 		Label("Text", end.transform, "The End");

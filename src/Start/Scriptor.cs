@@ -44,8 +44,6 @@ public static partial class Program {
 		sm.selectedStickers = new List<StickerControl>();
 		sm.inputFieldsToCheck = new List<InputFieldLengthModifier>();
 		sm.stickersToCheck = new List<StickerControl>();
-		sm.textFieldForTest = Label("TestText", canvas);
-		sm.textFieldForTest.gameObject.SetActive(false);
 
 		ScriptorDrag drag = background.AddComponent<ScriptorDrag>();
 		drag.sm = sm;

@@ -95,7 +95,7 @@ public class iTween : MonoBehaviour
 	static void Send(GameObject target, string method, object arg)
 	{
 		foreach (MonoBehaviour mb in target.GetComponents<MonoBehaviour>())
-			if (mb.GetType().GetMethod(method, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic) != null) Player.CallMethod(mb, method, arg);
+			if (Array.Exists(mb.GetType().GetMethods(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic), m => m.Name == method)) Player.CallMethod(mb, method, arg);
 	}
 }
 
