@@ -88,6 +88,27 @@ public class ProjectScreenTests
 	}
 
 	[Fact]
+	public void GlobalVariablesAreAddedEditedAndDeleted()
+	{
+		using (var run = new GameRun(root => GameRun.WriteProject(root, "00_Alpha", "Alpha", "", "{\"name\":\"score\",\"value\":\"1\",\"type\":\"Int\",\"kind\":\"Independent\"}"), "projectScreen"))
+		{
+			const string V = "Canvas/VariablePanel/";
+			run.Do("click " + V + "Buttons/AddVariableButton");
+			run.Do("type " + V + "VariableEditor/NameInput lives");
+			run.Do("choose " + V + "VariableEditor/TypeDropdown 1");
+			run.Do("type " + V + "VariableEditor/ValueInput 3");
+			run.Do("click " + V + "VariableEditor/SubmitButton");
+			Assert.Contains("{\"name\":\"lives\",\"value\":\"3\",\"type\":\"Int\"", Read(run, "00_Alpha/00_Alpha.json"));
+			Assert.Contains("LayerLine(Clone)[1]/GlobalVar/Name: lives", run.Look());
+			run.Do("click " + V + "ScrollView/AtomHolder/LayerLine(Clone)[1]");
+			run.Do("key Delete");
+			Assert.DoesNotContain("lives", Read(run, "00_Alpha/00_Alpha.json"));
+			Assert.Contains("score", Read(run, "00_Alpha/00_Alpha.json"));
+			Assert.Equal("", run.Errors);
+		}
+	}
+
+	[Fact]
 	public void ProjectsOnDiskLoadRenumberedWithTitles()
 	{
 		using (var run = new GameRun(root =>

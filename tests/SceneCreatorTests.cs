@@ -148,6 +148,7 @@ public class SceneCreatorTests
 			Assert.Equal("Table,Sign", Selected(run));
 			run.Do("wait 0.3");
 			run.Do("press " + Scene + "Table");
+			Assert.Contains("Canvas/Coordinates/Text: (x = 100, y = 50)", run.Look());
 			run.Do("mouse 740 385");
 			run.Do("mouseup 0");
 			run.Do("key RightArrow");
@@ -326,6 +327,29 @@ public class SceneCreatorTests
 				run.Do("wait 0.5");
 				if (scene != "ScenarioRunner") run.Do("click " + (scene == "scriptor" ? "Canvas/SharedNav/TopBar/LayoutButton" : Nav + "TopBar/LayoutButton"));
 			}
+			Assert.Equal("", run.Errors);
+		}
+	}
+
+	[Fact]
+	public void TheTagsCsvKeepsItsRowsOverStarts()
+	{
+		using (var run = new GameRun(root => { Demo(root); File.WriteAllText(Path.Combine(root, "Assets/StreamingAssets/ObjectTags.csv"), "name,tags\r\nChair,Objects\r\n"); }, "sceneCreator"))
+		{
+			run.Do("click Canvas/SharedNav/TopBar/LayoutButton");
+			Assert.Equal("name,tags\nChair,Objects\n", File.ReadAllText(run.Data("StreamingAssets/ObjectTags.csv")));
+		}
+	}
+
+	[Fact]
+	public void PastedChildrenKnowTheirParents()
+	{
+		using (var run = Room())
+		{
+			run.Do("click " + Lines + "[2]/Object");
+			run.Do("click Canvas/Toolbar/copyHit");
+			run.Do("click Canvas/Toolbar/pasteHit");
+			Assert.Equal("Table", ((IEnumerable)O(run, "Cup(1)").parentList).Cast<dynamic>().Single().name);
 			Assert.Equal("", run.Errors);
 		}
 	}
