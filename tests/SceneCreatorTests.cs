@@ -20,7 +20,7 @@ public class SceneCreatorTests
 	{
 		string room = GameRun.Scene("Room").Replace("\"furniture\": []", "\"furniture\": [" + string.Join(",",
 			F("Background", "Background1", "Object", 0, 0, 960, 540, ",\"locked\":true"),
-			F("Table", "Table", "Object", 100, 50, 200, 100, ",\"rotation\":30"),
+			F("Table", "Table", "Object", 100, 50, 200, 100, ",\"rotation\":30").Replace("\"FFFFFF\"", "\"FF0000\""),
 			F("Cup", "Chair", "Object", 10, 20, 50, 50, ",\"parentName\":\"Table\"").Replace("\"visible\":true", "\"visible\":false"),
 			F("Sign", "", "Text", -200, 100, 300, 60, ",\"text\":\"Hello\",\"fontSize\":30"),
 			F("Health", "MeterBar", "Meter", 0, -200, 200, 40, ",\"value\":70"),
@@ -47,6 +47,7 @@ public class SceneCreatorTests
 			Assert.Equal("100,50", Pos(O(run, "Table")));
 			Assert.Equal("200,100", Size(O(run, "Table")));
 			Assert.Equal(30f, Angle(O(run, "Table")), 3);
+			Assert.Equal("FF0000", O(run, "Table").getColor());
 			Assert.Equal("Table", O(run, "Cup").transform.parent.name);
 			Assert.False(O(run, "Cup").gameObject.activeSelf);
 			Assert.True(O(run, "Board").myFC.getLocked());

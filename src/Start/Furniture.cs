@@ -28,10 +28,9 @@ public static partial class Program {
 		oc.myObjectType = type;
 		oc.myImage = go.AddComponent<Image>();
 		go.AddComponent<Outline>().enabled = false;
-		EventTrigger trigger = go.AddComponent<EventTrigger>();
-		Entry(trigger, EventTriggerType.PointerDown, fc, "hitMain");
-		Entry(trigger, EventTriggerType.PointerEnter, fc, "hoverMain");
-		Entry(trigger, EventTriggerType.PointerClick, fc, "clickedMain");
+		On(go, EventTriggerType.PointerDown, fc, "hitMain");
+		On(go, EventTriggerType.PointerEnter, fc, "hoverMain");
+		On(go, EventTriggerType.PointerClick, fc, "clickedMain");
 		if (type == ObjectControl.ObjectType.Meter) {
 			oc.myMeterImage = Add<Image>("Meter", go.transform);
 			oc.myMeterImage.type = Image.Type.Filled;
@@ -42,12 +41,5 @@ public static partial class Program {
 			oc.myInputField.onEndEdit.AddPersistentListener(oc, "endEditInputField");
 			oc.myInputField.gameObject.SetActive(false);
 		}
-	}
-
-	static void Entry(EventTrigger trigger, EventTriggerType id, Object target, string method){
-		EventTrigger.Entry e = new EventTrigger.Entry();
-		e.eventID = id;
-		e.callback.AddPersistentListener(target, method);
-		trigger.triggers.Add(e);
 	}
 }

@@ -70,6 +70,19 @@ public static partial class Program {
 		return f;
 	}
 
+	// An EventTrigger entry on go that calls target's method (with a fixed argument when one is given).
+	static void On(GameObject go, EventTriggerType type, UnityEngine.Object target, string method, object arg = null){
+		EventTrigger trigger = go.GetComponent<EventTrigger>() ?? go.AddComponent<EventTrigger>();
+		EventTrigger.Entry entry = new EventTrigger.Entry();
+		entry.eventID = type;
+		if (arg == null) {
+			entry.callback.AddPersistentListener(target, method);
+		} else {
+			entry.callback.AddPersistentListener(target, method, arg);
+		}
+		trigger.triggers.Add(entry);
+	}
+
 	static RectTransform Canvas(string name){
 		GameObject go = Obj(name, null);
 		go.AddComponent<Canvas>();

@@ -66,14 +66,6 @@ public static partial class Program {
 		return nvpc;
 	}
 
-	static void OnPointer(GameObject go, EventTriggerType type, Object target, string method){
-		EventTrigger trigger = go.GetComponent<EventTrigger>() ?? go.AddComponent<EventTrigger>();
-		EventTrigger.Entry entry = new EventTrigger.Entry();
-		entry.eventID = type;
-		entry.callback.AddPersistentListener(target, method);
-		trigger.triggers.Add(entry);
-	}
-
 	static void ProjectScreenPrefabs(){
 		Player.AddPrefab("UI/SceneButton", () => SceneButton(true));
 		Player.AddPrefab("UI/NewSceneButton", () => SceneButton(false));
@@ -92,7 +84,7 @@ public static partial class Program {
 			Label("Label", go.transform, "New Scene");
 			return;
 		}
-		OnPointer(go, EventTriggerType.PointerDown, sbc, "highlightMe");
+		On(go, EventTriggerType.PointerDown, sbc, "highlightMe");
 		sbc.titleText = Label("TitleText", go.transform);
 		sbc.lastEditedText = Label("LastEditedText", go.transform);
 		sbc.sceneImage = Add<Image>("SceneImage", go.transform);

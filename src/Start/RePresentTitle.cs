@@ -20,15 +20,15 @@ public static partial class Program {
 		title.startSprite = Placeholder("Start");
 		title.startSpriteHover = Placeholder("StartHover");
 		title.startImage.sprite = title.startSprite;
-		OnPointer(start.gameObject, EventTriggerType.PointerEnter, title, "OnStartHover");
-		OnPointer(start.gameObject, EventTriggerType.PointerExit, title, "OnStartHoverEnd");
+		On(start.gameObject, EventTriggerType.PointerEnter, title, "OnStartHover");
+		On(start.gameObject, EventTriggerType.PointerExit, title, "OnStartHoverEnd");
 		Button credits = Btn("CreditsButton", title.mainPanel.transform, title, "OnCreditsOpen");
 		title.creditsImage = credits.GetComponent<Image>();
 		title.creditsSprite = Placeholder("Credits");
 		title.creditsSpriteHover = Placeholder("CreditsHover");
 		title.creditsImage.sprite = title.creditsSprite;
-		OnPointer(credits.gameObject, EventTriggerType.PointerEnter, title, "OnCreditsHover");
-		OnPointer(credits.gameObject, EventTriggerType.PointerExit, title, "OnCreditsHoverEnd");
+		On(credits.gameObject, EventTriggerType.PointerEnter, title, "OnCreditsHover");
+		On(credits.gameObject, EventTriggerType.PointerExit, title, "OnCreditsHoverEnd");
 
 		title.creditsPanel = Obj("CreditsPanel", canvas);
 		title.creditsPanelImage = title.creditsPanel.AddComponent<Image>();

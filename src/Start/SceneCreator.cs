@@ -199,18 +199,6 @@ public static partial class Program {
 		return rt;
 	}
 
-	static void On(GameObject go, EventTriggerType type, Object target, string method, object arg = null){
-		EventTrigger trigger = go.GetComponent<EventTrigger>() ?? go.AddComponent<EventTrigger>();
-		EventTrigger.Entry entry = new EventTrigger.Entry();
-		entry.eventID = type;
-		if (arg == null) {
-			entry.callback.AddPersistentListener(target, method);
-		} else {
-			entry.callback.AddPersistentListener(target, method, arg);
-		}
-		trigger.triggers.Add(entry);
-	}
-
 	static void SceneCreatorPrefabs(){
 		Player.AddPrefab("Designer_2017/ScenePickerAtom", () => {
 			Button b = Btn("ScenePickerAtom", null, null, null);

@@ -49,7 +49,7 @@ public static partial class Program {
 		drag.sm = sm;
 		drag.moveTransform = move;
 		drag.selectBox = selectBox;
-		OnPointer(background, EventTriggerType.PointerDown, drag, "mouseDown");
+		On(background, EventTriggerType.PointerDown, drag, "mouseDown");
 		background.AddComponent<ClearHighlights>().sm = sm;
 		sm.scriptorDrag = drag;
 		RectTransform zoom = (RectTransform)Obj("Zoom", canvas).transform;
@@ -58,11 +58,11 @@ public static partial class Program {
 		drag.zoomSlider.maxValue = 2f;
 		drag.zoomSlider.onValueChanged.AddPersistentListener(drag, "setScaleFromSlider", drag.zoomSlider);
 		GameObject zoomIn = Btn("ZoomIn", zoom, null, null, "+").gameObject;
-		OnPointer(zoomIn, EventTriggerType.PointerDown, drag, "pressedZoomIn");
-		OnPointer(zoomIn, EventTriggerType.PointerUp, drag, "releasedZoomIn");
+		On(zoomIn, EventTriggerType.PointerDown, drag, "pressedZoomIn");
+		On(zoomIn, EventTriggerType.PointerUp, drag, "releasedZoomIn");
 		GameObject zoomOut = Btn("ZoomOut", zoom, null, null, "-").gameObject;
-		OnPointer(zoomOut, EventTriggerType.PointerDown, drag, "pressedZoomOut");
-		OnPointer(zoomOut, EventTriggerType.PointerUp, drag, "releasedZoomOut");
+		On(zoomOut, EventTriggerType.PointerDown, drag, "pressedZoomOut");
+		On(zoomOut, EventTriggerType.PointerUp, drag, "releasedZoomOut");
 
 		PopupStickerManager popup = Add<PopupStickerManager>("PopupSticker", canvas);
 		popup.sm = sm;
@@ -147,15 +147,15 @@ public static partial class Program {
 			dn.myRT.sizeDelta = new Vector2(16f, 16f);
 			dn.myImage = dn.gameObject.AddComponent<Image>();
 			dn.gameObject.AddComponent<SelectParentSticker>();
-			OnPointer(dn.gameObject, EventTriggerType.PointerDown, dn, "mouseDown");
+			On(dn.gameObject, EventTriggerType.PointerDown, dn, "mouseDown");
 		});
 		Player.AddPrefab("Stickers/Components/Line", () => {
 			LineControl lc = Add<LineControl>("Line", null);
 			lc.myRT = (RectTransform)lc.transform;
 			lc.myImage = lc.gameObject.AddComponent<Image>();
-			OnPointer(lc.gameObject, EventTriggerType.PointerEnter, lc, "pointerHovered");
-			OnPointer(lc.gameObject, EventTriggerType.PointerExit, lc, "pointerUnhovered");
-			OnPointer(lc.gameObject, EventTriggerType.PointerClick, lc, "pointerClick");
+			On(lc.gameObject, EventTriggerType.PointerEnter, lc, "pointerHovered");
+			On(lc.gameObject, EventTriggerType.PointerExit, lc, "pointerUnhovered");
+			On(lc.gameObject, EventTriggerType.PointerClick, lc, "pointerClick");
 		});
 		Player.AddPrefab("Velnefen_2017/StartAnimation", () => {
 			StartAnimationControl sac = Add<StartAnimationControl>("StartAnimation", null);
@@ -188,7 +188,7 @@ public static partial class Program {
 		sc.stickerBox.sizeDelta = new Vector2(250f, 60f);
 		sc.stickerBox.anchoredPosition = new Vector2(0f, 40f);
 		sc.gameObject.AddComponent<Image>();
-		OnPointer(sc.gameObject, EventTriggerType.PointerDown, sc, "selectMeFromDrag");
+		On(sc.gameObject, EventTriggerType.PointerDown, sc, "selectMeFromDrag");
 		sc.topBarImg = Add<Image>("TopBar", sc.transform);
 		sc.topBarImg.rectTransform.anchoredPosition = new Vector2(0f, -15f);
 		sc.titleText = Label("Title", sc.topBarImg.transform);
@@ -228,8 +228,8 @@ public static partial class Program {
 		lpa.sideLines = Obj("SideLines", go.transform);
 
 		lpa.objGO = Obj("Object", go.transform);
-		OnPointer(lpa.objGO, EventTriggerType.PointerDown, lpa, "pointerDown");
-		OnPointer(lpa.objGO, EventTriggerType.PointerExit, lpa, "pointerExit");
+		On(lpa.objGO, EventTriggerType.PointerDown, lpa, "pointerDown");
+		On(lpa.objGO, EventTriggerType.PointerExit, lpa, "pointerExit");
 		lpa.nameField = Field("NameField", lpa.objGO.transform);
 		lpa.nameFieldImage = lpa.nameField.GetComponent<Image>();
 		lpa.nameField.onEndEdit.AddPersistentListener(lpa, "endEdit");
@@ -252,8 +252,8 @@ public static partial class Program {
 		lpa.upDownArrow = Add<Image>("Arrow", lpa.dropdownGO.transform);
 
 		lpa.globalVarGO = Obj("GlobalVar", go.transform);
-		OnPointer(lpa.globalVarGO, EventTriggerType.PointerDown, lpa, "clickedGlobalVar");
-		OnPointer(lpa.globalVarGO, EventTriggerType.PointerExit, lpa, "pointerExit");
+		On(lpa.globalVarGO, EventTriggerType.PointerDown, lpa, "clickedGlobalVar");
+		On(lpa.globalVarGO, EventTriggerType.PointerExit, lpa, "pointerExit");
 		lpa.globalVarText = Label("Name", lpa.globalVarGO.transform);
 		lpa.globalValueText = Label("Value", lpa.globalVarGO.transform);
 
