@@ -3,13 +3,14 @@ using Xunit;
 // The game front end: its title, the state choice, the in-game menu, the end panel, the mute button, "reset".
 public class FrontEndTests
 {
-	static GameRun Title() { return new GameRun(null, "RePresentTitle", true); }
+	// A project that sorts before the shipped state: picking the state must not play it.
+	static GameRun Title() { return new GameRun(root => GameRun.WriteProject(root, "00_Alpha", "Alpha", "Intro", null, "01_Intro", GameRun.Scene("Intro")), "RePresentTitle", true); }
 
 	static void PlayConnecticut(GameRun run)
 	{
 		run.Do("click Canvas/MainPanel/StartButton");
 		run.Do("click Canvas/StateSelectPanel/ConnecticutButton");
-		run.Do("wait 2");
+		run.Do("wait 3");
 	}
 
 	[Fact]
@@ -29,7 +30,9 @@ public class FrontEndTests
 			Assert.Contains("Canvas/CreditsPanel/CreditsText: Credits", look);
 			run.Do("click Canvas/CreditsPanel/CloseButton");
 			run.Do("wait 0.5");
-			Assert.DoesNotContain("CreditsPanel", run.Look());
+			look = run.Look();
+			Assert.DoesNotContain("CreditsPanel", look);
+			Assert.Contains("CreditsButton: image: Credits\n", look);
 			run.Do("click Canvas/MainPanel/StartButton");
 			Assert.Contains("Canvas/StateSelectPanel/ConnecticutButton/Text: Connecticut", run.Look());
 			run.Do("click Canvas/StateSelectPanel/BackButton");
@@ -43,7 +46,10 @@ public class FrontEndTests
 	{
 		using (var run = Title())
 		{
-			PlayConnecticut(run);
+			run.Do("click Canvas/MainPanel/StartButton");
+			run.Do("click Canvas/StateSelectPanel/ConnecticutButton");
+			Assert.StartsWith("scene: RePresentTitle", run.Look());
+			run.Do("wait 3");
 			string look = run.Look();
 			Assert.StartsWith("scene: ScenarioRunner", look);
 			Assert.Contains("Welcome to Connecticut.", look);
@@ -64,6 +70,21 @@ public class FrontEndTests
 		}
 	}
 
+	// The runner reports each node it reaches: node 25 of the tutorial gives a negative tip, which comes first.
+	[Fact]
+	public void ANodeHitInTheTutorialGivesItsTip()
+	{
+		const string Nodes = "{\"0\":{\"type\":\"dialogue\",\"index\":\"0\",\"next\":\"25\",\"content\":\"Hi\"},\"25\":{\"type\":\"end\",\"index\":\"25\",\"next\":\"-1\"}}";
+		using (var run = new GameRun(root => GameRun.WriteProject(root, "00_Demo", "Demo", "0Tutorial 1", null, "01_Tutorial", GameRun.Scene("0Tutorial 1", Nodes))))
+		{
+			run.Do("click Canvas/ScrollView/ButtonHolder/ProjectButton(Clone)/PlayButton");
+			run.Do("wait 1");
+			run.Do("click SceneCanvas/ScreenClick");
+			Assert.Contains("GameControl/EndScenePanel/TipText: Here's a tip: you hit node 25", run.Look());
+			Assert.Equal("", run.Errors);
+		}
+	}
+
 	[Fact]
 	public void InGameMenuResumesAndGoesBackToTitleToContinueOrRestart()
 	{
@@ -76,6 +97,8 @@ public class FrontEndTests
 			Assert.DoesNotContain("InGameMenu/", run.Look());
 			run.Do("click SceneCanvas/ScreenClick");
 			run.Do("wait 4");
+			run.Do("click GameControl/EndScenePanel/NextButton");
+			Assert.DoesNotContain("EndScenePanel", run.Look());
 			run.Do("click SceneCanvas/InGameMenuButton");
 			run.Do("click GameControl/InGameMenu/MenuButton");
 			Assert.StartsWith("scene: RePresentTitle", run.Look());
@@ -93,7 +116,7 @@ public class FrontEndTests
 	}
 
 	[Fact]
-	public void MuteButtonTogglesMuteAndItsIcon()
+	public void MuteButtonTogglesMuteAndItsIconAndMenuButtonLeaves()
 	{
 		using (var run = Title())
 		{
@@ -104,6 +127,8 @@ public class FrontEndTests
 			run.Do("click SceneCanvas/MuteButton");
 			Assert.Contains("SceneCanvas/MuteButton: image: Unmuted", run.Look());
 			Assert.False((bool)run.GameType("SoundBox").GetField("isMuted").GetValue(null));
+			run.Do("click SceneCanvas/MenuButton");
+			Assert.StartsWith("scene: RePresentTitle", run.Look());
 		}
 	}
 

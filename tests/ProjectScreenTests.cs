@@ -100,10 +100,20 @@ public class ProjectScreenTests
 			run.Do("click " + V + "VariableEditor/SubmitButton");
 			Assert.Contains("{\"name\":\"lives\",\"value\":\"3\",\"type\":\"Int\"", Read(run, "00_Alpha/00_Alpha.json"));
 			Assert.Contains("LayerLine(Clone)[1]/GlobalVar/Name: lives", run.Look());
-			run.Do("click " + V + "ScrollView/AtomHolder/LayerLine(Clone)[1]");
+			run.Do("click " + V + "ScrollView/AtomHolder/LayerLine(Clone)[0]/GlobalVar");
+			run.Do("click " + V + "ScrollView/AtomHolder/LayerLine(Clone)[0]/GlobalVar");
+			run.Do("type " + V + "VariableEditor/ValueInput 7");
+			run.Do("click " + V + "VariableEditor/SubmitButton");
+			Assert.Contains("{\"name\":\"score\",\"value\":\"7\"", Read(run, "00_Alpha/00_Alpha.json"));
+			run.Do("click " + V + "ScrollView/AtomHolder/LayerLine(Clone)[1]/GlobalVar");
 			run.Do("key Delete");
 			Assert.DoesNotContain("lives", Read(run, "00_Alpha/00_Alpha.json"));
 			Assert.Contains("score", Read(run, "00_Alpha/00_Alpha.json"));
+			// The screen's delete button deletes the project through the confirm panel.
+			run.Do("click Canvas/DeleteButton");
+			run.Do("click Canvas/ConfirmPanel(Clone)/YesButton");
+			Assert.StartsWith("scene: titleScreen", run.Look());
+			Assert.False(Directory.Exists(Dir(run, "00_Alpha")));
 			Assert.Equal("", run.Errors);
 		}
 	}
@@ -111,10 +121,15 @@ public class ProjectScreenTests
 	[Fact]
 	public void ProjectsOnDiskLoadRenumberedWithTitles()
 	{
-		using (var run = new GameRun(root =>
+		using (var run = new GameRun(root => {
 			GameRun.WriteProject(root, "05_Alpha", "Alpha", "", "{\"name\":\"score\",\"value\":\"3\",\"type\":\"Int\",\"kind\":\"Independent\"}",
-				"03_Old", GameRun.Scene(null), "07_New", GameRun.Scene("New"))))
+				"03_Old", GameRun.Scene(null), "07_New", GameRun.Scene("New"));
+			// The first scene's thumbnail (a 1x1 PNG) shows on the project's button and moves with its scene.
+			File.WriteAllBytes(Path.Combine(root, "Assets/StreamingAssets/NewProjectSystem/05_Alpha/03_Old.png"), System.Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNkYPhfDwAChwGA60e6kgAAAABJRU5ErkJggg=="));
+		}))
 		{
+			Assert.Contains("ProjectButton(Clone)/CustomProjectThumbnail: image", run.Look());
+			Assert.True(File.Exists(Path.Combine(Dir(run, "00_Alpha"), "01_Old.png")));
 			Assert.Contains("TitleText: Alpha", run.Look());
 			Assert.Contains("\"title\": \"Old\"", Read(run, "00_Alpha/01_Old.json"));
 			Assert.True(File.Exists(Path.Combine(Dir(run, "00_Alpha"), "02_New.json")));

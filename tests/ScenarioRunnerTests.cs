@@ -294,15 +294,17 @@ public class ScenarioRunnerTests
 			"2|variable|3|owner={score}|newValue=5", "3|end|-1" })))
 		{
 			run.GameType("UnityEngine.WWW").GetField("HostMap").SetValue(null, "analytics.example=" + server.Url);
+			string session = (string)run.Get(run.Get(run.Instance("GameControl"), "analyticsData"), "session_id");
 			Click(run);
 			run.Do("click SceneCanvas/SharedNav/TopBar/DataToggle");
 			run.Do("click SceneCanvas/ScreenClick");
 			run.Do("wait 1");
 			string file = Directory.GetFiles(Path.Combine(served, "uploads")).Single();
-			Assert.Matches("default__Demo__[a-z0-9]+\\.json$", file);
+			Assert.EndsWith("default__Demo__" + session + ".json", file);
 			using (JsonDocument record = JsonDocument.Parse(File.ReadAllText(file)))
 			{
 				Assert.Equal("Main", record.RootElement.GetProperty("scenes")[0].GetProperty("scene_name").GetString());
+				Assert.Contains("\"5\"", record.RootElement.GetProperty("scenes")[0].GetProperty("variables_set").ToString());
 				Assert.Contains("\"5\"", record.RootElement.GetProperty("variable_values").ToString());
 				Assert.Equal(1, record.RootElement.GetProperty("was_completed").GetInt32());
 			}

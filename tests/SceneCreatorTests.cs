@@ -231,6 +231,12 @@ public class SceneCreatorTests
 			run.Do("click " + Scene + "Background");
 			run.Do("key Backspace");
 			Assert.Equal("Background,Table,Cup,Sign,Health,Board", Names(run));
+			run.Do("rightclick " + Scene + "Table");
+			run.Do("click " + Menu + "verticalHit");
+			run.Do("rightclick " + Scene + "Table");
+			run.Do("click " + Menu + "rotate90ccwHit");
+			Assert.Equal(-1f, (float)O(run, "Table").transform.localScale.y);
+			Assert.Equal(120f, Angle(O(run, "Table")), 3);
 			Assert.Equal("", run.Errors);
 		}
 	}

@@ -37,6 +37,8 @@ public class ScriptorTests
 	}
 	static dynamic Find(GameRun run, string path) { return GameRun.Call(run.Player, "Find", path); }
 	static dynamic Stickers(GameRun run) { return run.Get(run.Instance("StickerManager"), "stickers"); }
+	// A connector's blue: 0 when it is linked (yellow), 1 when empty (white).
+	static string Blues(GameRun run, params string[] nodes) { return string.Join(",", Array.ConvertAll(nodes, n => (string)(Find(run, H + n).GetComponent(run.GameType("UnityEngine.UI.Image")).color.b + ""))); }
 	static void Do(GameRun run, params string[] commands) { foreach (string c in commands) run.Do(c); }
 
 	static int Lines(GameRun run)
@@ -70,7 +72,8 @@ public class ScriptorTests
 		using (var run = Open(Node(0, "action", 200, 650)))
 		{
 			Assert.NotNull(Find(run, H + "Start/OutputNode/StartAnimation(Clone)"));
-			foreach (string kind in new[] { "Dialogue", "Action", "Choice", "If", "Variable", "Sound", "End", "Event", "CustomFunction", "CallFunction" })
+			Do(run, "wait 0.5", "rightclick Canvas/Background", "click Canvas/PopupSticker/DialogueButton");
+			foreach (string kind in new[] { "Action", "Choice", "If", "Variable", "Sound", "End", "Event", "CustomFunction", "CallFunction" })
 				Do(run, "wait 0.5", "click Canvas/Background", "click Canvas/Background", "click Canvas/PopupSticker/" + kind + "Button");
 			string look = run.Look();
 			foreach (string title in new[] { "Dialogue", "Action", "Player Choice", "Branch", "Set Variable", "Sound", "End Scene", "Event", "Make Function", "Call Function" })
@@ -133,7 +136,7 @@ public class ScriptorTests
 	}
 
 	[Fact]
-	public void ConnectsByDraggingAndDisconnectsByADoubleClickOrAReleaseOnNothing()
+	public void ConnectsByDraggingAndDisconnectsByADoubleOrRightClickOrAReleaseOnNothing()
 	{
 		using (var run = Open(Node(0, "action", 200, 650, ",\"next\":\"1\""), Node(1, "dialogue", 600, 650), Node(2, "event", 600, 300)))
 		{
@@ -144,7 +147,12 @@ public class ScriptorTests
 			Do(run, "press " + H + "Start/OutputNode", "mouse 600 600", "mouseup 0");
 			Assert.Equal(1, start.next);
 			Assert.Equal(1, Lines(run));
-			Do(run, "press " + H + "Start/OutputNode", "mouseup 0");
+			Assert.Equal("0,0", Blues(run, "Start/OutputNode", "Dialogue/InputNode"));
+			Do(run, "rightclick Canvas/MoveTransform/LineHolder/Line(Clone)");
+			Assert.Equal(-1, start.next);
+			Assert.Equal(0, Lines(run));
+			Assert.Equal("1,1", Blues(run, "Start/OutputNode", "Dialogue/InputNode"));
+			Do(run, "press " + H + "Start/OutputNode", "mouse 600 600", "mouseup 0", "press " + H + "Start/OutputNode", "mouseup 0");
 			Assert.Equal(-1, start.next);
 			Assert.Equal(0, Lines(run));
 			// An event sticker is never a target.

@@ -36,6 +36,7 @@ public class TitleScreenTests
 			look = run.Look();
 			Assert.Contains("ProjectButton(Clone)[0]/TitleText: New Project 1", look);
 			Assert.Contains("ProjectButton(Clone)[1]/TitleText: New Project", look);
+			Assert.Contains("ProjectButton(Clone)[1]/LastEditedText: Last Edited: Never", look);
 			Assert.True(File.Exists(Path.Combine(Projects(run), "00_NewProject/00_NewProject.json")));
 			Assert.True(File.Exists(Path.Combine(Projects(run), "01_NewProject1/00_NewProject1.json")));
 			Assert.Equal("", run.Errors);

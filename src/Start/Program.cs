@@ -127,6 +127,7 @@ public static partial class Program {
 		SceneTransition transition = Add<SceneTransition>("Transition", go.transform);
 		transition.topLevelPanel = Add<Image>("TopLevelPanel", transition.transform);
 		transition.topLevelPanel.type = Image.Type.Filled;
+		transition.topLevelPanel.fillAmount = 0f; // open: Show covers the screen before its callback
 		transition.messagePanel = Add<Image>("MessagePanel", transition.transform);
 		transition.messagePanel.type = Image.Type.Filled;
 		transition.leadInText = Label("LeadInText", transition.transform);

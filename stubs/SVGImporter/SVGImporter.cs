@@ -50,14 +50,12 @@ namespace SVGImporter
 	public class SVGImage : MaskableGraphic, IShowable
 	{
 		public SVGAsset vectorGraphics;
-		public bool preserveAspect;
 		public string Shown() { return vectorGraphics == null ? null : "svg: " + vectorGraphics.name; }
 	}
 
 	public class SVGRenderer : MonoBehaviour
 	{
 		public SVGAsset vectorGraphics;
-		public Color color = Color.white;
 	}
 
 	public class SVGPath { }

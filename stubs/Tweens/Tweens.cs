@@ -130,15 +130,7 @@ public class LeanTween : MonoBehaviour
 		return d;
 	}
 
-	public static LTDescr move(GameObject go, Vector3 to, float time)
-	{
-		var d = new LTDescr { transform = go.transform, from = go.transform.position, to = to, start = Time.time, time = time };
-		Runner().tweens.Add(d);
-		return d;
-	}
-
 	public static void cancel(RectTransform rect) { if (runner) runner.tweens.RemoveAll(d => d.rect == rect); }
-	public static void cancel(GameObject go) { if (runner) runner.tweens.RemoveAll(d => (d.transform ?? d.rect)?.gameObject == go); }
 
 	void Update()
 	{

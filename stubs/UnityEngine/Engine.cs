@@ -10,10 +10,6 @@ namespace UnityEngine
 	{
 		public static float time { get; internal set; }
 		public static float deltaTime { get; internal set; }
-		public static float unscaledDeltaTime { get { return deltaTime; } }
-		public static float timeSinceLevelLoad { get { return time; } }
-		public static int frameCount { get { return Player.FrameCount; } }
-		public static float timeScale = 1f;
 	}
 
 	public enum KeyCode
@@ -38,12 +34,6 @@ namespace UnityEngine
 		public static Vector2 mouseScrollDelta;
 		static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 
-		internal static void Reset()
-		{
-			held.Clear(); down.Clear(); up.Clear(); releaseNext.Clear(); inputStringNext = inputStringNow = "";
-			for (int i = 0; i < 3; i++) mouseHeld[i] = mouseDown[i] = mouseUp[i] = false;
-			mousePosition = Vector3.zero; mouseScrollDelta = Vector2.zero; axes.Clear();
-		}
 		public static void Press(KeyCode key) { held.Add(key); down.Add(key); releaseNext.Add(key); }
 		public static void Hold(KeyCode key, bool on)
 		{
@@ -84,20 +74,15 @@ namespace UnityEngine
 			return (GetKey(KeyCode.RightArrow) || GetKey(KeyCode.D) ? 1f : 0f) - (GetKey(KeyCode.LeftArrow) || GetKey(KeyCode.A) ? 1f : 0f);
 		}
 		public static bool anyKeyDown { get { return down.Count > 0 || mouseDown[0] || mouseDown[1] || mouseDown[2]; } }
-		public static bool anyKey { get { return held.Count > 0 || mouseHeld[0] || mouseHeld[1] || mouseHeld[2]; } }
 		public static string inputString { get { return inputStringNow; } }
 	}
 
 	public static class Debug
 	{
 		public static void Log(object message) { Player.Output.WriteLine(message); }
-		public static void Log(object message, Object context) { Log(message); }
 		public static void LogWarning(object message) { Player.Output.WriteLine("Warning: " + message); }
 		public static void LogError(object message) { Player.Output.WriteLine("Error: " + message); }
-		public static void LogException(Exception ex) { Player.Exception(ex); }
 	}
-
-	public enum RuntimePlatform { WindowsPlayer, OSXPlayer, LinuxPlayer, WebGLPlayer, WindowsEditor, OSXEditor, LinuxEditor }
 
 	public static class Application
 	{
@@ -106,28 +91,20 @@ namespace UnityEngine
 		public static string dataPath { get { return Path.Combine(DataRoot, "Assets").Replace('\\', '/'); } }
 		public static string streamingAssetsPath { get { return dataPath + "/StreamingAssets"; } }
 		public static string persistentDataPath { get { return DataRoot + "/PersistentData"; } }
-		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
-		public static bool isEditor { get { return false; } }
-		public static string version = "1.0";
 		public static void OpenURL(string url) { Player.Output.WriteLine("OpenURL: " + url); }
 		public static void Quit() { Player.QuitRequested = true; }
-		public static void ExternalCall(string functionName, params object[] args) { Player.Output.WriteLine("ExternalCall: " + functionName); }
-		public static void ExternalEval(string script) { Player.Output.WriteLine("ExternalEval: " + script); }
 	}
 
 	public static class PlayerPrefs
 	{
 		static readonly Dictionary<string, object> values = new Dictionary<string, object>();
 		public static void SetInt(string key, int value) { values[key] = value; }
-		public static void SetFloat(string key, float value) { values[key] = value; }
 		public static void SetString(string key, string value) { values[key] = value; }
 		public static int GetInt(string key, int defaultValue = 0) { return values.TryGetValue(key, out object v) && v is int i ? i : defaultValue; }
-		public static float GetFloat(string key, float defaultValue = 0f) { return values.TryGetValue(key, out object v) && v is float f ? f : defaultValue; }
 		public static string GetString(string key, string defaultValue = "") { return values.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
 		public static bool HasKey(string key) { return values.ContainsKey(key); }
 		public static void DeleteKey(string key) { values.Remove(key); }
 		public static void DeleteAll() { values.Clear(); }
-		public static void Save() { }
 	}
 
 	public static class Screen
@@ -140,13 +117,11 @@ namespace UnityEngine
 	public static class SystemInfo
 	{
 		public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
-		public static string deviceUniqueIdentifier { get { return "stand-in-device"; } }
 	}
 
 	public class YieldInstruction { }
 	public sealed class WaitForSeconds : YieldInstruction { internal float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
 	public abstract class CustomYieldInstruction : System.Collections.IEnumerator
 	{
 		public abstract bool keepWaiting { get; }
@@ -154,9 +129,7 @@ namespace UnityEngine
 		public bool MoveNext() { return keepWaiting; }
 		public void Reset() { }
 	}
-	public sealed class WaitUntil : CustomYieldInstruction { readonly Func<bool> f; public WaitUntil(Func<bool> f) { this.f = f; } public override bool keepWaiting { get { return !f(); } } }
-	public sealed class WaitWhile : CustomYieldInstruction { readonly Func<bool> f; public WaitWhile(Func<bool> f) { this.f = f; } public override bool keepWaiting { get { return f(); } } }
-	public class AsyncOperation : YieldInstruction { public bool isDone = true; public float progress = 1f; }
+	public class AsyncOperation : YieldInstruction { public bool isDone = true; }
 
 	public static class ColorUtility
 	{

@@ -13,47 +13,30 @@ namespace UnityEngine.EventSystems
 	public class BaseEventData
 	{
 		protected EventSystem m_EventSystem;
-		bool isUsed;
 		public BaseEventData(EventSystem eventSystem) { m_EventSystem = eventSystem; }
-		public bool used { get { return isUsed; } }
-		public void Use() { isUsed = true; }
-		public void Reset() { isUsed = false; }
-		public GameObject selectedObject
-		{
-			get { return m_EventSystem == null ? null : m_EventSystem.currentSelectedGameObject; }
-			set { if (m_EventSystem != null) m_EventSystem.SetSelectedGameObject(value, this); }
-		}
 	}
 
 	public struct RaycastResult
 	{
 		public GameObject gameObject;
-		public float distance;
-		public int depth;
 		public Vector3 worldPosition;
 		public Vector2 screenPosition;
-		public bool isValid { get { return gameObject != null; } }
-		public void Clear() { this = new RaycastResult(); }
 	}
 
 	public class PointerEventData : BaseEventData
 	{
 		public enum InputButton { Left = 0, Right = 1, Middle = 2 }
-		public enum FramePressState { Pressed, Released, PressedAndReleased, NotChanged }
 
 		public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
 
-		public int pointerId = -1;
-		public Vector2 position, pressPosition, delta, scrollDelta;
+		public Vector2 position, pressPosition;
 		public InputButton button;
 		public int clickCount;
 		public float clickTime;
-		public bool eligibleForClick, dragging, useDragThreshold = true;
-		public GameObject pointerEnter, pointerPress, rawPointerPress, lastPress, pointerDrag;
+		public bool eligibleForClick;
+		public GameObject pointerEnter, pointerPress, rawPointerPress, lastPress;
 		public RaycastResult pointerCurrentRaycast, pointerPressRaycast;
 		public List<GameObject> hovered = new List<GameObject>();
-		public bool IsPointerMoving() { return delta.sqrMagnitude > 0f; }
-		public bool IsScrolling() { return scrollDelta.sqrMagnitude > 0f; }
 	}
 
 	public interface IEventSystemHandler { }
@@ -62,21 +45,20 @@ namespace UnityEngine.EventSystems
 	public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
 	public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
 	public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
-	public interface IInitializePotentialDragHandler : IEventSystemHandler { void OnInitializePotentialDrag(PointerEventData eventData); }
-	public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
-	public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
-	public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
-	public interface IDropHandler : IEventSystemHandler { void OnDrop(PointerEventData eventData); }
-	public interface IScrollHandler : IEventSystemHandler { void OnScroll(PointerEventData eventData); }
+	public interface IInitializePotentialDragHandler : IEventSystemHandler { }
+	public interface IBeginDragHandler : IEventSystemHandler { }
+	public interface IDragHandler : IEventSystemHandler { }
+	public interface IEndDragHandler : IEventSystemHandler { }
+	public interface IDropHandler : IEventSystemHandler { }
+	public interface IScrollHandler : IEventSystemHandler { }
 	public interface ISelectHandler : IEventSystemHandler { void OnSelect(BaseEventData eventData); }
 	public interface IDeselectHandler : IEventSystemHandler { void OnDeselect(BaseEventData eventData); }
-	public interface ISubmitHandler : IEventSystemHandler { void OnSubmit(BaseEventData eventData); }
-	public interface ICancelHandler : IEventSystemHandler { void OnCancel(BaseEventData eventData); }
+	public interface ISubmitHandler : IEventSystemHandler { }
+	public interface ICancelHandler : IEventSystemHandler { }
 
 	public abstract class UIBehaviour : MonoBehaviour
 	{
 		public virtual bool IsActive() { return isActiveAndEnabled; }
-		public bool IsDestroyed() { return this == null; }
 	}
 
 	public abstract class BaseRaycaster : UIBehaviour { }
@@ -87,8 +69,6 @@ namespace UnityEngine.EventSystems
 		[NoClone] GameObject selected;
 		[NoClone] bool selecting;
 		public GameObject firstSelectedGameObject;
-		public bool sendNavigationEvents = true;
-		public int pixelDragThreshold = 5;
 
 		public static EventSystem current
 		{
@@ -101,7 +81,6 @@ namespace UnityEngine.EventSystems
 		protected virtual void Start() { if (firstSelectedGameObject != null && selected == null) SetSelectedGameObject(firstSelectedGameObject); }
 
 		public GameObject currentSelectedGameObject { get { return selected == null ? null : selected; } }
-		public GameObject lastSelectedGameObject { get { return currentSelectedGameObject; } }
 		public bool alreadySelecting { get { return selecting; } }
 
 		public void SetSelectedGameObject(GameObject selection) { SetSelectedGameObject(selection, new BaseEventData(this)); }
@@ -120,9 +99,6 @@ namespace UnityEngine.EventSystems
 			}
 			finally { selecting = false; }
 		}
-
-		public bool IsPointerOverGameObject() { return false; }
-		public bool IsPointerOverGameObject(int pointerId) { return false; }
 	}
 
 	public enum EventTriggerType
@@ -147,8 +123,6 @@ namespace UnityEngine.EventSystems
 
 		List<Entry> m_Delegates = new List<Entry>();
 		public List<Entry> triggers { get { return m_Delegates; } set { m_Delegates = value; } }
-		[Obsolete("Please use triggers instead")]
-		public List<Entry> delegates { get { return m_Delegates; } set { m_Delegates = value; } }
 
 		void Fire(EventTriggerType id, BaseEventData data)
 		{
@@ -161,16 +135,8 @@ namespace UnityEngine.EventSystems
 		public virtual void OnPointerDown(PointerEventData eventData) { Fire(EventTriggerType.PointerDown, eventData); }
 		public virtual void OnPointerUp(PointerEventData eventData) { Fire(EventTriggerType.PointerUp, eventData); }
 		public virtual void OnPointerClick(PointerEventData eventData) { Fire(EventTriggerType.PointerClick, eventData); }
-		public virtual void OnInitializePotentialDrag(PointerEventData eventData) { Fire(EventTriggerType.InitializePotentialDrag, eventData); }
-		public virtual void OnBeginDrag(PointerEventData eventData) { Fire(EventTriggerType.BeginDrag, eventData); }
-		public virtual void OnDrag(PointerEventData eventData) { Fire(EventTriggerType.Drag, eventData); }
-		public virtual void OnEndDrag(PointerEventData eventData) { Fire(EventTriggerType.EndDrag, eventData); }
-		public virtual void OnDrop(PointerEventData eventData) { Fire(EventTriggerType.Drop, eventData); }
-		public virtual void OnScroll(PointerEventData eventData) { Fire(EventTriggerType.Scroll, eventData); }
 		public virtual void OnSelect(BaseEventData eventData) { Fire(EventTriggerType.Select, eventData); }
 		public virtual void OnDeselect(BaseEventData eventData) { Fire(EventTriggerType.Deselect, eventData); }
-		public virtual void OnSubmit(BaseEventData eventData) { Fire(EventTriggerType.Submit, eventData); }
-		public virtual void OnCancel(BaseEventData eventData) { Fire(EventTriggerType.Cancel, eventData); }
 	}
 
 	public static class ExecuteEvents
@@ -188,16 +154,8 @@ namespace UnityEngine.EventSystems
 		public static EventFunction<IPointerDownHandler> pointerDownHandler { get; } = (h, d) => h.OnPointerDown(ValidateEventData<PointerEventData>(d));
 		public static EventFunction<IPointerUpHandler> pointerUpHandler { get; } = (h, d) => h.OnPointerUp(ValidateEventData<PointerEventData>(d));
 		public static EventFunction<IPointerClickHandler> pointerClickHandler { get; } = (h, d) => h.OnPointerClick(ValidateEventData<PointerEventData>(d));
-		public static EventFunction<IInitializePotentialDragHandler> initializePotentialDrag { get; } = (h, d) => h.OnInitializePotentialDrag(ValidateEventData<PointerEventData>(d));
-		public static EventFunction<IBeginDragHandler> beginDragHandler { get; } = (h, d) => h.OnBeginDrag(ValidateEventData<PointerEventData>(d));
-		public static EventFunction<IDragHandler> dragHandler { get; } = (h, d) => h.OnDrag(ValidateEventData<PointerEventData>(d));
-		public static EventFunction<IEndDragHandler> endDragHandler { get; } = (h, d) => h.OnEndDrag(ValidateEventData<PointerEventData>(d));
-		public static EventFunction<IDropHandler> dropHandler { get; } = (h, d) => h.OnDrop(ValidateEventData<PointerEventData>(d));
-		public static EventFunction<IScrollHandler> scrollHandler { get; } = (h, d) => h.OnScroll(ValidateEventData<PointerEventData>(d));
 		public static EventFunction<ISelectHandler> selectHandler { get; } = (h, d) => h.OnSelect(d);
 		public static EventFunction<IDeselectHandler> deselectHandler { get; } = (h, d) => h.OnDeselect(d);
-		public static EventFunction<ISubmitHandler> submitHandler { get; } = (h, d) => h.OnSubmit(d);
-		public static EventFunction<ICancelHandler> cancelHandler { get; } = (h, d) => h.OnCancel(d);
 
 		// The components of the object that handle T and are active and enabled, as Unity sends to them.
 		static List<T> Handlers<T>(GameObject go) where T : IEventSystemHandler

@@ -11,7 +11,6 @@ namespace UnityEngine.Events
 	public delegate void UnityAction();
 	public delegate void UnityAction<T0>(T0 arg0);
 	public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
-	public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
 
 	[Serializable]
 	public abstract class UnityEventBase
@@ -37,9 +36,6 @@ namespace UnityEngine.Events
 		{
 			persistent.Add(new PersistentCall { target = target, methodName = methodName, argument = argument, hasArgument = true });
 		}
-		public int GetPersistentEventCount() { return persistent.Count; }
-		public Object GetPersistentTarget(int index) { return persistent[index].target; }
-		public string GetPersistentMethodName(int index) { return persistent[index].methodName; }
 
 		// Runtime listeners are not copied, as Unity does not serialize them.
 		internal UnityEventBase CloneWith(Dictionary<Object, Object> map)
@@ -134,7 +130,6 @@ namespace UnityEngine.Events
 	public class UnityEvent : UnityEventBase
 	{
 		public void AddListener(UnityAction call) { AddDelegate(call); }
-		public void RemoveListener(UnityAction call) { RemoveDelegate(call); }
 		public void Invoke() { InvokeAll(new object[0]); }
 	}
 
@@ -144,13 +139,5 @@ namespace UnityEngine.Events
 		public void AddListener(UnityAction<T0> call) { AddDelegate(call); }
 		public void RemoveListener(UnityAction<T0> call) { RemoveDelegate(call); }
 		public void Invoke(T0 arg0) { InvokeAll(new object[] { arg0 }); }
-	}
-
-	[Serializable]
-	public class UnityEvent<T0, T1> : UnityEventBase
-	{
-		public void AddListener(UnityAction<T0, T1> call) { AddDelegate(call); }
-		public void RemoveListener(UnityAction<T0, T1> call) { RemoveDelegate(call); }
-		public void Invoke(T0 arg0, T1 arg1) { InvokeAll(new object[] { arg0, arg1 }); }
 	}
 }

@@ -41,7 +41,6 @@ namespace UnityEngine
 			pixels = new Color[w * h];
 			return true;
 		}
-		public bool Resize(int w, int h, TextureFormat f, bool mipmap) { format = f; return Resize(w, h); }
 
 		// Reads a PNG's or JPEG's width and height from its header; the pixels stay blank.
 		public bool LoadImage(byte[] data)
@@ -51,7 +50,6 @@ namespace UnityEngine
 			Resize(w, h);
 			return true;
 		}
-		public bool LoadImage(byte[] data, bool markNonReadable) { return LoadImage(data); }
 
 		internal static bool ImageSize(byte[] d, out int w, out int h)
 		{
@@ -85,7 +83,6 @@ namespace UnityEngine
 
 		public Color GetPixel(int x, int y) { return pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)]; }
 		public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = c; }
-		public Color[] GetPixels() { return (Color[])pixels.Clone(); }
 		public void SetPixels(Color[] colors) { pixels = (Color[])colors.Clone(); }
 		public Color GetPixelBilinear(float u, float v)
 		{
@@ -97,7 +94,6 @@ namespace UnityEngine
 			return Color.Lerp(a, b, fy);
 		}
 		public void Apply() { }
-		public void Apply(bool updateMipmaps) { }
 		// Reads the screen: with no renderer here, what was drawn is blank.
 		public void ReadPixels(Rect source, int destX, int destY)
 		{
@@ -149,8 +145,6 @@ namespace UnityEngine
 
 	public class RenderTexture : Texture
 	{
-		public static RenderTexture active;
-		public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
 	}
 
 	public class Sprite : Object
@@ -170,10 +164,8 @@ namespace UnityEngine
 	public class TextAsset : Object
 	{
 		readonly byte[] data;
-		public TextAsset(string text) { data = Encoding.UTF8.GetBytes(text ?? ""); }
 		internal TextAsset(byte[] bytes) { data = bytes; }
 		public string text { get { return Encoding.UTF8.GetString(data); } }
-		public byte[] bytes { get { return data; } }
 		public override string ToString() { return text; }
 	}
 
@@ -182,7 +174,6 @@ namespace UnityEngine
 		public float length { get; internal set; }
 		public int frequency { get; internal set; } = 44100;
 		public int channels { get; internal set; } = 1;
-		public int samples { get { return (int)(length * frequency); } }
 
 		// The length in seconds from a WAV's or an Ogg Vorbis file's header; null when neither.
 		internal static AudioClip FromBytes(byte[] d, string name)
@@ -236,7 +227,7 @@ namespace UnityEngine
 		public AudioClip clip;
 		public float volume = 1f;
 		public float pitch = 1f;
-		public bool loop, mute, playOnAwake = true;
+		public bool loop;
 		[NoClone] float endTime = -1f;
 		public bool isPlaying { get { return endTime >= 0f && (loop || Time.time < endTime); } }
 		public void Play()
@@ -244,7 +235,6 @@ namespace UnityEngine
 			if (clip == null) { endTime = -1f; return; }
 			endTime = Time.time + clip.length;
 		}
-		public void PlayOneShot(AudioClip c) { PlayOneShot(c, 1f); }
 		public void PlayOneShot(AudioClip c, float volumeScale)
 		{
 			if (c != null) endTime = Math.Max(endTime, Time.time + c.length);
@@ -258,10 +248,6 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		public float orthographicSize = 5f;
-		public bool orthographic = true;
-		public RenderTexture targetTexture;
-		public Color backgroundColor;
-		public float depth;
 		public static Camera main
 		{
 			get
@@ -270,8 +256,6 @@ namespace UnityEngine
 				return cams.FirstOrDefault(c => c.tag == "MainCamera") ?? cams.FirstOrDefault();
 			}
 		}
-		public int pixelWidth { get { return Screen.width; } }
-		public int pixelHeight { get { return Screen.height; } }
 		// An overlay canvas: one screen pixel is one world unit.
 		public Vector3 ScreenToWorldPoint(Vector3 p) { return p; }
 		public Vector3 WorldToScreenPoint(Vector3 p) { return p; }
@@ -284,35 +268,28 @@ namespace UnityEngine
 	public class Shader : Object { public static Shader Find(string name) { return new Shader { name = name }; } }
 	public class Material : Object
 	{
-		public Color color = Color.white;
 		public Shader shader;
 		public Material(Shader shader) { this.shader = shader; }
-		public Material(Material source) { shader = source.shader; color = source.color; }
 	}
 
 	public class Renderer : Component
 	{
-		public bool enabled = true;
 		public Material material;
-		public Material sharedMaterial { get { return material; } set { material = value; } }
-		public int sortingOrder;
-		public string sortingLayerName = "Default";
 	}
 
 	public class SpriteRenderer : Renderer
 	{
 		public Sprite sprite;
 		public Color color = Color.white;
-		public bool flipX, flipY;
 	}
 
 	public class Collider2D : Behaviour { }
-	public class BoxCollider2D : Collider2D { public Vector2 size = Vector2.one; }
+	public class BoxCollider2D : Collider2D { }
 
 	public struct BoneWeight
 	{
-		public int boneIndex0, boneIndex1, boneIndex2, boneIndex3;
-		public float weight0, weight1, weight2, weight3;
+		public int boneIndex0;
+		public float weight0;
 	}
 
 	public class Mesh : Object
@@ -335,7 +312,6 @@ namespace UnityEngine
 	public struct Keyframe
 	{
 		public float time, value, inTangent, outTangent;
-		public Keyframe(float time, float value) : this(time, value, 0f, 0f) { }
 		public Keyframe(float time, float value, float inTangent, float outTangent) { this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent; }
 	}
 
@@ -432,16 +408,13 @@ namespace UnityEngine
 			}
 			return list.ToArray();
 		}
-		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
 	}
 
 	public class WWWForm
 	{
 		internal readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
 		public void AddField(string fieldName, string value) { fields.Add(new KeyValuePair<string, string>(fieldName, value ?? "")); }
-		public void AddField(string fieldName, int value) { AddField(fieldName, value.ToString()); }
 		public byte[] data { get { return new FormUrlEncodedContent(fields).ReadAsByteArrayAsync().Result; } }
-		public Dictionary<string, string> headers { get { return new Dictionary<string, string> { { "Content-Type", "application/x-www-form-urlencoded" } }; } }
 	}
 
 	// File paths and http(s) URLs, fetched at once and done from the next frame. The host-mapping setting GAME_HOST_MAP ("host=http://127.0.0.1:8765;...")
@@ -457,7 +430,6 @@ namespace UnityEngine
 		public string error { get; private set; }
 		readonly int frame = Player.FrameCount;
 		public bool isDone { get { return Player.FrameCount > frame; } }
-		public float progress { get { return isDone ? 1f : 0f; } }
 		public override bool keepWaiting { get { return !isDone; } }
 		public Dictionary<string, string> responseHeaders { get; private set; } = new Dictionary<string, string>();
 
@@ -509,25 +481,13 @@ namespace UnityEngine
 		}
 
 		public string text { get { return Encoding.UTF8.GetString(bytes); } }
-		public Texture2D texture
-		{
-			get
-			{
-				var tex = new Texture2D(8, 8) { name = Path.GetFileNameWithoutExtension(url) };
-				tex.LoadImage(bytes);
-				return tex;
-			}
-		}
 		// Asset bundles are not read here.
 		public AssetBundle assetBundle { get { return null; } }
 		public void LoadImageIntoTexture(Texture2D tex) { tex.LoadImage(bytes); }
 		public AudioClip GetAudioClip() { return AudioClip.FromBytes(bytes, Path.GetFileNameWithoutExtension(url)); }
-		public AudioClip GetAudioClip(bool threeD) { return GetAudioClip(); }
-		public AudioClip GetAudioClip(bool threeD, bool stream, AudioType type) { return GetAudioClip(); }
 		public AudioClip GetAudioClipCompressed(bool threeD, AudioType type) { return GetAudioClip(); }
 		public void Dispose() { }
 		public static string UnEscapeURL(string s) { return Uri.UnescapeDataString((s ?? "").Replace('+', ' ')); }
-		public static string EscapeURL(string s) { return Uri.EscapeDataString(s ?? ""); }
 	}
 }
 
@@ -546,7 +506,6 @@ namespace UnityEngine
 			startTime = Time.time;
 			return true;
 		}
-		public bool isPlaying { get { return playing != null; } }
 		void Update()
 		{
 			if (playing == null) return;
@@ -569,8 +528,5 @@ namespace UnityEngine
 		[NoClone] readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
 		public void SetFloat(string name, float value) { parameters[name] = value; }
 		public float GetFloat(string name) { return parameters.TryGetValue(name, out object v) && v is float f ? f : 0f; }
-		public void SetBool(string name, bool value) { parameters[name] = value; }
-		public bool GetBool(string name) { return parameters.TryGetValue(name, out object v) && v is bool b && b; }
-		public void SetTrigger(string name) { parameters[name] = true; }
 	}
 }

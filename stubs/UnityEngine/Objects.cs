@@ -5,7 +5,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
@@ -13,20 +12,14 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Field)]
 	internal class NoCloneAttribute : Attribute { }
 
-	public enum HideFlags { None = 0, HideAndDontSave = 61 }
-	public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
-	public enum Space { World, Self }
-
 	public class Object
 	{
 		[NoClone] internal bool destroyed;
 		[NoClone] int instanceId = ++lastId;
 		static int lastId;
 		[NoClone] string objectName = "";
-		public HideFlags hideFlags;
 
 		public virtual string name { get { return objectName; } set { objectName = value ?? ""; } }
-		public int GetInstanceID() { return instanceId; }
 
 		static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
 		public static bool operator ==(Object a, Object b)
@@ -41,9 +34,7 @@ namespace UnityEngine
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
 		public static void Destroy(Object obj) { Player.QueueDestroy(obj, 0f); }
-		public static void Destroy(Object obj, float t) { Player.QueueDestroy(obj, t); }
 		public static void DestroyImmediate(Object obj) { Player.DestroyNow(obj); }
-		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { Player.DestroyNow(obj); }
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject go = target as GameObject ?? (target as Component)?.gameObject;
@@ -51,20 +42,8 @@ namespace UnityEngine
 		}
 
 		public static Object Instantiate(Object original) { return Cloner.Clone(original, null, false); }
-		public static Object Instantiate(Object original, Transform parent) { return Cloner.Clone(original, parent, false); }
-		public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) { return Cloner.Clone(original, parent, instantiateInWorldSpace); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			Object o = Cloner.Clone(original, null, false);
-			Transform t = (o as GameObject)?.transform ?? (o as Component)?.transform;
-			if (t != null) { t.position = position; t.rotation = rotation; }
-			return o;
-		}
 		public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original, null, false); }
-		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Cloner.Clone(original, parent, false); }
-		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Cloner.Clone(original, parent, worldPositionStays); }
 
-		public static T FindObjectOfType<T>() where T : Object { return FindObjectsOfType<T>().FirstOrDefault(); }
 		public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
 		public static Object[] FindObjectsOfType(Type type)
 		{
@@ -115,7 +94,6 @@ namespace UnityEngine
 				return true;
 			}
 		}
-		public Scene scene { get { return Player.SceneOf(this); } }
 
 		public void SetActive(bool value)
 		{
@@ -125,8 +103,6 @@ namespace UnityEngine
 			activeSelfFlag = value;
 			if (value && activeInHierarchy) Player.Activated(this);
 		}
-
-		public bool CompareTag(string t) { return tag == t; }
 
 		public Component AddComponent(Type type)
 		{
@@ -158,15 +134,11 @@ namespace UnityEngine
 
 		public Component GetComponent(Type type) { return components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c)); }
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
-		public Component GetComponent(string type) { return components.FirstOrDefault(c => !c.destroyed && c.GetType().Name == type); }
 		public T[] GetComponents<T>() { return components.Where(c => !c.destroyed && c is T).Cast<T>().ToArray(); }
 		public T GetComponentInChildren<T>() { return transform.GetComponentInChildren<T>(); }
-		public T GetComponentInChildren<T>(bool includeInactive) { return transform.GetComponentInChildren<T>(includeInactive); }
 		public T[] GetComponentsInChildren<T>() { return transform.GetComponentsInChildren<T>(); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive) { return transform.GetComponentsInChildren<T>(includeInactive); }
 		public T GetComponentInParent<T>() { return transform.GetComponentInParent<T>(); }
 
-		public void SendMessage(string methodName) { SendMessage(methodName, null); }
 		public void SendMessage(string methodName, object value)
 		{
 			foreach (Component c in components.ToArray())
@@ -174,10 +146,6 @@ namespace UnityEngine
 		}
 
 		public static GameObject Find(string name) { return Player.Find(name); }
-		public static GameObject FindWithTag(string tag) { return Player.LiveObjects().FirstOrDefault(g => g.tag == tag && g.activeInHierarchy); }
-		public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
-		public static GameObject[] FindGameObjectsWithTag(string tag) { return Player.LiveObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray(); }
-		public static GameObject CreatePrimitive(PrimitiveType type) { return new GameObject(type.ToString()); }
 	}
 
 	public class Component : Object
@@ -187,12 +155,8 @@ namespace UnityEngine
 		public Transform transform { get { return gameObjectRef.transform; } }
 		public override string name { get { return gameObjectRef.name; } set { gameObjectRef.name = value; } }
 		public string tag { get { return gameObjectRef.tag; } set { gameObjectRef.tag = value; } }
-		public bool CompareTag(string t) { return gameObjectRef.tag == t; }
 
-		public Component GetComponent(Type type) { return gameObjectRef.GetComponent(type); }
 		public T GetComponent<T>() { return gameObjectRef.GetComponent<T>(); }
-		public Component GetComponent(string type) { return gameObjectRef.GetComponent(type); }
-		public T[] GetComponents<T>() { return gameObjectRef.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
 		public T GetComponentInChildren<T>(bool includeInactive) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
@@ -218,13 +182,6 @@ namespace UnityEngine
 			}
 			return default(T);
 		}
-		public T[] GetComponentsInParent<T>()
-		{
-			var list = new List<T>();
-			for (Transform t = transform; t != null; t = t.parent) list.AddRange(t.gameObject.GetComponents<T>());
-			return list.ToArray();
-		}
-		public void SendMessage(string methodName) { gameObjectRef.SendMessage(methodName, null); }
 		public void SendMessage(string methodName, object value) { gameObjectRef.SendMessage(methodName, value); }
 	}
 
@@ -281,9 +238,6 @@ namespace UnityEngine
 				return s;
 			}
 		}
-		public Vector3 right { get { return rotation * Vector3.right; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
-		public Vector3 forward { get { return rotation * Vector3.forward; } }
 
 		public Vector3 TransformPoint(Vector3 p) { return localToWorldMatrix.MultiplyPoint3x4(p); }
 		// Level by level, as Unity does: an axis scaled by 0 gives 0 there (a Vector2 scale sets z to 0) instead of no point at all.
@@ -292,13 +246,6 @@ namespace UnityEngine
 			Vector3 l = Quaternion.Inverse(localRot) * ((parentRef == null ? p : parentRef.InverseTransformPoint(p)) - localPos);
 			return new Vector3(localScl.x == 0f ? 0f : l.x / localScl.x, localScl.y == 0f ? 0f : l.y / localScl.y, localScl.z == 0f ? 0f : l.z / localScl.z);
 		}
-		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-		public void Translate(Vector3 v) { Translate(v, Space.Self); }
-		public void Translate(Vector3 v, Space space) { position += space == Space.World ? v : rotation * v; }
-		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
-		public void Rotate(Vector3 euler) { localRot = localRot * Quaternion.Euler(euler); }
-		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
-		public void LookAt(Transform target) { }
 
 		public void SetParent(Transform p) { SetParent(p, true); }
 		public void SetParent(Transform p, bool worldPositionStays)
@@ -330,10 +277,7 @@ namespace UnityEngine
 			parentRef.children.Remove(this);
 			parentRef.children.Insert(Mathf.Clamp(index, 0, parentRef.children.Count), this);
 		}
-		public void SetAsFirstSibling() { SetSiblingIndex(0); }
 		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-		public void DetachChildren() { foreach (Transform c in children.ToArray()) c.SetParent(null); }
-		public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.parentRef) if (t == p) return true; return false; }
 
 		public Transform Find(string path)
 		{
@@ -345,7 +289,6 @@ namespace UnityEngine
 			}
 			return t;
 		}
-		public Transform FindChild(string path) { return Find(path); }
 	}
 
 	public class RectTransform : Transform
@@ -354,8 +297,6 @@ namespace UnityEngine
 		public Vector2 anchorMax = new Vector2(0.5f, 0.5f);
 		public Vector2 pivot = new Vector2(0.5f, 0.5f);
 		Vector2 size = new Vector2(100f, 100f);
-		public enum Axis { Horizontal, Vertical }
-		public enum Edge { Left, Right, Top, Bottom }
 
 		internal override void CopyTransform(Transform from)
 		{
@@ -397,14 +338,6 @@ namespace UnityEngine
 			get { return anchoredPosition + Vector2.Scale(sizeDelta, Vector2.one - pivot); }
 			set { Vector2 min = offsetMin; sizeDelta = value - min; anchoredPosition = min + Vector2.Scale(sizeDelta, pivot); }
 		}
-		public void SetSizeWithCurrentAnchors(Axis axis, float size)
-		{
-			if (axis == Axis.Horizontal) sizeDelta = new Vector2(size, sizeDelta.y); else sizeDelta = new Vector2(sizeDelta.x, size);
-		}
-		public void SetInsetAndSizeFromParentEdge(Edge edge, float inset, float size)
-		{
-			SetSizeWithCurrentAnchors(edge == Edge.Left || edge == Edge.Right ? Axis.Horizontal : Axis.Vertical, size);
-		}
 		public void GetWorldCorners(Vector3[] corners)
 		{
 			Rect r = rect;
@@ -413,13 +346,6 @@ namespace UnityEngine
 			corners[2] = TransformPoint(new Vector3(r.xMax, r.yMax));
 			corners[3] = TransformPoint(new Vector3(r.xMax, r.yMin));
 		}
-		public void GetLocalCorners(Vector3[] corners)
-		{
-			Rect r = rect;
-			corners[0] = new Vector3(r.xMin, r.yMin); corners[1] = new Vector3(r.xMin, r.yMax);
-			corners[2] = new Vector3(r.xMax, r.yMax); corners[3] = new Vector3(r.xMax, r.yMin);
-		}
-		public void ForceUpdateRectTransforms() { }
 	}
 
 	public class Behaviour : Component
@@ -442,7 +368,6 @@ namespace UnityEngine
 	public class MonoBehaviour : Behaviour
 	{
 		[NoClone] internal bool awoken, started;
-		public bool useGUILayout;
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Player.StartCoroutine(this, routine); }
 		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
@@ -451,21 +376,14 @@ namespace UnityEngine
 			return Player.StartCoroutine(this, (IEnumerator)Player.CallMethod(this, methodName, value), methodName);
 		}
 		public void StopCoroutine(Coroutine routine) { Player.StopCoroutine(this, routine); }
-		public void StopCoroutine(IEnumerator routine) { Player.StopCoroutine(this, routine); }
-		public void StopCoroutine(string methodName) { Player.StopCoroutine(this, methodName); }
-		public void StopAllCoroutines() { Player.StopAllCoroutines(this); }
 		public void Invoke(string methodName, float time) { Player.Invoke(this, methodName, time, -1f); }
-		public void InvokeRepeating(string methodName, float time, float repeatRate) { Player.Invoke(this, methodName, time, repeatRate); }
-		public void CancelInvoke() { Player.CancelInvoke(this, null); }
 		public void CancelInvoke(string methodName) { Player.CancelInvoke(this, methodName); }
-		public bool IsInvoking(string methodName) { return Player.IsInvoking(this, methodName); }
 		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public class ScriptableObject : Object
 	{
 		public static T CreateInstance<T>() where T : ScriptableObject { return (T)Activator.CreateInstance(typeof(T), true); }
-		public static ScriptableObject CreateInstance(Type t) { return (ScriptableObject)Activator.CreateInstance(t, true); }
 	}
 
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
@@ -473,16 +391,9 @@ namespace UnityEngine
 	{
 		public Type m_Type0, m_Type1;
 		public RequireComponent(Type t) { m_Type0 = t; }
-		public RequireComponent(Type t0, Type t1) { m_Type0 = t0; m_Type1 = t1; }
 	}
 	[AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
 	[AttributeUsage(AttributeTargets.Class)] public class ExecuteInEditMode : Attribute { }
-	[AttributeUsage(AttributeTargets.Class)] public class DisallowMultipleComponent : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public class HeaderAttribute : Attribute { public HeaderAttribute(string h) { } }
-	[AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : Attribute { public TooltipAttribute(string t) { } }
-	[AttributeUsage(AttributeTargets.Field)] public class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float h) { } }
-	[AttributeUsage(AttributeTargets.Field)] public class TextAreaAttribute : Attribute { public TextAreaAttribute() { } public TextAreaAttribute(int a, int b) { } }
-	[AttributeUsage(AttributeTargets.Field)] public class MultilineAttribute : Attribute { public MultilineAttribute() { } public MultilineAttribute(int l) { } }
 	[AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
 }

@@ -53,27 +53,6 @@ namespace UnityEngine
 		// ---- setup -------------------------------------------------------------------------------------
 		public static void AddScene(string name, Action build) { scenes.Add((name, build)); }
 		public static void AddPrefab(string path, Action build) { prefabBuilders[path] = build; }
-		public static IReadOnlyList<string> SceneNames { get { return scenes.Select(s => s.name).ToList(); } }
-
-		// Forgets every object, scene and setting, as a new run of the player.
-		public static void Reset()
-		{
-			foreach (GameObject go in objects.ToArray()) if (!go.destroyed) DestroyNow(go);
-			foreach (GameObject t in templates.Values) Mark(t);
-			objects.Clear(); behaviours.Clear(); pending.Clear(); coroutines.Clear(); invokes.Clear(); destroyQueue.Clear();
-			scenes.Clear(); prefabBuilders.Clear(); templates.Clear(); live.Clear(); Errors.Clear();
-			suspended = 0; currentScene = -1; pendingScene = -1; QuitRequested = false; FrameCount = 0;
-			Time.time = 0f; Time.deltaTime = 0f;
-			Input.Reset(); PlayerPrefs.DeleteAll();
-			SceneManager.ClearEvents();
-		}
-
-		static void Mark(GameObject go)
-		{
-			go.destroyed = true;
-			foreach (Component c in go.components) c.destroyed = true;
-			foreach (Transform t in go.transform.children) Mark(t.gameObject);
-		}
 
 		// Builds (once) and returns the template of a prefab path, or null when the start has none.
 		internal static GameObject Template(string path)
@@ -101,11 +80,6 @@ namespace UnityEngine
 
 		public static IEnumerable<GameObject> LiveObjects() { return objects.Where(o => !o.destroyed).ToList(); }
 
-		internal static Scene SceneOf(GameObject go)
-		{
-			int i = go.transform.root.gameObject.sceneIndex;
-			return i == DontDestroyScene ? new Scene("DontDestroyOnLoad", -1) : SceneAt(i);
-		}
 		internal static Scene SceneAt(int i) { return i >= 0 && i < scenes.Count ? new Scene(scenes[i].name, i) : new Scene("", i); }
 		internal static Scene ActiveScene { get { return SceneAt(currentScene); } }
 
@@ -354,14 +328,9 @@ namespace UnityEngine
 			foreach (Coroutine co in coroutines.ToArray())
 				if (co.owner == owner && (co == which || co.routine == which || (which is string s && co.methodName == s))) Finish(co);
 		}
-		internal static void StopAllCoroutines(MonoBehaviour owner)
-		{
-			foreach (Coroutine co in coroutines.ToArray()) if (co.owner == owner) Finish(co);
-		}
 
 		internal static void Invoke(MonoBehaviour owner, string name, float time, float repeat) { invokes.Add((owner, name, Time.time + time, repeat)); }
 		internal static void CancelInvoke(MonoBehaviour owner, string name) { invokes.RemoveAll(i => i.owner == owner && (name == null || i.name == name)); }
-		internal static bool IsInvoking(MonoBehaviour owner, string name) { return invokes.Any(i => i.owner == owner && i.name == name); }
 
 		static void RunInvokes()
 		{
@@ -432,7 +401,7 @@ namespace UnityEngine
 		{
 			for (int guard = 0; guard < 10; guard++)
 			{
-				var toStart = behaviours.Where(b => !b.started && b.awoken && !b.destroyed && b.isActiveAndEnabled).ToList();
+				var toStart = behaviours.Where(b => !b.started && b.awoken && !b.destroyed && b.isActiveAndEnabled && !Doomed(b)).ToList();
 				if (toStart.Count == 0) return;
 				foreach (MonoBehaviour mb in toStart)
 				{
@@ -446,7 +415,22 @@ namespace UnityEngine
 		static void ForEachStarted(string method)
 		{
 			foreach (MonoBehaviour mb in behaviours.ToArray())
-				if (mb.started && !mb.destroyed && mb.isActiveAndEnabled) Call(mb, method);
+				if (mb.started && !mb.destroyed && mb.isActiveAndEnabled && !Doomed(mb)) Call(mb, method);
+		}
+
+		// An object that Destroy has marked for the end of this frame (as a later copy of a kept object marks itself in
+		// Awake) gets no Start or Update before it goes.
+		static bool Doomed(MonoBehaviour mb)
+		{
+			if (destroyQueue.Count == 0) return false;
+			foreach (var d in destroyQueue)
+			{
+				if (d.time > Time.time + 1e-5f) continue;
+				if (d.obj == mb) return true;
+				for (Transform t = mb.transform; t != null; t = t.parent)
+					if (d.obj == t.gameObject) return true;
+			}
+			return false;
 		}
 
 		public static void Run(float seconds)

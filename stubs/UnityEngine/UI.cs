@@ -11,38 +11,23 @@ using UnityEngine.EventSystems;
 namespace UnityEngine
 {
 	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-	public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
 	public enum HorizontalWrapMode { Wrap, Overflow }
 	public enum VerticalWrapMode { Truncate, Overflow }
-	public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
-
-	public class Font : Object
-	{
-		public Font() { }
-		public Font(string name) { this.name = name; }
-		public bool dynamic = true;
-		public int fontSize;
-		public static Font CreateDynamicFontFromOSFont(string fontname, int size) { return new Font(fontname) { fontSize = size }; }
-	}
 
 	[Serializable]
 	public class RectOffset
 	{
 		public int left, right, top, bottom;
 		public RectOffset() { }
-		public RectOffset(int left, int right, int top, int bottom) { this.left = left; this.right = right; this.top = top; this.bottom = bottom; }
-		public int horizontal { get { return left + right; } }
-		public int vertical { get { return top + bottom; } }
 	}
 
-	public struct UILineInfo { public int startCharIdx; public int height; public float topY; public float leading; }
+	public struct UILineInfo { public int startCharIdx; public int height; public float topY; }
 
 	// Line breaking estimated from the text, the font size and the width: no glyphs here.
 	public class TextGenerator
 	{
 		readonly List<UILineInfo> lineList = new List<UILineInfo>();
 		public IList<UILineInfo> lines { get { return lineList; } }
-		public int lineCount { get { return lineList.Count; } }
 		public int characterCount { get; private set; }
 
 		internal void Populate(string text, int fontSize, float lineSpacing, float width)
@@ -75,29 +60,13 @@ namespace UnityEngine
 
 	public class Canvas : Behaviour
 	{
-		public RenderMode renderMode = RenderMode.ScreenSpaceOverlay;
-		public int sortingOrder;
-		public bool overrideSorting, pixelPerfect;
-		public float scaleFactor = 1f, planeDistance = 100f, referencePixelsPerUnit = 100f;
-		public string sortingLayerName = "Default";
 		public Camera worldCamera;
-		public bool isRootCanvas { get { return transform.parent == null || transform.parent.GetComponentInParent<Canvas>() == null; } }
-		public Canvas rootCanvas
-		{
-			get
-			{
-				Canvas root = this;
-				for (Transform t = transform.parent; t != null; t = t.parent) { Canvas c = t.gameObject.GetComponent<Canvas>(); if (c != null) root = c; }
-				return root;
-			}
-		}
 		public static void ForceUpdateCanvases() { }
 	}
 
 	public class CanvasGroup : Behaviour
 	{
-		public float alpha = 1f;
-		public bool interactable = true, blocksRaycasts = true, ignoreParentGroups;
+		public bool interactable = true, ignoreParentGroups;
 	}
 
 	// With an overlay canvas one screen pixel is one world unit, so a screen point is a world point; the camera is not used.
@@ -116,11 +85,6 @@ namespace UnityEngine
 			localPoint = new Vector2(local.x, local.y);
 			return true;
 		}
-		public static bool ScreenPointToWorldPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector3 worldPoint)
-		{
-			worldPoint = new Vector3(screenPoint.x, screenPoint.y, rect.position.z);
-			return true;
-		}
 		public static Vector2 WorldToScreenPoint(Camera cam, Vector3 worldPoint) { return new Vector2(worldPoint.x, worldPoint.y); }
 	}
 }
@@ -132,32 +96,24 @@ namespace UnityEngine.UI
 	{
 		[SerializeField] Color m_Color = Color.white;
 		[SerializeField] bool m_RaycastTarget = true;
-		[SerializeField] Material m_Material;
 
 		public virtual Color color { get { return m_Color; } set { m_Color = value; } }
 		public virtual bool raycastTarget { get { return m_RaycastTarget; } set { m_RaycastTarget = value; } }
-		public virtual Material material { get { return m_Material; } set { m_Material = value; } }
 		public RectTransform rectTransform { get { return transform as RectTransform; } }
-		public Canvas canvas { get { return GetComponentInParent<Canvas>(); } }
-		public void SetAllDirty() { }
 	}
 
 	public abstract class MaskableGraphic : Graphic
 	{
-		public bool maskable = true;
 	}
 
 	public class Text : MaskableGraphic, IShowable
 	{
 		static readonly Regex richTag = new Regex("</?(b|i|color|size|material|quad)(=[^>]*)?>");
 		[SerializeField] string m_Text = "";
-		public Font font;
 		public int fontSize = 14;
-		public FontStyle fontStyle;
 		public TextAnchor alignment = TextAnchor.UpperLeft;
 		public float lineSpacing = 1f;
-		public bool supportRichText = true, resizeTextForBestFit, alignByGeometry;
-		public int resizeTextMinSize = 10, resizeTextMaxSize = 40;
+		public bool supportRichText = true;
 		public HorizontalWrapMode horizontalOverflow = HorizontalWrapMode.Wrap;
 		public VerticalWrapMode verticalOverflow = VerticalWrapMode.Truncate;
 		[NoClone] TextGenerator generator;
@@ -178,9 +134,6 @@ namespace UnityEngine.UI
 				return generator;
 			}
 		}
-		public TextGenerator cachedTextGeneratorForLayout { get { return cachedTextGenerator; } }
-		public float preferredWidth { get { return Plain.Split('\n').Max(l => l.Length) * fontSize * 0.5f; } }
-		public float preferredHeight { get { return cachedTextGenerator.lineCount * fontSize * 1.15f * lineSpacing; } }
 
 		string IShowable.Shown() { return m_Text.Length == 0 ? null : m_Text.Replace("\n", "\\n"); }
 	}
@@ -188,59 +141,22 @@ namespace UnityEngine.UI
 	public class Image : MaskableGraphic, IShowable
 	{
 		public enum Type { Simple, Sliced, Tiled, Filled }
-		public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
 
 		[SerializeField] Sprite m_Sprite;
 		[NoClone] Sprite m_OverrideSprite;
 		[SerializeField] float m_FillAmount = 1f;
 		public Type type;
-		public FillMethod fillMethod = FillMethod.Radial360;
-		public bool preserveAspect, fillCenter = true, fillClockwise = true;
-		public int fillOrigin;
 
 		public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; } }
 		public Sprite overrideSprite { get { return m_OverrideSprite != null ? m_OverrideSprite : m_Sprite; } set { m_OverrideSprite = value; } }
 		public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = Mathf.Clamp01(value); } }
-		public void SetNativeSize()
-		{
-			Sprite s = overrideSprite;
-			if (s != null && rectTransform != null) rectTransform.sizeDelta = new Vector2(s.rect.width, s.rect.height);
-		}
 
 		string IShowable.Shown() { Sprite s = overrideSprite; return s == null ? null : "image: " + s.name; }
 	}
 
-	[Serializable]
-	public struct ColorBlock
-	{
-		public Color normalColor, highlightedColor, pressedColor, disabledColor;
-		public float colorMultiplier, fadeDuration;
-		public static ColorBlock defaultColorBlock
-		{
-			get
-			{
-				return new ColorBlock
-				{
-					normalColor = Color.white, highlightedColor = new Color(0.96f, 0.96f, 0.96f, 1f), pressedColor = new Color(0.78f, 0.78f, 0.78f, 1f),
-					disabledColor = new Color(0.78f, 0.78f, 0.78f, 0.5f), colorMultiplier = 1f, fadeDuration = 0.1f
-				};
-			}
-		}
-	}
-
 	public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler, ISelectHandler, IDeselectHandler
 	{
-		public enum Transition { None, ColorTint, SpriteSwap, Animation }
-
 		[SerializeField] bool m_Interactable = true;
-		[SerializeField] Graphic m_TargetGraphic;
-		[SerializeField] ColorBlock m_Colors = ColorBlock.defaultColorBlock;
-		public Transition transition = Transition.ColorTint;
-
-		public bool interactable { get { return m_Interactable; } set { m_Interactable = value; } }
-		public Graphic targetGraphic { get { return m_TargetGraphic; } set { m_TargetGraphic = value; } }
-		public ColorBlock colors { get { return m_Colors; } set { m_Colors = value; } }
-		public Image image { get { return m_TargetGraphic as Image; } set { m_TargetGraphic = value; } }
 
 		// Interactable unless a canvas group above it says otherwise.
 		public virtual bool IsInteractable()
@@ -293,21 +209,16 @@ namespace UnityEngine.UI
 			m_OnClick.Invoke();
 		}
 		public virtual void OnPointerClick(PointerEventData eventData) { if (eventData.button == PointerEventData.InputButton.Left) Press(); }
-		public virtual void OnSubmit(BaseEventData eventData) { Press(); }
 	}
 
 	public class Toggle : Selectable, IPointerClickHandler, ISubmitHandler, IShowable
 	{
-		public enum ToggleTransition { None, Fade }
 		[Serializable] public class ToggleEvent : UnityEvent<bool> { }
 
 		[SerializeField] bool m_IsOn;
-		public ToggleTransition toggleTransition = ToggleTransition.Fade;
-		public Graphic graphic;
 		public ToggleEvent onValueChanged = new ToggleEvent();
 
 		public bool isOn { get { return m_IsOn; } set { Set(value, true); } }
-		public void SetIsOnWithoutNotify(bool value) { Set(value, false); }
 
 		void Set(bool value, bool notify)
 		{
@@ -322,7 +233,6 @@ namespace UnityEngine.UI
 			isOn = !isOn;
 		}
 		public virtual void OnPointerClick(PointerEventData eventData) { if (eventData.button == PointerEventData.InputButton.Left) Flip(); }
-		public virtual void OnSubmit(BaseEventData eventData) { Flip(); }
 
 		string IShowable.Shown() { return "toggle: " + (m_IsOn ? "on" : "off"); }
 	}
@@ -331,8 +241,6 @@ namespace UnityEngine.UI
 	{
 		public enum ContentType { Standard, Autocorrected, IntegerNumber, DecimalNumber, Alphanumeric, Name, EmailAddress, Password, Pin, Custom }
 		public enum LineType { SingleLine, MultiLineSubmit, MultiLineNewline }
-		public enum InputType { Standard, AutoCorrect, Password }
-		public enum CharacterValidation { None, Integer, Decimal, Alphanumeric, Name, EmailAddress }
 		public delegate char OnValidateInput(string text, int charIndex, char addedChar);
 		[Serializable] public class SubmitEvent : UnityEvent<string> { }
 		[Serializable] public class OnChangeEvent : UnityEvent<string> { }
@@ -347,32 +255,19 @@ namespace UnityEngine.UI
 		[SerializeField] SubmitEvent m_OnEndEdit = new SubmitEvent();
 		[SerializeField] OnChangeEvent m_OnValueChanged = new OnChangeEvent();
 		public OnValidateInput onValidateInput;
-		public InputType inputType;
 		public char asteriskChar = '*';
-		public float caretBlinkRate = 0.85f;
 		[NoClone] bool focused, canceled;
 		[NoClone] int anchor, caret;
 		[NoClone] string original = "";
 
 		public string text { get { return m_Text; } set { SetText(value, true); } }
-		public void SetTextWithoutNotify(string value) { SetText(value, false); }
 		public Text textComponent { get { return m_TextComponent; } set { m_TextComponent = value; UpdateLabel(); } }
 		public Graphic placeholder { get { return m_Placeholder; } set { m_Placeholder = value; UpdateLabel(); } }
-		public ContentType contentType { get { return m_ContentType; } set { m_ContentType = value; } }
 		public LineType lineType { get { return m_LineType; } set { m_LineType = value; } }
-		public bool multiLine { get { return m_LineType != LineType.SingleLine; } }
-		public int characterLimit { get { return m_CharacterLimit; } set { m_CharacterLimit = Math.Max(0, value); } }
 		public bool readOnly { get { return m_ReadOnly; } set { m_ReadOnly = value; } }
 		public SubmitEvent onEndEdit { get { return m_OnEndEdit; } set { m_OnEndEdit = value; } }
 		public OnChangeEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
 		public bool isFocused { get { return focused; } }
-		public bool wasCanceled { get { return canceled; } }
-		public int caretPosition { get { return caret; } set { anchor = caret = Mathf.Clamp(value, 0, m_Text.Length); } }
-		public int selectionAnchorPosition { get { return anchor; } set { anchor = Mathf.Clamp(value, 0, m_Text.Length); } }
-		public int selectionFocusPosition { get { return caret; } set { caret = Mathf.Clamp(value, 0, m_Text.Length); } }
-		public void MoveTextEnd(bool shift) { caret = m_Text.Length; if (!shift) anchor = caret; }
-		public void MoveTextStart(bool shift) { caret = 0; if (!shift) anchor = 0; }
-		public void ForceLabelUpdate() { UpdateLabel(); }
 
 		void SetText(string value, bool notify)
 		{
@@ -438,7 +333,6 @@ namespace UnityEngine.UI
 			if (es == null || es.currentSelectedGameObject == gameObject) ActivateInputField();
 		}
 		public virtual void OnPointerClick(PointerEventData eventData) { }
-		public virtual void OnSubmit(BaseEventData eventData) { if (!focused) ActivateInputField(); }
 
 		// While focused, the frame's typed characters (Input.inputString) go into the text; Return ends a single line's edit,
 		// Escape cancels it.
@@ -474,29 +368,21 @@ namespace UnityEngine.UI
 			public Sprite image;
 			public OptionData() { }
 			public OptionData(string text) { this.text = text; }
-			public OptionData(Sprite image) { this.image = image; }
-			public OptionData(string text, Sprite image) { this.text = text; this.image = image; }
 		}
 		[Serializable] public class DropdownEvent : UnityEvent<int> { }
 
-		[SerializeField] RectTransform m_Template;
-		[SerializeField] Text m_CaptionText, m_ItemText;
-		[SerializeField] Image m_CaptionImage, m_ItemImage;
+		[SerializeField] Text m_CaptionText;
+		[SerializeField] Image m_CaptionImage;
 		[SerializeField] int m_Value;
 		[SerializeField] List<OptionData> m_Options = new List<OptionData>();
 		[SerializeField] DropdownEvent m_OnValueChanged = new DropdownEvent();
 
-		public RectTransform template { get { return m_Template; } set { m_Template = value; } }
 		public Text captionText { get { return m_CaptionText; } set { m_CaptionText = value; RefreshShownValue(); } }
-		public Image captionImage { get { return m_CaptionImage; } set { m_CaptionImage = value; RefreshShownValue(); } }
-		public Text itemText { get { return m_ItemText; } set { m_ItemText = value; } }
-		public Image itemImage { get { return m_ItemImage; } set { m_ItemImage = value; } }
 		public List<OptionData> options { get { return m_Options; } set { m_Options = value ?? new List<OptionData>(); RefreshShownValue(); } }
 		public DropdownEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
 
 		// Clamped to the options; with no options, or no change, setting it does nothing.
 		public int value { get { return m_Value; } set { Set(value, true); } }
-		public void SetValueWithoutNotify(int input) { Set(input, false); }
 		void Set(int v, bool notify)
 		{
 			if (m_Options.Count == 0) return;
@@ -516,12 +402,10 @@ namespace UnityEngine.UI
 
 		public void AddOptions(List<OptionData> options) { m_Options.AddRange(options); RefreshShownValue(); }
 		public void AddOptions(List<string> options) { m_Options.AddRange(options.Select(s => new OptionData(s))); RefreshShownValue(); }
-		public void AddOptions(List<Sprite> options) { m_Options.AddRange(options.Select(s => new OptionData(s))); RefreshShownValue(); }
 		public void ClearOptions() { m_Options.Clear(); m_Value = 0; RefreshShownValue(); }
 
 		// The list would open here; the player's `choose` sets the value.
 		public virtual void OnPointerClick(PointerEventData eventData) { }
-		public virtual void OnSubmit(BaseEventData eventData) { }
 
 		string IShowable.Shown()
 		{
@@ -532,25 +416,15 @@ namespace UnityEngine.UI
 
 	public class Slider : Selectable
 	{
-		public enum Direction { LeftToRight, RightToLeft, BottomToTop, TopToBottom }
 		[Serializable] public class SliderEvent : UnityEvent<float> { }
 
 		[SerializeField] float m_MinValue, m_MaxValue = 1f, m_Value;
 		[SerializeField] bool m_WholeNumbers;
-		public Direction direction;
-		public RectTransform fillRect, handleRect;
 		public SliderEvent onValueChanged = new SliderEvent();
 
 		public float minValue { get { return m_MinValue; } set { m_MinValue = value; Set(m_Value, true); } }
 		public float maxValue { get { return m_MaxValue; } set { m_MaxValue = value; Set(m_Value, true); } }
-		public bool wholeNumbers { get { return m_WholeNumbers; } set { m_WholeNumbers = value; Set(m_Value, true); } }
 		public float value { get { return m_Value; } set { Set(value, true); } }
-		public void SetValueWithoutNotify(float input) { Set(input, false); }
-		public float normalizedValue
-		{
-			get { return Mathf.Approximately(m_MinValue, m_MaxValue) ? 0f : Mathf.InverseLerp(m_MinValue, m_MaxValue, m_Value); }
-			set { this.value = Mathf.Lerp(m_MinValue, m_MaxValue, value); }
-		}
 
 		void Set(float v, bool notify)
 		{
@@ -564,17 +438,13 @@ namespace UnityEngine.UI
 
 	public class Scrollbar : Selectable
 	{
-		public enum Direction { LeftToRight, RightToLeft, BottomToTop, TopToBottom }
 		[Serializable] public class ScrollEvent : UnityEvent<float> { }
 
 		[SerializeField] float m_Value, m_Size = 0.2f;
 		[SerializeField] int m_NumberOfSteps;
-		public Direction direction;
-		public RectTransform handleRect;
 		public ScrollEvent onValueChanged = new ScrollEvent();
 
 		public float size { get { return m_Size; } set { m_Size = Mathf.Clamp01(value); } }
-		public int numberOfSteps { get { return m_NumberOfSteps; } set { m_NumberOfSteps = value; } }
 		public float value
 		{
 			get { return m_NumberOfSteps > 1 ? Mathf.Round(m_Value * (m_NumberOfSteps - 1)) / (m_NumberOfSteps - 1) : m_Value; }
@@ -592,14 +462,9 @@ namespace UnityEngine.UI
 	// Positions are computed from the content's and the viewport's rectangles; there is no inertia or elasticity.
 	public class ScrollRect : UIBehaviour, IScrollHandler
 	{
-		public enum MovementType { Unrestricted, Elastic, Clamped }
-		public enum ScrollbarVisibility { Permanent, AutoHide, AutoHideAndExpandViewport }
 		[Serializable] public class ScrollRectEvent : UnityEvent<Vector2> { }
 
 		public RectTransform content, viewport;
-		public bool horizontal = true, vertical = true, inertia = true;
-		public MovementType movementType = MovementType.Elastic;
-		public float elasticity = 0.1f, decelerationRate = 0.135f, scrollSensitivity = 1f;
 		public Scrollbar horizontalScrollbar, verticalScrollbar;
 		public Vector2 velocity;
 		public ScrollRectEvent onValueChanged = new ScrollRectEvent();
@@ -680,93 +545,30 @@ namespace UnityEngine.UI
 			if (horizontalScrollbar != null) horizontalScrollbar.onValueChanged.RemoveListener(hListener);
 			if (verticalScrollbar != null) verticalScrollbar.onValueChanged.RemoveListener(vListener);
 		}
-
-		public virtual void OnScroll(PointerEventData data)
-		{
-			if (!IsActive()) return;
-			Vector2 d = data.scrollDelta * scrollSensitivity;
-			if (!Bounds(out Rect view, out Rect inner)) return;
-			float hh = inner.height - view.height, hw = inner.width - view.width;
-			if (vertical && hh > 0f) verticalNormalizedPosition = Mathf.Clamp01(verticalNormalizedPosition + d.y / hh);
-			if (horizontal && hw > 0f) horizontalNormalizedPosition = Mathf.Clamp01(horizontalNormalizedPosition - d.x / hw);
-		}
 	}
 
 	public abstract class LayoutGroup : UIBehaviour
 	{
 		public RectOffset padding = new RectOffset();
-		public TextAnchor childAlignment = TextAnchor.UpperLeft;
 	}
 
 	public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup
 	{
-		public float spacing;
-		public bool childForceExpandWidth = true, childForceExpandHeight = true, childControlWidth = true, childControlHeight = true;
 	}
-	public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
 	public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
-
-	public class GridLayoutGroup : LayoutGroup
-	{
-		public enum Corner { UpperLeft, UpperRight, LowerLeft, LowerRight }
-		public enum Axis { Horizontal, Vertical }
-		public enum Constraint { Flexible, FixedColumnCount, FixedRowCount }
-		public Vector2 cellSize = new Vector2(100f, 100f), spacing;
-		public Corner startCorner;
-		public Axis startAxis;
-		public Constraint constraint;
-		public int constraintCount = 2;
-	}
-
-	public class LayoutElement : UIBehaviour
-	{
-		public bool ignoreLayout;
-		public float minWidth = -1f, minHeight = -1f, preferredWidth = -1f, preferredHeight = -1f, flexibleWidth = -1f, flexibleHeight = -1f;
-		public int layoutPriority = 1;
-	}
-
-	public class ContentSizeFitter : UIBehaviour
-	{
-		public enum FitMode { Unconstrained, MinSize, PreferredSize }
-		public FitMode horizontalFit, verticalFit;
-	}
-
-	public static class LayoutRebuilder
-	{
-		public static void ForceRebuildLayoutImmediate(RectTransform layoutRoot) { }
-		public static void MarkLayoutForRebuild(RectTransform rect) { }
-	}
 
 	public class CanvasScaler : UIBehaviour
 	{
-		public enum ScaleMode { ConstantPixelSize, ScaleWithScreenSize, ConstantPhysicalSize }
-		public enum ScreenMatchMode { MatchWidthOrHeight, Expand, Shrink }
-		public ScaleMode uiScaleMode;
-		public ScreenMatchMode screenMatchMode;
-		public Vector2 referenceResolution = new Vector2(800f, 600f);
-		public float matchWidthOrHeight, scaleFactor = 1f, referencePixelsPerUnit = 100f;
 	}
 
 	public class GraphicRaycaster : BaseRaycaster
 	{
-		public enum BlockingObjects { None, TwoD, ThreeD, All }
-		public bool ignoreReversedGraphics = true;
-		public BlockingObjects blockingObjects;
 	}
 
 	public abstract class BaseMeshEffect : UIBehaviour { }
 
 	public class Shadow : BaseMeshEffect
 	{
-		public Color effectColor = new Color(0f, 0f, 0f, 0.5f);
-		public Vector2 effectDistance = new Vector2(1f, -1f);
-		public bool useGraphicAlpha = true;
 	}
 	public class Outline : Shadow { }
-
-	public class Mask : UIBehaviour
-	{
-		public bool showMaskGraphic = true;
-		public RectTransform rectTransform { get { return transform as RectTransform; } }
-	}
 }
