@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine.UI, and the UnityEngine types it uses: Canvas, CanvasGroup, Font,
+// Stand-in for the Unity engine (UnityEngine.UI, and the UnityEngine types it uses: Canvas, CanvasGroup,
 // TextAnchor, RectTransformUtility ...): the UI components with their values and events, no drawing and no
 // layout engine. Written for this project.
 using System;
