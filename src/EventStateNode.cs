@@ -71,7 +71,7 @@ public class EventStateNode : StateNode {
     {
 		if (customEventName != null) { customEventName = customEventName.Replace("{" + origName + ".", "{" + newName + "."); }
 		if (eventDetails != null) {
-			// Object names are replaced as plain text only for Choice events, where eventDetails
+			// Object names are replaced as plain text only for ObjectClick events, where eventDetails
 			// is the object name itself.
 			if (eventType == EventTypeEnum.ObjectClick) { eventDetails = eventDetails.Replace(origName, newName); }
 		}
@@ -122,7 +122,7 @@ public class EventStateNode : StateNode {
 				return true;
 			}
 		}
-		else if(eventType == EventTypeEnum.ObjectClick) // Check Choice Input
+		else if(eventType == EventTypeEnum.ObjectClick) // Check Object Click Input
 		{
 			// The clicked object is looked up by the name in eventDetails only once and cached; if
 			// it is not found the lookup repeats on every call.

@@ -61,6 +61,12 @@ public static partial class Program {
 		return b;
 	}
 
+	static Dropdown DropdownWithLabel(string name, Transform parent){
+		Dropdown d = Add<Dropdown>(name, parent);
+		d.captionText = Label("Label", d.transform);
+		return d;
+	}
+
 	static InputField Field(string name, Transform parent){
 		GameObject go = Obj(name, parent);
 		go.AddComponent<Image>();

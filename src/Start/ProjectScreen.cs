@@ -18,8 +18,7 @@ public static partial class Program {
 		psc.descriptionInput = Field("DescriptionInput", canvas);
 		psc.descriptionInput.onEndEdit.AddPersistentListener(psc, "projectDescriptionSet");
 		psc.initialSceneTitleText = Label("InitialSceneTitle", canvas, "Initial scene:");
-		psc.initialSceneDropdown = Add<Dropdown>("InitialSceneDropdown", canvas);
-		psc.initialSceneDropdown.captionText = Label("Label", psc.initialSceneDropdown.transform);
+		psc.initialSceneDropdown = DropdownWithLabel("InitialSceneDropdown", canvas);
 		psc.initialSceneDropdown.onValueChanged.AddPersistentListener(psc, "initialSceneDropDownChanged");
 		psc.scrollRect = Add<ScrollRect>("ScrollView", canvas);
 		psc.buttonHolder = (RectTransform)Obj("ButtonHolder", psc.scrollRect.transform).transform;
@@ -52,11 +51,9 @@ public static partial class Program {
 		nvpc.variableEditorControl = vec;
 		vec.nameInputField = Field("NameInput", vec.transform);
 		vec.nameInputField.onEndEdit.AddPersistentListener(vec, "editedVariableName");
-		vec.typeDropdown = Add<Dropdown>("TypeDropdown", vec.transform);
-		vec.typeDropdown.captionText = Label("Label", vec.typeDropdown.transform);
+		vec.typeDropdown = DropdownWithLabel("TypeDropdown", vec.transform);
 		vec.typeDropdown.onValueChanged.AddPersistentListener(vec, "editedVariableType");
-		vec.kindDropdown = Add<Dropdown>("KindDropdown", vec.transform);
-		vec.kindDropdown.captionText = Label("Label", vec.kindDropdown.transform);
+		vec.kindDropdown = DropdownWithLabel("KindDropdown", vec.transform);
 		vec.kindDropdown.onValueChanged.AddPersistentListener(vec, "editedVariableKind");
 		vec.initialValueField = Field("ValueInput", vec.transform);
 		vec.initialValueField.onEndEdit.AddPersistentListener(vec, "editedVariableValue");

@@ -135,8 +135,7 @@ public static partial class Program {
 		Button characters = Btn("CharactersTab", book.transform, opc, "charactersHit", "Characters");
 		opc.characterButton = characters.GetComponent<Image>();
 		opc.characterButtonText = characters.GetComponentInChildren<Text>();
-		opc.categoryDropdown = Add<Dropdown>("CategoryDropdown", book.transform);
-		opc.categoryDropdown.captionText = Label("Label", opc.categoryDropdown.transform);
+		opc.categoryDropdown = DropdownWithLabel("CategoryDropdown", book.transform);
 		opc.categoryDropdown.onValueChanged.AddPersistentListener(opc, "dropdownChanged");
 		Field("Search", book.transform).onValueChanged.AddPersistentListener(book, "SearchObjects");
 

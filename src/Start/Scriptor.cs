@@ -105,18 +105,12 @@ public static partial class Program {
 		vpc.variableEditor = Obj("Editor", vpc.transform);
 		vpc.nameInput = Field("NameInput", vpc.variableEditor.transform);
 		vpc.valueInput = Field("ValueInput", vpc.variableEditor.transform);
-		vpc.typeInput = ScrDropdown("TypeDropdown", vpc.variableEditor.transform);
-		vpc.kindInput = ScrDropdown("KindDropdown", vpc.variableEditor.transform);
+		vpc.typeInput = DropdownWithLabel("TypeDropdown", vpc.variableEditor.transform);
+		vpc.kindInput = DropdownWithLabel("KindDropdown", vpc.variableEditor.transform);
 		Btn("SetButton", vpc.variableEditor.transform, vpc, "setVariableFromEditPanel", "Set");
 		Btn("DeleteButton", vpc.variableEditor.transform, vpc, "deleteVariableFromEditPanel", "Delete");
 		Btn("CloseButton", vpc.variableEditor.transform, vpc, "closeVariableEditor", "Close");
 		vpc.variableEditor.SetActive(false);
-	}
-
-	static Dropdown ScrDropdown(string name, Transform parent){
-		Dropdown d = Add<Dropdown>(name, parent);
-		d.captionText = Label("Label", d.transform);
-		return d;
 	}
 
 	static void ScriptorPrefabs(){
@@ -124,7 +118,7 @@ public static partial class Program {
 		Player.AddPrefab("Stickers/Components/Text", () => Label("Text", null).rectTransform.sizeDelta = new Vector2(230f, 20f));
 		Player.AddPrefab("Stickers/Components/InputField", StickerInputField);
 		Player.AddPrefab("Stickers/Components/Dropdown", () => {
-			Dropdown d = ScrDropdown("Dropdown", null);
+			Dropdown d = DropdownWithLabel("Dropdown", null);
 			((RectTransform)d.transform).sizeDelta = new Vector2(230f, 24f);
 			d.gameObject.AddComponent<SelectParentSticker>();
 		});
@@ -260,11 +254,11 @@ public static partial class Program {
 		lpa.variableEditorGO = Obj("VariableEditor", go.transform);
 		lpa.nameInputField = Field("NameInput", lpa.variableEditorGO.transform);
 		lpa.nameInputField.onEndEdit.AddPersistentListener(lpa, "editedVariableName");
-		lpa.typeDropdown = ScrDropdown("TypeDropdown", lpa.variableEditorGO.transform);
+		lpa.typeDropdown = DropdownWithLabel("TypeDropdown", lpa.variableEditorGO.transform);
 		lpa.typeDropdown.onValueChanged.AddPersistentListener(lpa, "editedVariableType");
 		lpa.initialValueField = Field("ValueInput", lpa.variableEditorGO.transform);
 		lpa.initialValueField.onEndEdit.AddPersistentListener(lpa, "editedVariableValue");
-		lpa.kindDropdown = ScrDropdown("KindDropdown", lpa.variableEditorGO.transform);
+		lpa.kindDropdown = DropdownWithLabel("KindDropdown", lpa.variableEditorGO.transform);
 		lpa.kindDropdown.onValueChanged.AddPersistentListener(lpa, "editedVariableKind");
 		Btn("DeleteButton", lpa.variableEditorGO.transform, lpa, "deletedVariable", "Delete");
 	}
