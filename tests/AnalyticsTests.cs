@@ -6,14 +6,22 @@ using Xunit;
 
 public class AnalyticsTests
 {
-	// Gives the logger a FileAdapter on the GameControl object and begins a session with it; returns the log's lines.
-	static Func<string[]> FileLog(GameRun run, dynamic analytics)
+	// The action log that the GameControl object's FileAdapter writes under the data root.
+	static string LogFile(GameRun run) { return Directory.GetFiles(Path.Combine(run.Root, "PersistentData"), "actions-*.log").Single(); }
+
+	[Fact]
+	public void ATypedResetLandsInTheActionLogAndQuittingEndsTheSession()
 	{
-		dynamic adapter = analytics.gameObject.AddComponent(run.GameType("FileAdapter"));
-		adapter.logfilePrefix = "play-";
-		analytics.logger.adapter = adapter;
-		analytics.BeginSession();
-		return () => File.ReadAllLines(Directory.GetFiles(Path.Combine(run.Root, "PersistentData"), "play-*.log").Single());
+		using (var run = new GameRun())
+		{
+			run.Do("keys reset");
+			Assert.StartsWith("scene: RePresentTitle", run.Look());
+			Assert.Throws<IOException>(() => File.Open(LogFile(run), FileMode.Open, FileAccess.Read, FileShare.None));
+			run.Do("quit");
+			using (File.Open(LogFile(run), FileMode.Open, FileAccess.Read, FileShare.None)) { }
+			Assert.StartsWith("{\"event\":\"BeginRun\",\"run\":\"\",\"time\":", File.ReadAllLines(LogFile(run)).Single());
+			Assert.Equal("", run.Errors);
+		}
 	}
 
 	[Fact]
@@ -27,7 +35,7 @@ public class AnalyticsTests
 			analytics.useScooperLogger = false;
 			analytics.useConsoleOutput = true;
 			analytics.Initialize();
-			Func<string[]> log = FileLog(run, analytics);
+			analytics.BeginSession();
 			gc.sceneName = "Hall";
 			analytics.BeginRun();
 			analytics.ChoiceHoverStart(0, 2, 1, "Yes");
@@ -38,7 +46,7 @@ public class AnalyticsTests
 			Assert.Equal(new[] { "Begin Session", "Begin Run", "Choice Hover Start", "Choice Hover End", "Choice Hover Select", "Choice Confirm", "End Run" },
 				console.ToString().Split('\n').Where(l => l.StartsWith("[Analytics] ") && !l.Contains("Platform")).Select(l => l.Substring(12).Split(" - ")[0]));
 			Assert.Contains("Choice Confirm - Scene: Hall At Node: 1 Choice Node: 2 Choice Position: 0 Text: Yes", console.ToString());
-			string[] lines = log();
+			string[] lines = File.ReadAllLines(LogFile(run));
 			Assert.Equal(6, lines.Length);
 			Assert.StartsWith("{\"event\":\"BeginRun\",\"run\":\"\",", lines[0]);
 			Assert.StartsWith("{\"event\":\"TakeAction\",\"run\":\"\",\"action\":\"3\",\"data\":{\"ChoiceString\":\"Yes\",\"ChoiceNode\":\"2\",\"AtNode\":\"1\",\"ChoicePosition\":\"0\",\"SceneName\":\"Hall\"},\"time\":", lines[4]);
@@ -52,12 +60,10 @@ public class AnalyticsTests
 	{
 		using (var run = new GameRun())
 		{
-			dynamic gc = run.GameType("GameControl").GetField("instance").GetValue(null);
-			Func<string[]> log = FileLog(run, gc.analytics);
 			((dynamic)Activator.CreateInstance(run.GameType("UnityEngine.GameObject"), "Player")).AddComponent(run.GameType("ExampleLogger"));
 			foreach (string key in new[] { "UpArrow", "LeftArrow", "W", "A", "S", "D", "Space" }) run.Do("key " + key);
 			Assert.Equal(new[] { "BeginRun level", "TakeAction level 0 {\"key\":\"up\"}", "TakeAction level 0 {\"key\":\"left\"}", "TakeAction level 1 ", "TakeAction level 2 ",
-				"TakeAction level 3 ", "TakeAction level 4 ", "EndRun level", "BeginRun level" }, log().Select(l =>
+				"TakeAction level 3 ", "TakeAction level 4 ", "EndRun level", "BeginRun level" }, File.ReadAllLines(LogFile(run)).Select(l =>
 				{
 					dynamic r = run.GameType("SimpleJSON.JSON").GetMethod("Parse").Invoke(null, new object[] { l });
 					return (string)(r["event"].Value + " " + r["run"].Value + (r["event"].Value == "TakeAction" ? " " + r["action"].Value + " " + (r["data"] == null ? "" : r["data"].ToString()) : ""));

@@ -328,34 +328,19 @@ public class ScenarioRunnerTests
 		}
 	}
 
-	// A WAV file of silence, 8000 bytes a second, mono.
-	static byte[] Wav(float seconds)
-	{
-		var ms = new MemoryStream();
-		var w = new BinaryWriter(ms);
-		int n = (int)(8000 * seconds);
-		w.Write("RIFF".ToCharArray()); w.Write(36 + n); w.Write("WAVEfmt ".ToCharArray()); w.Write(16); w.Write((short)1); w.Write((short)1);
-		w.Write(8000); w.Write(8000); w.Write((short)1); w.Write((short)8); w.Write("data".ToCharArray()); w.Write(n); w.Write(new byte[n]);
-		return ms.ToArray();
-	}
-
 	[Fact]
 	public void SoundsPlayAndStopAndAWhenCompletedSoundWaitsForItsClip()
 	{
 		const string S = "|sound|";
 		using (var run = Run(None, ("Main", new Dictionary<string, object>[0], new[] {
-			"1" + S + "2|action=play_background|clipName=Beep|volume=1", "2" + S + "3|action=play_loop1|clipName=Beep|volume=0.5",
-			"3" + S + "4|action=play_sound|clipName=Beep|volume=1", "4|dialogue|5|content=After the sound",
+			"1" + S + "2|action=play_background|clipName=Theme|volume=1", "2" + S + "3|action=play_loop1|clipName=Rain|volume=0.5",
+			"3" + S + "4|action=play_sound|clipName=Chime|volume=1", "4|dialogue|5|content=After the sound",
 			"5" + S + "6|action=stop_background", "6" + S + "7|action=stop_loop1", "7|dialogue|-1|content=Stopped" })))
 		{
-			// The library holds the sound as the sound server's download leaves it.
-			string file = run.Data("Beep.wav");
-			File.WriteAllBytes(file, Wav(1.5f));
-			object clip = run.GameType("UnityEngine.WWW").GetMethod("GetAudioClip", new System.Type[0]).Invoke(System.Activator.CreateInstance(run.GameType("UnityEngine.WWW"), file), null);
-			object gc = run.Instance("GameControl"), sound = run.Get(gc, "sound"), resources = run.Get(gc, "resources");
-			resources.GetType().GetMethod("AddSound").Invoke(resources, new[] { "Beep", clip, new[] { "Sounds" }, "Beep.wav" });
+			object sound = run.Get(run.Instance("GameControl"), "sound");
 			System.Func<string, bool> playing = source => { object a = run.Get(sound, source); return (bool)a.GetType().GetProperty("isPlaying").GetValue(a); };
-			Click(run);
+			run.Do("click Canvas/ScrollView/ButtonHolder/ProjectButton(Clone)/PlayButton");
+			run.Do("wait 0.5");
 			Assert.True(playing("themeSong") && playing("loop1") && playing("oneShots"));
 			Assert.DoesNotContain("After the sound", Shows(run));
 			run.Do("wait 1.5");

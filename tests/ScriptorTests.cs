@@ -136,6 +136,26 @@ public class ScriptorTests
 	}
 
 	[Fact]
+	public void TheSoundStickerOffersTheShippedSoundsAndThePlayedSceneWaitsForTheChosenOne()
+	{
+		using (var run = Open(Node(0, "action", 200, 650, ",\"next\":\"1\""), Node(1, "sound", 500, 650, ",\"next\":\"2\",\"action\":\"play_sound\""),
+			Node(2, "dialogue", 800, 650, ",\"content\":\"After the chime\"")))
+		{
+			string dropdown = H + "Sound/Content/Dropdown(Clone)";
+			var options = new System.Collections.Generic.List<string>();
+			foreach (dynamic o in Find(run, dropdown + "[1]").GetComponent(run.GameType("UnityEngine.UI.Dropdown")).options) options.Add(o.text);
+			Assert.Equal(new[] { "None", "Chime", "Rain", "Theme" }, options);
+			Do(run, "choose " + dropdown + "[1] 1", "choose " + dropdown + "[2] 1", "click Canvas/SharedNav/TopBar/PlayButton", "wait 0.5");
+			Assert.Contains("\"clipName\":\"Chime\",\"volume\":\"1\"", Saved(run));
+			Assert.StartsWith("scene: ScenarioRunner", run.Look());
+			Assert.DoesNotContain("After", run.Look());
+			Do(run, "wait 1");
+			Assert.Contains("SpeakerText: After", run.Look());
+			Assert.Equal("", run.Errors);
+		}
+	}
+
+	[Fact]
 	public void ConnectsByDraggingAndDisconnectsByADoubleOrRightClickOrAReleaseOnNothing()
 	{
 		using (var run = Open(Node(0, "action", 200, 650, ",\"next\":\"1\""), Node(1, "dialogue", 600, 650), Node(2, "event", 600, 300)))

@@ -115,16 +115,22 @@ public static partial class Program {
 		rl.myLoadSoundControl.rlib = rl;
 		rl.myLoadJSONControl = go.AddComponent<LoadJSONControl>();
 		PaletteArt(rl);
+		Sounds(rl);
 		gc.resources = rl;
 		gc.session = go.AddComponent<SessionVariables>();
 		go.AddComponent<AnalyticsDataCollector>();
 		LoggerStartup logger = go.AddComponent<LoggerStartup>();
+		FileAdapter log = go.AddComponent<FileAdapter>();
+		log.logfilePrefix = "actions-";
+		logger.adapter = log;
 		gc.analytics = go.AddComponent<SolraVik.Analytics>();
 		gc.analytics.logger = logger;
 
 		SoundManager sound = Add<SoundManager>("Sound", go.transform);
 		sound.themeSong = Add<AudioSource>("ThemeSong", sound.transform);
+		sound.themeSong.loop = true;
 		sound.loop1 = Add<AudioSource>("Loop1", sound.transform);
+		sound.loop1.loop = true;
 		sound.click = Add<AudioSource>("Click", sound.transform);
 		sound.oneShots = Add<AudioSource>("OneShots", sound.transform);
 		gc.sound = sound;
@@ -167,6 +173,15 @@ public static partial class Program {
 		gc.macErrorScreen = Obj("MacErrorScreen", go.transform);
 		gc.macErrorScreen.SetActive(false);
 		return gc;
+	}
+
+	// The sounds the game ships, blank placeholders under Resources/Sounds/<tag>, registered with their tag.
+	static void Sounds(ResourceLibrary rl){
+		foreach (string tag in new[] { "sfx", "ambient", "music" }) {
+			foreach (AudioClip clip in Resources.LoadAll<AudioClip>("Sounds/" + tag)) {
+				rl.AddSound(clip.name, clip, new[] { tag }, string.Empty);
+			}
+		}
 	}
 
 	// ---- build scene 0: titleScreen -------------------------------------------------------------------

@@ -452,6 +452,15 @@ namespace UnityEngine
 			{
 				Execute(line);
 			}
+			Quit();
+		}
+
+		// Ends the player as Unity quits: every object is destroyed, the kept ones too.
+		public static void Quit()
+		{
+			QuitRequested = true;
+			foreach (GameObject go in objects.ToArray())
+				if (!go.destroyed && go.transform.parent == null) DestroyNow(go);
 		}
 
 		// Runs one command, then a few frames so that what it started can take effect.
@@ -466,7 +475,7 @@ namespace UnityEngine
 			{
 				switch (cmd)
 				{
-					case "quit": QuitRequested = true; return;
+					case "quit": Quit(); return;
 					case "look": Output.Write(Look()); return;
 					case "wait": Run(float.Parse(rest, CultureInfo.InvariantCulture)); return;
 					case "click": Click(Need(rest)); break;
