@@ -12,7 +12,7 @@ public class DownloadTests
 	const string Svg = "<svg xmlns=\"http://www.w3.org/2000/svg\" width=\"300\" height=\"200\"></svg>";
 
 	// A PNG's signature and IHDR header (the size is all the stand-in reads).
-	static byte[] Png(int w, int h)
+	internal static byte[] Png(int w, int h)
 	{
 		byte[] b = new byte[33];
 		new byte[] { 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A, 0, 0, 0, 13, 0x49, 0x48, 0x44, 0x52 }.CopyTo(b, 0);
@@ -105,25 +105,6 @@ public class DownloadTests
 			s.Run.Do("wait 0.3");
 			Assert.True(gc.sound.themeSong.isPlaying);
 			Assert.Equal(3f, (float)gc.sound.themeSong.clip.length);
-			Assert.Equal("", s.Run.Errors);
-		}
-	}
-
-	[Fact]
-	public void CallFunctionNodeReloadsAnImage()
-	{
-		using (var s = new Served(Catalogue))
-		{
-			dynamic node = Activator.CreateInstance(s.Run.GameType("CallFunctionStateNode"));
-			node.functionType = (dynamic)Enum.Parse(s.Run.GameType("FunctionType"), "ReloadImageFromServer");
-			node.functionDetail = "http://www.art-assets.example/game-assets/art/Objects/Food/red%20cup.png";
-			node.run(null);
-			s.Run.Do("wait 0.1");
-			Assert.Equal(20, (int)s.Gc.resources.GetSprite("red cup").texture.width);
-			Put(s.Folder, "game-assets/art/Objects/Food/red cup.png", Png(40, 10));
-			node.run(null);
-			s.Run.Do("wait 0.1");
-			Assert.Equal(40, (int)s.Gc.resources.GetSprite("red cup").texture.width);
 			Assert.Equal("", s.Run.Errors);
 		}
 	}

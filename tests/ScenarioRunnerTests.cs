@@ -260,8 +260,10 @@ public class ScenarioRunnerTests
 			Shows(run, Box + "Got world");
 			object control = run.Instance("ScriptorSceneControl");
 			control.GetType().GetField("PELLANIX_DAY").SetValue(control, true);
+			File.WriteAllBytes(Path.Combine(served, "Moon.png"), DownloadTests.Png(40, 10));
 			Assert.Contains("OpenURL: " + run.Data("page.html"), run.Do("key P") + run.Do("wait 1"));
 			Assert.Equal("Line one", File.ReadAllText(run.Data("foromid_24.txt")));
+			Assert.Equal("(40.0, 10.0)", resources.GetType().GetMethod("GetImageResolution").Invoke(resources, new object[] { "Moon" }).ToString());
 			Shows(run, Box + "Got world");
 		}
 		Directory.Delete(served, true);

@@ -23,7 +23,6 @@ public static partial class Program {
 		Player.AddPrefab("UI/ProjectButton", () => ProjectButton(true));
 		Player.AddPrefab("UI/NewProjectButton", () => ProjectButton(false));
 		ProjectScreenPrefabs();
-		RePresentTitlePrefabs();
 		SceneCreatorPrefabs();
 		ScriptorPrefabs();
 		ScenarioRunnerPrefabs();

@@ -58,7 +58,4 @@ public static partial class Program {
 		tex.name = name;
 		return Sprite.Create(tex, new Rect(0, 0, 2, 2), new Vector2(0.5f, 0.5f));
 	}
-
-	static void RePresentTitlePrefabs(){
-	}
 }
