@@ -6,7 +6,7 @@ using UnityEngine;
 
 public class iTween : MonoBehaviour
 {
-	public enum EaseType { linear, easeInQuad, easeOutQuad, easeInOutQuad, easeInCubic, easeOutCubic, easeInOutCubic, spring }
+	public enum EaseType { easeInOutQuad, easeOutCubic }
 
 	[NonSerialized] Hashtable args;
 	[NonSerialized] Func<float, object> value;
@@ -41,13 +41,8 @@ public class iTween : MonoBehaviour
 
 	public static void ValueTo(GameObject target, Hashtable args)
 	{
-		object from = args["from"], to = args["to"];
-		Func<float, object> f;
-		if (from is Vector2 a2) f = k => Vector2.LerpUnclamped(a2, (Vector2)to, k);
-		else if (from is Vector3 a3) f = k => Vector3.LerpUnclamped(a3, (Vector3)to, k);
-		else if (from is Color c) f = k => Color.LerpUnclamped(c, (Color)to, k);
-		else { float x = Convert.ToSingle(from), y = Convert.ToSingle(to); f = k => Mathf.LerpUnclamped(x, y, k); }
-		Launch(target, args, f, null);
+		Vector2 from = (Vector2)args["from"], to = (Vector2)args["to"];
+		Launch(target, args, k => Vector2.LerpUnclamped(from, to, k), null);
 	}
 
 	static void Launch(GameObject target, Hashtable args, Func<float, object> value, Action<object> apply)
@@ -56,39 +51,27 @@ public class iTween : MonoBehaviour
 		t.args = args; t.value = value; t.apply = apply;
 		t.start = Time.time;
 		t.duration = args.ContainsKey("time") ? Convert.ToSingle(args["time"]) : 1f;
-		if (args.ContainsKey("delay")) t.start += Convert.ToSingle(args["delay"]);
 	}
 
 	static float Ease(EaseType type, float k)
 	{
-		switch (type)
-		{
-			case EaseType.linear: return k;
-			case EaseType.easeInQuad: return k * k;
-			case EaseType.easeOutQuad: return -k * (k - 2f);
-			case EaseType.easeInOutQuad: return k < 0.5f ? 2f * k * k : -1f + (4f - 2f * k) * k;
-			case EaseType.easeInCubic: return k * k * k;
-			case EaseType.easeOutCubic: k -= 1f; return k * k * k + 1f;
-			case EaseType.easeInOutCubic: return k < 0.5f ? 4f * k * k * k : (k - 1f) * (2f * k - 2f) * (2f * k - 2f) + 1f;
-			default: return k;
-		}
+		if (type == EaseType.easeInOutQuad) return k < 0.5f ? 2f * k * k : -1f + (4f - 2f * k) * k;
+		k -= 1f;
+		return k * k * k + 1f;
 	}
 
 	void Update()
 	{
 		if (args == null || Time.time < start) return;
 		float k = duration <= 0f ? 1f : Mathf.Clamp01((Time.time - start) / duration);
-		EaseType ease = EaseType.easeOutCubic;
-		if (args["easeType"] is EaseType e) ease = e;
-		else if (args["easetype"] is EaseType e2) ease = e2;
-		object v = value(Ease(ease, k));
+		object v = value(Ease(args["easeType"] is EaseType e ? e : EaseType.easeOutCubic, k));
 		apply?.Invoke(v);
 		if (args["onupdate"] is string onUpdate) Send(args["onupdatetarget"] as GameObject ?? gameObject, onUpdate, v);
 		if (k < 1f) return;
 		Hashtable done = args;
 		args = null;
 		Destroy(this);
-		if (done["oncomplete"] is string onComplete) Send(done["oncompletetarget"] as GameObject ?? gameObject, onComplete, done["oncompleteparams"]);
+		if (done["oncomplete"] is string onComplete) Send(gameObject, onComplete, null);
 	}
 
 	// As iTween sends its callbacks: a target without the method is no error (DontRequireReceiver).
@@ -102,7 +85,6 @@ public class iTween : MonoBehaviour
 public class LTDescr
 {
 	internal RectTransform rect;
-	internal Transform transform;
 	internal Vector3 from, to;
 	internal float start, time;
 }
@@ -136,10 +118,9 @@ public class LeanTween : MonoBehaviour
 	{
 		foreach (LTDescr d in tweens.ToArray())
 		{
-			if ((d.rect ?? d.transform) == null) { tweens.Remove(d); continue; }
+			if (d.rect == null) { tweens.Remove(d); continue; }
 			float k = d.time <= 0f ? 1f : Mathf.Clamp01((Time.time - d.start) / d.time);
-			Vector3 p = Vector3.Lerp(d.from, d.to, k);
-			if (d.rect != null) d.rect.anchoredPosition3D = p; else d.transform.position = p;
+			d.rect.anchoredPosition3D = Vector3.Lerp(d.from, d.to, k);
 			if (k >= 1f) tweens.Remove(d);
 		}
 	}
