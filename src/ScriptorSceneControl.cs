@@ -135,8 +135,10 @@ public class ScriptorSceneControl : MonoBehaviour {
 	void leave(StateNode node){
 		ChoiceStateNode csn = node as ChoiceStateNode;
 		if (csn != null) {
+			csn.displayed = false;
 			if (csn.choiceType == "open_response") {
 				dialogBox.TurnOffOpenResponse();
+				dialogBox.choicesShown = false;
 			} else {
 				dialogBox.ClearChoices();
 			}

@@ -138,6 +138,69 @@ public class ScenarioRunnerTests
 		}
 	}
 
+	// A key event that takes focus shows a help line, then leads back to the node it interrupted.
+	const string Help = "10|event|11|eventType=KeyPressed|eventDetails=h";
+
+	[Fact]
+	public void AChoiceInterruptedByAFocusEventIsOfferedAgain()
+	{
+		using (var run = Play(None, ("Main", new Dictionary<string, object>[0], new[] { Help, "11|dialogue|1|content=Help line",
+			"1|choice|-1|choiceType=simple|prompted=True|content=Pick a path|choices=2~~North~~False~~none~~true~-~3~~South~~False~~none~~true~-~",
+			"2|dialogue|-1|content=Went north", "3|dialogue|-1|content=Went south" })))
+		{
+			run.Do("wait 2");
+			Shows(run, Choice + "[1]/Text: South");
+			run.Do("key H");
+			run.Do("wait 1");
+			Assert.DoesNotContain(Choice, Shows(run, Box + "Help line"));
+			run.Do("click SceneCanvas/ScreenClick");
+			run.Do("wait 2");
+			Shows(run, Box + "Pick a path", Choice + "[0]/Text: North", Choice + "[1]/Text: South");
+			run.Do("click SceneCanvas/ScreenClick");
+			run.Do("click " + Choice + "[1]");
+			run.Do("wait 1");
+			Shows(run, Box + "Went south");
+		}
+	}
+
+	[Fact]
+	public void AnOpenResponseInterruptedByAFocusEventTakesTheAnswer()
+	{
+		using (var run = Play(new[] { "nick:String:" }, ("Main", new Dictionary<string, object>[0], new[] { Help, "11|dialogue|1|content=Help line",
+			"1|choice|2|choiceType=open_response|choices=|prompted=True|content=Nickname?|variable=nick", "2|dialogue|-1|content=Hi {nick}" })))
+		{
+			run.Do("wait 1");
+			run.Do("key H");
+			run.Do("wait 1");
+			Shows(run, Box + "Help line");
+			run.Do("click SceneCanvas/ScreenClick");
+			run.Do("wait 1");
+			Shows(run, Box + "Nickname?");
+			run.Do("type SceneCanvas/OpenResponse/InputField Ann");
+			run.Do("wait 1");
+			Shows(run, Box + "Hi Ann");
+		}
+	}
+
+	// Before its object-click event is armed, the object takes no clicks: a click on it reaches the screen click beneath.
+	[Fact]
+	public void AClickOnAnObjectBeforeItsEventIsArmedIsAScreenClick()
+	{
+		var hero = Obj("Hero");
+		hero["pos"] = new { x = -300, y = 150, z = 0 };
+		using (var run = Play(None, ("Main", new[] { hero }, new[] {
+			"1|dialogue|2|content=Waiting", "2|callfunction|3|functionType=ActivateEvent|functionDetail=poke", "3|dialogue|-1|content=Armed",
+			"10|event|11|eventType=ObjectClick|eventDetails=Hero|startsActive=False|customEventName=poke", "11|dialogue|-1|content=Hero clicked" })))
+		{
+			run.Do("click SceneCanvas/SceneHolder/Hero");
+			run.Do("wait 1");
+			Shows(run, Box + "Armed");
+			run.Do("click SceneCanvas/SceneHolder/Hero");
+			run.Do("wait 1");
+			Shows(run, Box + "Hero clicked");
+		}
+	}
+
 	[Fact]
 	public void ActionsOfEachKindAdvanceByTheirMode()
 	{

@@ -15,7 +15,7 @@ public static partial class Program {
 		RectTransform canvas = Canvas("SceneCanvas");
 		DialogBox db = canvas.gameObject.AddComponent<DialogBox>();
 		db.thisCanvas = canvas.GetComponent<Canvas>();
-		Btn("ScreenClick", canvas, db, "mouseClickedScreen");
+		((RectTransform)Btn("ScreenClick", canvas, db, "mouseClickedScreen").transform).sizeDelta = canvas.sizeDelta;
 		RectTransform holder = (RectTransform)Obj("SceneHolder", canvas).transform;
 
 		CharacterSpeakBubble bubble = Add<CharacterSpeakBubble>("SpeakerPanel", canvas);

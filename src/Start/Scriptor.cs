@@ -227,9 +227,9 @@ public static partial class Program {
 		lpa.nameField = Field("NameField", lpa.objGO.transform);
 		lpa.nameFieldImage = lpa.nameField.GetComponent<Image>();
 		lpa.nameField.onEndEdit.AddPersistentListener(lpa, "endEdit");
-		lpa.visibilityToggle = Add<Toggle>("VisibilityToggle", lpa.objGO.transform);
+		lpa.visibilityToggle = Add<Image>("VisibilityToggle", lpa.objGO.transform).gameObject.AddComponent<Toggle>();
 		lpa.visibilityToggle.onValueChanged.AddPersistentListener(lpa, "clickVisibility");
-		lpa.lockedToggle = Add<Toggle>("LockedToggle", lpa.objGO.transform);
+		lpa.lockedToggle = Add<Image>("LockedToggle", lpa.objGO.transform).gameObject.AddComponent<Toggle>();
 		lpa.lockedToggle.onValueChanged.AddPersistentListener(lpa, "clickLock");
 		Button varButton = Btn("VarButton", lpa.objGO.transform, lpa, "clickVar");
 		lpa.varButtonBlack = Add<Image>("Black", varButton.transform);

@@ -478,7 +478,7 @@ namespace UnityEngine
 					case "mouse": { string[] p = rest.Split(' '); Input.mousePosition = new Vector3(float.Parse(p[0], CultureInfo.InvariantCulture), float.Parse(p[1], CultureInfo.InvariantCulture), 0f); Pointer.Moved(); break; }
 					case "mousedown": Input.SetMouse(int.Parse(rest), true); break;
 					case "mouseup": Input.SetMouse(int.Parse(rest), false); break;
-					case "press": { GameObject go = Need(rest); if (go.transform is RectTransform rt) Input.mousePosition = rt.TransformPoint(rt.rect.center); Input.SetMouse(0, true); pointerDown = () => Pointer.Down(go); break; }
+					case "press": { GameObject go = Hit(Need(rest)); Input.SetMouse(0, true); if (go != null) pointerDown = () => Pointer.Down(go); break; }
 					case "hold": Input.Hold((KeyCode)Enum.Parse(typeof(KeyCode), rest, true), true); break;
 					case "release": Input.Hold((KeyCode)Enum.Parse(typeof(KeyCode), rest, true), false); break;
 					case "scroll": Input.Scroll(float.Parse(rest, CultureInfo.InvariantCulture)); break;
@@ -496,15 +496,28 @@ namespace UnityEngine
 			return go;
 		}
 
-		// The pointer goes down on the object, then up, then clicks, a frame apart.
+		// The pointer goes down on what it hits at the object, then up, then clicks, a frame apart.
 		public static void Click(GameObject go, int button = 0)
 		{
-			if (go.transform is RectTransform rt) Input.mousePosition = rt.TransformPoint(rt.rect.center);
+			go = Hit(go);
 			Input.SetMouse(button, true);
-			pointerDown = () => Pointer.Down(go);
+			if (go != null) pointerDown = () => Pointer.Down(go);
 			Frame();
 			Input.SetMouse(button, false);
-			Pointer.UpAndClick(go);
+			if (go != null) Pointer.UpAndClick(go);
+		}
+
+		// The mouse goes to the middle of the object. As Unity's GraphicRaycaster, the pointer hits the object while one of
+		// its graphics is a raycast target, else the topmost (last drawn) raycast target of a canvas with a raycaster whose
+		// rect holds the point, or nothing.
+		static GameObject Hit(GameObject go)
+		{
+			if (go.transform is RectTransform rt) Input.mousePosition = rt.TransformPoint(rt.rect.center);
+			Func<UI.Graphic, bool> target = g => g.raycastTarget && g.isActiveAndEnabled;
+			if (go.GetComponentsInChildren<UI.Graphic>().Any(target)) return go;
+			UI.Graphic hit = objects.Where(o => !o.destroyed && o.transform.parent == null).SelectMany(o => o.GetComponentsInChildren<UI.Graphic>()).LastOrDefault(g => target(g)
+				&& g.GetComponentInParent<Canvas>()?.GetComponent<UI.GraphicRaycaster>() != null && RectTransformUtility.RectangleContainsScreenPoint(g.rectTransform, Input.mousePosition));
+			return hit == null ? null : hit.gameObject;
 		}
 
 		// Each active object of the loaded scenes that shows something, by path, with its content.
