@@ -267,20 +267,38 @@ public class SceneCreatorTests
 			Assert.Equal("50,-200", Pos(O(run, "Health")));
 			run.Do("click " + Lines + "[4]/Object/VarButton");
 
-			// A line dropped on a row makes its object that row's child; dropped above the rows, it goes to the back.
-			// (Nothing lays the lines out: they keep the place SetParent gives them, all at screen height 0.)
+			// A line dropped above the rows goes to the back, out of its parent.
 			run.Do("press " + Lines + "[2]/Object");
-			run.Do("mouse 1180 0");
-			run.Do("mouseup 0");
-			Assert.Equal("Board", O(run, "Cup").transform.parent.name);
-			run.Do("press " + Lines + "[5]/Object");
-			run.Do("mouse 1180 200");
+			run.Do("mouse 1180 719");
 			run.Do("mouseup 0");
 			Assert.Equal("Background,Cup,Sign(1),Sign,Health,Board", Names(run));
 			Assert.Equal("", O(run, "Cup").myParentName);
 
 			run.Do("key Escape");
 			Assert.Contains("\"actionTarget\": \"Sign(1)\"", Saved(run, "01_Room.json"));
+			Assert.Equal("", run.Errors);
+		}
+	}
+
+	// The layer panel's rows (Background, Chair, Table, Tree) are 17 high from its top at screen height 720. Tree's line
+	// goes onto Chair's row, then, as Chair's child under it, onto Table's.
+	[Fact]
+	public void ALineDraggedOntoARowBecomesThatRowsChild()
+	{
+		string room = GameRun.Scene("Room").Replace("\"furniture\": []", "\"furniture\": [" + string.Join(",",
+			F("Chair", "Chair", "Object", 0, 0, 100, 100), F("Table", "Table", "Object", 200, 0, 100, 100), F("Tree", "Tree", "Object", -200, 0, 100, 100)) + "]");
+		using (var run = new GameRun(root => GameRun.WriteProject(root, "00_Demo", "Demo", "Room", null, "01_Room", room), "sceneCreator"))
+		{
+			run.Do("press " + Lines + "[3]/Object");
+			run.Do("mouse 1180 694.5");
+			run.Do("mouseup 0");
+			Assert.Equal("Chair", O(run, "Tree").myParentName);
+			run.Do("press " + Lines + "[2]/Object");
+			run.Do("mouse 1180 660.5");
+			run.Do("mouseup 0");
+			Assert.Equal("Table", O(run, "Tree").myParentName);
+			run.Do("key Escape");
+			Assert.Contains("\"parentName\": \"Table\"", Saved(run, "01_Room.json"));
 			Assert.Equal("", run.Errors);
 		}
 	}

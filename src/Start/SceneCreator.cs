@@ -74,7 +74,8 @@ public static partial class Program {
 		((RectTransform)lpc.transform).anchoredPosition = new Vector2(540f, 0f);
 		lpc.bookNavigation = book;
 		lpc.layerAtomList = new List<LayerPanelAtoms>();
-		lpc.atomHolder = (RectTransform)Obj("Atoms", lpc.transform).transform;
+		lpc.atomHolder = (RectTransform)Add<VerticalLayoutGroup>("Atoms", lpc.transform).transform;
+		lpc.atomHolder.sizeDelta = new Vector2(187f, 720f); // the lines from the panel's top, beside the scroll bar
 		lpc.spotForButtons = lpc.atomHolder;
 		lpc.floatingLine = Add<FloatingLine>("FloatingLine", lpc.transform);
 		lpc.floatingLine.lpc = lpc;

@@ -173,8 +173,7 @@ public static partial class Program {
 
 	// The card: its own rect is the sticker box (pivot at the top, as the select box takes it),
 	// pressed to select; the input connector on the left, the default output on the right, the
-	// contents below the title bar: added where the card stands when made, 40 below its top (all at one
-	// point: there is no layout engine).
+	// contents laid out one under the other from 50 below its top (the header that resetHeight counts).
 	static void GenericSticker(){
 		StickerControl sc = Add<StickerControl>("GenericSticker", null);
 		sc.stickerBox = (RectTransform)sc.transform;
@@ -190,6 +189,8 @@ public static partial class Program {
 		sc.hoverWithLineObject = Add<Image>("HoverWithLine", sc.transform).gameObject;
 		sc.verticalGroup = Add<VerticalLayoutGroup>("Content", sc.transform);
 		sc.contentHolder = (RectTransform)sc.verticalGroup.transform;
+		sc.contentHolder.sizeDelta = new Vector2(230f, 0f);
+		sc.contentHolder.anchoredPosition = new Vector2(0f, -50f);
 		sc.inputNode = ScrStringNode("InputNode", sc.transform);
 		sc.inputNode.myRT.anchoredPosition = new Vector2(-125f, -15f);
 		sc.inputNode.sc = sc;
@@ -222,6 +223,7 @@ public static partial class Program {
 		lpa.sideLines = Obj("SideLines", go.transform);
 
 		lpa.objGO = Obj("Object", go.transform);
+		((RectTransform)lpa.objGO.transform).sizeDelta = new Vector2(179f, 17f); // an object line's size
 		On(lpa.objGO, EventTriggerType.PointerDown, lpa, "pointerDown");
 		On(lpa.objGO, EventTriggerType.PointerExit, lpa, "pointerExit");
 		lpa.nameField = Field("NameField", lpa.objGO.transform);

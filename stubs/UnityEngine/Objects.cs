@@ -320,7 +320,7 @@ namespace UnityEngine
 		Vector2 AnchorAt { get { return 0.5f * (anchorMin + anchorMax) - new Vector2(0.5f, 0.5f); } }
 		Vector2 AnchorOffset { get { return parentRef is RectTransform p ? Vector2.Scale(AnchorAt, p.size) : Vector2.zero; } }
 
-		// No layout engine: the anchored position is the local position measured from the anchor's point.
+		// The anchored position is the local position measured from the anchor's point.
 		public Vector2 anchoredPosition
 		{
 			get { return new Vector2(localPosition.x, localPosition.y) - AnchorOffset; }

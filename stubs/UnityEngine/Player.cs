@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's player: it owns the live objects, runs frames in Unity's lifecycle order
-// (Awake, OnEnable, Start, Update, coroutines, Invoke, LateUpdate, end of frame, Destroy), loads scenes
+// (Awake, OnEnable, Start, Update, coroutines, Invoke, LateUpdate, end of frame, Destroy, layout), loads scenes
 // through the start's scene methods, builds prefab templates, and reads the commands that drive the game.
 // Written for this project.
 using System;
@@ -394,6 +394,7 @@ namespace UnityEngine
 			RunCoroutines(true);
 			foreach (var d in destroyQueue.ToArray())
 				if (d.time <= Time.time + 1e-5f) { destroyQueue.Remove(d); DestroyNow(d.obj); }
+			ForEachStarted("SetLayoutVertical");
 			Input.EndFrame();
 		}
 

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine.UI, and the UnityEngine types it uses: Canvas, CanvasGroup,
-// TextAnchor, RectTransformUtility ...): the UI components with their values and events, no drawing and no
-// layout engine. Written for this project.
+// TextAnchor, RectTransformUtility ...): the UI components with their values and events, no drawing, no
+// layout engine but the vertical layout group. Written for this project.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -555,7 +555,22 @@ namespace UnityEngine.UI
 	public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup
 	{
 	}
-	public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
+	// Places the active children, at their own sizes, one under the other from the upper left of its rect inside its
+	// padding (by their local positions: anchors stay); the player lays the groups out at the end of each frame.
+	public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup
+	{
+		public void SetLayoutVertical()
+		{
+			Rect r = ((RectTransform)transform).rect;
+			float y = r.yMax - padding.top;
+			foreach (Transform t in transform)
+				if (t.gameObject.activeSelf && t is RectTransform c)
+				{
+					c.localPosition = new Vector3(r.xMin + padding.left + c.sizeDelta.x * c.pivot.x, y - c.sizeDelta.y * (1f - c.pivot.y), c.localPosition.z);
+					y -= c.sizeDelta.y;
+				}
+		}
+	}
 
 	public class CanvasScaler : UIBehaviour
 	{
