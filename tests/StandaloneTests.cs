@@ -50,12 +50,13 @@ public class StandaloneTests
 		using (var run = new GameRun(root => {
 			Put(root, "StreamingAssets/NewProjectSystem/00_Demo/00_Demo.json", @"{""title"":""Demo"",""description"":"""",""initial_scene"":""Intro"",""last_edit"":""Never"",""published"":""false""}");
 			Put(root, "StreamingAssets/NewProjectSystem/00_Demo/01_Intro.json", Scene);
-			Put(root, "Resources/NewProjectSystem/00_Connecticut/Intro.json", Scene);
 		}))
 		{
 			var t = (string[])In(run, nameof(Transcripts));
 			string saved = "Scene \"Intro\"\r\n0. Bob: Hello (2)\r\n2. Bob: Stay? \"Yes\" (5) \"No\" (3)\r\n3. (to Scene \"Town\")\r\n5. Ann: Good\r\n";
-			Assert.Equal(new[] { saved, saved, saved }, t.Take(3));
+			Assert.Equal(new[] { saved, saved }, new[] { t[0], t[2] });
+			// The shipped scene's start node is an action node as the script editor writes it.
+			Assert.Equal("Scene \"0Tutorial 1\"\r\n1. : Welcome to Connecticut. Your hearing is coming up. (2)\r\n2. (to Scene \"1WeeksBefore\")\r\n", t[1]);
 			Assert.Equal("Scene \"Intro\"\r\n0. Bob(Clone): Hello (1)\r\n1. Bob: Stay? <Yes>(2);  <No>(3); \r\n2. Ann: Good (-1)\r\n3. To Scene: Town\r\n", t[3]);
 			Assert.Equal("", run.Errors);
 		}
@@ -65,7 +66,7 @@ public class StandaloneTests
 	{
 		string parsed = PrintScript.parse(Scene, "Intro");
 		SceneStates.instance = Newtonsoft.Json.JsonConvert.DeserializeObject<SerializableScene>(Scene).ToSceneStates();
-		return new[] { parsed, PrintScript.parseByName("Intro"), PrintScript.parseCurrentScene(), PrintScript.parseCurrentFromStateNodes() };
+		return new[] { parsed, PrintScript.parseByName("0Tutorial 1"), PrintScript.parseCurrentScene(), PrintScript.parseCurrentFromStateNodes() };
 	}
 
 	[Fact]

@@ -36,7 +36,7 @@ namespace SimpleJSON
 
 		public void Add(JSONNode item) => Add(null, item);
 
-		// True for the missing-key placeholder and for a JSON null.
+		// True for the missing-key placeholder only: as in SimpleJSON, a key written with JSON null is there.
 		internal virtual bool IsNull => false;
 
 		internal abstract void Write(StringBuilder sb);
@@ -232,8 +232,6 @@ namespace SimpleJSON
 			}
 		}
 
-		internal override bool IsNull => value == null;
-
 		internal override void Write(StringBuilder sb)
 		{
 			if (value == null)
@@ -305,7 +303,7 @@ namespace SimpleJSON
 			Realize(key == null ? (JSONNode)new JSONArray() : new JSONClass()).Add(key, item);
 		}
 
-		internal override bool IsNull => target is null || target.IsNull;
+		internal override bool IsNull => target is null;
 
 		internal override void Write(StringBuilder sb)
 		{
