@@ -37,9 +37,11 @@ public static partial class Program {
 		db.defaultInputButton = Btn("SubmitButton", canvas, db, "Next", "Submit").gameObject;
 		db.defaultInputText.SetActive(false);
 		db.defaultInputButton.SetActive(false);
-		Btn("MenuButton", canvas, db, "toMenuHit", "Menu");
-		Btn("InGameMenuButton", canvas, menu, "showIt", "Pause");
+		// The menu, pause and mute buttons in the upper right corner.
+		((RectTransform)Btn("MenuButton", canvas, db, "toMenuHit", "Menu").transform).anchoredPosition = new Vector2(Screen.width / 2f - 50f, Screen.height / 2f - 150f);
+		((RectTransform)Btn("InGameMenuButton", canvas, menu, "showIt", "Pause").transform).anchoredPosition = new Vector2(Screen.width / 2f - 150f, Screen.height / 2f - 150f);
 		Button muteButton = Btn("MuteButton", canvas, null, null);
+		((RectTransform)muteButton.transform).anchoredPosition = new Vector2(Screen.width / 2f - 250f, Screen.height / 2f - 150f);
 		MuteButtonControl mute = muteButton.gameObject.AddComponent<MuteButtonControl>();
 		mute.theImage = muteButton.GetComponent<Image>();
 		mute.muteSprite = Placeholder("Muted");

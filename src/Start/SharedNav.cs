@@ -10,6 +10,7 @@ public static partial class Program {
 	static SharedNavControl SharedNav(Transform parent){
 		SharedNavControl nav = Add<SharedNavControl>("SharedNav", parent);
 		nav.topBar = (RectTransform)Obj("TopBar", nav.transform).transform;
+		nav.topBar.anchoredPosition = new Vector2(0f, Screen.height / 2f - 50f); // along the top of the screen
 		nav.titleImage = Add<Image>("TitleImage", nav.topBar);
 		nav.titleText = Label("TitleText", nav.topBar);
 		nav.expandButton = Btn("ExpandButton", nav.topBar, null, null);
