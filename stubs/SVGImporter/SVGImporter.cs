@@ -13,12 +13,10 @@ namespace SVGImporter
 		// The document's rectangle in units where 100 px = 1.
 		public Rect canvasRectangle { get; private set; }
 		public Bounds bounds { get { return new Bounds(Vector3.zero, new Vector3(canvasRectangle.width, canvasRectangle.height, 0f)); } }
-		public string svgFile { get; private set; }
 
 		public static SVGAsset Load(string svgText)
 		{
 			var asset = CreateInstance<SVGAsset>();
-			asset.svgFile = svgText;
 			float w = 0f, h = 0f, x = 0f, y = 0f;
 			try
 			{

@@ -73,7 +73,6 @@ namespace UnityEngine.EventSystems
 		public static EventSystem current
 		{
 			get { systems.RemoveAll(s => s == null); return systems.Count > 0 ? systems[0] : null; }
-			set { if (value == null) return; systems.Remove(value); systems.Insert(0, value); }
 		}
 
 		protected virtual void OnEnable() { if (!systems.Contains(this)) systems.Add(this); }
@@ -122,7 +121,7 @@ namespace UnityEngine.EventSystems
 		}
 
 		List<Entry> m_Delegates = new List<Entry>();
-		public List<Entry> triggers { get { return m_Delegates; } set { m_Delegates = value; } }
+		public List<Entry> triggers { get { return m_Delegates; } }
 
 		void Fire(EventTriggerType id, BaseEventData data)
 		{
@@ -281,7 +280,7 @@ namespace UnityEngine
 		{
 			InputField field = go.GetComponentInParent<InputField>();
 			if (field == null) throw new ArgumentException("no InputField at " + go.name);
-			if (!field.IsActive() || !field.IsInteractable() || field.readOnly) { Debug.LogWarning("InputField " + field.name + " does not take typing"); return; }
+			if (!field.IsActive() || !field.IsInteractable()) { Debug.LogWarning("InputField " + field.name + " does not take typing"); return; }
 			EventSystem es = EventSystem.current;
 			if (es != null) es.SetSelectedGameObject(field.gameObject, NewData(field.gameObject));
 			field.ActivateInputField();

@@ -137,7 +137,6 @@ namespace UnityEngine
 				else { ay = Math.Atan2(-r20, r00); az = 0.0; }
 				return new Vector3(Wrap360(ax), Wrap360(ay), Wrap360(az));
 			}
-			set { this = Euler(value); }
 		}
 		static float Wrap360(double rad)
 		{
@@ -215,15 +214,15 @@ namespace UnityEngine
 
 		public static Rect MinMaxRect(float xmin, float ymin, float xmax, float ymax) => new Rect(xmin, ymin, xmax - xmin, ymax - ymin);
 
-		[JsonProperty] public float x { get => m_XMin; set => m_XMin = value; }
-		[JsonProperty] public float y { get => m_YMin; set => m_YMin = value; }
-		[JsonProperty] public float width { get => m_Width; set => m_Width = value; }
-		[JsonProperty] public float height { get => m_Height; set => m_Height = value; }
-		public Vector2 center { get => new Vector2(m_XMin + m_Width / 2f, m_YMin + m_Height / 2f); set { m_XMin = value.x - m_Width / 2f; m_YMin = value.y - m_Height / 2f; } }
-		public float xMin { get => m_XMin; set { float old = xMax; m_XMin = value; m_Width = old - m_XMin; } }
-		public float yMin { get => m_YMin; set { float old = yMax; m_YMin = value; m_Height = old - m_YMin; } }
-		public float xMax { get => m_Width + m_XMin; set => m_Width = value - m_XMin; }
-		public float yMax { get => m_Height + m_YMin; set => m_Height = value - m_YMin; }
+		[JsonProperty] public float x => m_XMin;
+		[JsonProperty] public float y => m_YMin;
+		[JsonProperty] public float width => m_Width;
+		[JsonProperty] public float height => m_Height;
+		public Vector2 center => new Vector2(m_XMin + m_Width / 2f, m_YMin + m_Height / 2f);
+		public float xMin => m_XMin;
+		public float yMin => m_YMin;
+		public float xMax => m_Width + m_XMin;
+		public float yMax => m_Height + m_YMin;
 
 		public bool Contains(Vector2 p) => p.x >= xMin && p.x < xMax && p.y >= yMin && p.y < yMax;
 		public static Vector2 PointToNormalized(Rect r, Vector2 p) => new Vector2(Mathf.InverseLerp(r.x, r.xMax, p.x), Mathf.InverseLerp(r.y, r.yMax, p.y));
@@ -242,9 +241,7 @@ namespace UnityEngine
 
 		public Bounds(Vector3 center, Vector3 size) { m_Center = center; m_Extents = size * 0.5f; }
 
-		[JsonProperty] public Vector3 center { get => m_Center; set => m_Center = value; }
-		[JsonProperty] public Vector3 extents { get => m_Extents; set => m_Extents = value; }
-		public Vector3 size { get => m_Extents * 2f; set => m_Extents = value * 0.5f; }
+		public Vector3 size => m_Extents * 2f;
 
 		public bool Equals(Bounds o) => m_Center.Equals(o.m_Center) && m_Extents.Equals(o.m_Extents);
 		public override bool Equals(object o) => o is Bounds b && Equals(b);

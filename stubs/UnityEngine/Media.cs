@@ -151,13 +151,12 @@ namespace UnityEngine
 	{
 		public Texture2D texture { get; private set; }
 		public Rect rect { get; private set; }
-		public Vector2 pivot { get; private set; }
 		public float pixelsPerUnit { get; private set; }
 		public Bounds bounds { get { return new Bounds(Vector3.zero, new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0f)); } }
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return Create(texture, rect, pivot, 100f); }
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
 		{
-			return new Sprite { texture = texture, rect = rect, pivot = pivot, pixelsPerUnit = pixelsPerUnit, name = texture != null ? texture.name : "" };
+			return new Sprite { texture = texture, rect = rect, pixelsPerUnit = pixelsPerUnit, name = texture != null ? texture.name : "" };
 		}
 	}
 
@@ -173,7 +172,6 @@ namespace UnityEngine
 	{
 		public float length { get; internal set; }
 		public int frequency { get; internal set; } = 44100;
-		public int channels { get; internal set; } = 1;
 
 		// The length in seconds from a WAV's or an Ogg Vorbis file's header; null when neither.
 		internal static AudioClip FromBytes(byte[] d, string name)
@@ -188,7 +186,7 @@ namespace UnityEngine
 				{
 					string id = Encoding.ASCII.GetString(d, pos, 4);
 					int len = BitConverter.ToInt32(d, pos + 4);
-					if (id == "fmt ") { clip.channels = BitConverter.ToInt16(d, pos + 10); clip.frequency = BitConverter.ToInt32(d, pos + 12); byteRate = BitConverter.ToInt32(d, pos + 16); }
+					if (id == "fmt ") { clip.frequency = BitConverter.ToInt32(d, pos + 12); byteRate = BitConverter.ToInt32(d, pos + 16); }
 					if (id == "data") { dataLen = Math.Min(len, d.Length - pos - 8); break; }
 					pos += 8 + len + (len & 1);
 				}
@@ -199,7 +197,6 @@ namespace UnityEngine
 			{
 				int rateAt = IndexOf(d, Encoding.ASCII.GetBytes("\u0001vorbis"), 0);
 				if (rateAt < 0) return null;
-				clip.channels = d[rateAt + 11];
 				clip.frequency = BitConverter.ToInt32(d, rateAt + 12);
 				long granule = 0;
 				for (int i = d.Length - 14; i >= 0; i--)
@@ -431,7 +428,7 @@ namespace UnityEngine
 		readonly int frame = Player.FrameCount;
 		public bool isDone { get { return Player.FrameCount > frame; } }
 		public override bool keepWaiting { get { return !isDone; } }
-		public Dictionary<string, string> responseHeaders { get; private set; } = new Dictionary<string, string>();
+		public Dictionary<string, string> responseHeaders { get; } = new Dictionary<string, string>();
 
 		public WWW(string url) : this(url, (byte[])null) { }
 		public WWW(string url, WWWForm form) : this(url, form.data) { }

@@ -182,7 +182,6 @@ namespace UnityEngine
 			}
 			return default(T);
 		}
-		public void SendMessage(string methodName, object value) { gameObjectRef.SendMessage(methodName, value); }
 	}
 
 	public class Transform : Component, IEnumerable
@@ -207,7 +206,7 @@ namespace UnityEngine
 		public Vector3 localPosition { get { return localPos; } set { localPos = value; } }
 		public Quaternion localRotation { get { return localRot; } set { localRot = value; } }
 		public Vector3 localScale { get { return localScl; } set { localScl = value; } }
-		public Vector3 localEulerAngles { get { return localRot.eulerAngles; } set { localRot = Quaternion.Euler(value); } }
+		public Vector3 localEulerAngles { get { return localRot.eulerAngles; } }
 
 		public Matrix4x4 localToWorldMatrix
 		{
@@ -228,7 +227,7 @@ namespace UnityEngine
 			get { return parentRef == null ? localRot : parentRef.rotation * localRot; }
 			set { localRot = parentRef == null ? value : Quaternion.Inverse(parentRef.rotation) * value; }
 		}
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
+		public Vector3 eulerAngles { get { return rotation.eulerAngles; } }
 		public Vector3 lossyScale
 		{
 			get

@@ -80,8 +80,7 @@ namespace UnityEngine
 
 		public static IEnumerable<GameObject> LiveObjects() { return objects.Where(o => !o.destroyed).ToList(); }
 
-		internal static Scene SceneAt(int i) { return i >= 0 && i < scenes.Count ? new Scene(scenes[i].name, i) : new Scene("", i); }
-		internal static Scene ActiveScene { get { return SceneAt(currentScene); } }
+		internal static Scene ActiveScene { get { return new Scene(currentScene >= 0 && currentScene < scenes.Count ? scenes[currentScene].name : ""); } }
 
 		internal static int RootIndex(Transform t)
 		{
@@ -360,7 +359,6 @@ namespace UnityEngine
 		// Loads a scene at once (the player's start, and tests).
 		public static void LoadNow(int index)
 		{
-			Scene old = ActiveScene;
 			foreach (GameObject go in objects.ToArray())
 				if (!go.destroyed && go.transform.parent == null && go.sceneIndex != DontDestroyScene) DestroyNow(go);
 			objects.RemoveAll(o => o.destroyed);
@@ -371,7 +369,6 @@ namespace UnityEngine
 			try { scenes[index].build(); }
 			catch (Exception ex) { Exception(ex); }
 			finally { Resume(); }
-			SceneManager.SceneChanged(old, ActiveScene);
 		}
 
 		// ---- frames ------------------------------------------------------------------------------------

@@ -1,23 +1,15 @@
 // Stand-in for the Unity engine (UnityEngine.SceneManagement): scenes are the start's scene methods, in build
 // order, loaded by the player on the next frame. Written for this project.
-using UnityEngine.Events;
-
 namespace UnityEngine.SceneManagement
 {
 	public struct Scene
 	{
 		public string name { get; }
-		public int buildIndex { get; }
-		internal Scene(string name, int buildIndex) { this.name = name; this.buildIndex = buildIndex; }
+		internal Scene(string name) { this.name = name; }
 	}
-
-	public enum LoadSceneMode { Single, Additive }
 
 	public static class SceneManager
 	{
-		public static event UnityAction<Scene, Scene> activeSceneChanged;
-		public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
-
 		public static Scene GetActiveScene() { return Player.ActiveScene; }
 		public static void LoadScene(int sceneBuildIndex) { Player.RequestLoad(sceneBuildIndex); }
 		public static void LoadScene(string sceneName)
@@ -25,12 +17,6 @@ namespace UnityEngine.SceneManagement
 			int i = Player.SceneIndex(sceneName);
 			if (i < 0) Debug.LogError("Scene '" + sceneName + "' couldn't be loaded: it is not in the build");
 			else Player.RequestLoad(i);
-		}
-
-		internal static void SceneChanged(Scene from, Scene to)
-		{
-			sceneLoaded?.Invoke(to, LoadSceneMode.Single);
-			activeSceneChanged?.Invoke(from, to);
 		}
 	}
 }

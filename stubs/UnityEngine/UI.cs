@@ -28,12 +28,10 @@ namespace UnityEngine
 	{
 		readonly List<UILineInfo> lineList = new List<UILineInfo>();
 		public IList<UILineInfo> lines { get { return lineList; } }
-		public int characterCount { get; private set; }
 
 		internal void Populate(string text, int fontSize, float lineSpacing, float width)
 		{
 			lineList.Clear();
-			characterCount = text.Length;
 			if (text.Length == 0) return;
 			float charW = Math.Max(1, fontSize) * 0.5f, lineH = Math.Max(1, fontSize) * 1.15f * lineSpacing;
 			int perLine = width > 0f ? Math.Max(1, (int)(width / charW)) : int.MaxValue;
@@ -143,15 +141,13 @@ namespace UnityEngine.UI
 		public enum Type { Simple, Sliced, Tiled, Filled }
 
 		[SerializeField] Sprite m_Sprite;
-		[NoClone] Sprite m_OverrideSprite;
 		[SerializeField] float m_FillAmount = 1f;
 		public Type type;
 
 		public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; } }
-		public Sprite overrideSprite { get { return m_OverrideSprite != null ? m_OverrideSprite : m_Sprite; } set { m_OverrideSprite = value; } }
 		public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = Mathf.Clamp01(value); } }
 
-		string IShowable.Shown() { Sprite s = overrideSprite; return s == null ? null : "image: " + s.name; }
+		string IShowable.Shown() { return m_Sprite == null ? null : "image: " + m_Sprite.name; }
 	}
 
 	public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler, ISelectHandler, IDeselectHandler
@@ -201,7 +197,7 @@ namespace UnityEngine.UI
 		[Serializable] public class ButtonClickedEvent : UnityEvent { }
 
 		[SerializeField] ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
-		public ButtonClickedEvent onClick { get { return m_OnClick; } set { m_OnClick = value; } }
+		public ButtonClickedEvent onClick { get { return m_OnClick; } }
 
 		void Press()
 		{
@@ -251,7 +247,6 @@ namespace UnityEngine.UI
 		[SerializeField] ContentType m_ContentType;
 		[SerializeField] LineType m_LineType;
 		[SerializeField] int m_CharacterLimit;
-		[SerializeField] bool m_ReadOnly;
 		[SerializeField] SubmitEvent m_OnEndEdit = new SubmitEvent();
 		[SerializeField] OnChangeEvent m_OnValueChanged = new OnChangeEvent();
 		public OnValidateInput onValidateInput;
@@ -264,9 +259,8 @@ namespace UnityEngine.UI
 		public Text textComponent { get { return m_TextComponent; } set { m_TextComponent = value; UpdateLabel(); } }
 		public Graphic placeholder { get { return m_Placeholder; } set { m_Placeholder = value; UpdateLabel(); } }
 		public LineType lineType { get { return m_LineType; } set { m_LineType = value; } }
-		public bool readOnly { get { return m_ReadOnly; } set { m_ReadOnly = value; } }
-		public SubmitEvent onEndEdit { get { return m_OnEndEdit; } set { m_OnEndEdit = value; } }
-		public OnChangeEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
+		public SubmitEvent onEndEdit { get { return m_OnEndEdit; } }
+		public OnChangeEvent onValueChanged { get { return m_OnValueChanged; } }
 		public bool isFocused { get { return focused; } }
 
 		void SetText(string value, bool notify)
@@ -346,13 +340,13 @@ namespace UnityEngine.UI
 			foreach (char ch in typed)
 			{
 				if (!focused) return;
-				if (ch == '\b') { if (m_Text.Length > 0 && !m_ReadOnly) { SetText(m_Text.Substring(0, m_Text.Length - 1), true); caret = anchor = m_Text.Length; } }
+				if (ch == '\b') { if (m_Text.Length > 0) { SetText(m_Text.Substring(0, m_Text.Length - 1), true); caret = anchor = m_Text.Length; } }
 				else if (ch == '\n' || ch == '\r')
 				{
-					if (m_LineType == LineType.MultiLineNewline) { if (!m_ReadOnly) { SetText(m_Text + "\n", true); caret = anchor = m_Text.Length; } }
+					if (m_LineType == LineType.MultiLineNewline) { SetText(m_Text + "\n", true); caret = anchor = m_Text.Length; }
 					else DeactivateInputField();
 				}
-				else if (!m_ReadOnly && !char.IsControl(ch)) { SetText(m_Text + ch, true); caret = anchor = m_Text.Length; }
+				else if (!char.IsControl(ch)) { SetText(m_Text + ch, true); caret = anchor = m_Text.Length; }
 			}
 		}
 
@@ -378,8 +372,8 @@ namespace UnityEngine.UI
 		[SerializeField] DropdownEvent m_OnValueChanged = new DropdownEvent();
 
 		public Text captionText { get { return m_CaptionText; } set { m_CaptionText = value; RefreshShownValue(); } }
-		public List<OptionData> options { get { return m_Options; } set { m_Options = value ?? new List<OptionData>(); RefreshShownValue(); } }
-		public DropdownEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
+		public List<OptionData> options { get { return m_Options; } }
+		public DropdownEvent onValueChanged { get { return m_OnValueChanged; } }
 
 		// Clamped to the options; with no options, or no change, setting it does nothing.
 		public int value { get { return m_Value; } set { Set(value, true); } }
@@ -478,7 +472,7 @@ namespace UnityEngine.UI
 			set { SetNormalized(value.x, 0); SetNormalized(value.y, 1); }
 		}
 		public float horizontalNormalizedPosition { get { return GetNormalized(0); } set { SetNormalized(value, 0); } }
-		public float verticalNormalizedPosition { get { return GetNormalized(1); } set { SetNormalized(value, 1); } }
+		public float verticalNormalizedPosition { get { return GetNormalized(1); } }
 		public void StopMovement() { velocity = Vector2.zero; }
 
 		// The content's rectangle in the viewport's local space.
