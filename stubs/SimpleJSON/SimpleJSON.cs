@@ -352,10 +352,8 @@ namespace SimpleJSON
 			if (pos >= s.Length)
 				throw Error(s, pos, "unexpected end of text");
 			char c = s[pos];
-			if (c == '{')
-				return ParseObject(s, ref pos);
-			if (c == '[')
-				return ParseArray(s, ref pos);
+			if (c == '{' || c == '[')
+				return ParseContainer(s, ref pos);
 			if (c == '"')
 				return new JSONData(ParseString(s, ref pos));
 			int start = pos;
@@ -372,67 +370,46 @@ namespace SimpleJSON
 			throw Error(s, start, token.Length == 0 ? "unexpected character '" + c + "'" : "bad literal '" + token + "'");
 		}
 
-		static JSONNode ParseObject(string s, ref int pos)
+		// An object or an array: pos is on its opening bracket; its members, separated by commas, up to the closing one.
+		static JSONNode ParseContainer(string s, ref int pos)
 		{
-			JSONClass obj = new JSONClass();
+			bool isObject = s[pos] == '{';
+			char close = isObject ? '}' : ']';
+			JSONNode node = isObject ? (JSONNode)new JSONClass() : new JSONArray();
 			pos++;
 			SkipSpace(s, ref pos);
-			if (pos < s.Length && s[pos] == '}')
+			if (pos < s.Length && s[pos] == close)
 			{
 				pos++;
-				return obj;
+				return node;
 			}
 			while (true)
 			{
-				SkipSpace(s, ref pos);
-				if (pos >= s.Length || s[pos] != '"')
-					throw Error(s, pos, "expected a quoted key");
-				string key = ParseString(s, ref pos);
-				SkipSpace(s, ref pos);
-				if (pos >= s.Length || s[pos] != ':')
-					throw Error(s, pos, "expected ':'");
-				pos++;
-				obj.Add(key, ParseValue(s, ref pos));
+				string key = null;
+				if (isObject)
+				{
+					SkipSpace(s, ref pos);
+					if (pos >= s.Length || s[pos] != '"')
+						throw Error(s, pos, "expected a quoted key");
+					key = ParseString(s, ref pos);
+					SkipSpace(s, ref pos);
+					if (pos >= s.Length || s[pos] != ':')
+						throw Error(s, pos, "expected ':'");
+					pos++;
+				}
+				node.Add(key, ParseValue(s, ref pos));
 				SkipSpace(s, ref pos);
 				if (pos < s.Length && s[pos] == ',')
 				{
 					pos++;
 					continue;
 				}
-				if (pos < s.Length && s[pos] == '}')
+				if (pos < s.Length && s[pos] == close)
 				{
 					pos++;
-					return obj;
+					return node;
 				}
-				throw Error(s, pos, "expected ',' or '}'");
-			}
-		}
-
-		static JSONNode ParseArray(string s, ref int pos)
-		{
-			JSONArray arr = new JSONArray();
-			pos++;
-			SkipSpace(s, ref pos);
-			if (pos < s.Length && s[pos] == ']')
-			{
-				pos++;
-				return arr;
-			}
-			while (true)
-			{
-				arr.Add(ParseValue(s, ref pos));
-				SkipSpace(s, ref pos);
-				if (pos < s.Length && s[pos] == ',')
-				{
-					pos++;
-					continue;
-				}
-				if (pos < s.Length && s[pos] == ']')
-				{
-					pos++;
-					return arr;
-				}
-				throw Error(s, pos, "expected ',' or ']'");
+				throw Error(s, pos, "expected ',' or '" + close + "'");
 			}
 		}
 

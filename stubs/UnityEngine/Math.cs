@@ -41,7 +41,7 @@ namespace UnityEngine
 		public override bool Equals(object o) => o is Vector2 v && Equals(v);
 		public override int GetHashCode() => HashCode.Combine(x, y);
 		public override string ToString() => ToString("F1");
-		public string ToString(string format) => string.Format(CultureInfo.InvariantCulture, "({0}, {1})", x.ToString(format, CultureInfo.InvariantCulture), y.ToString(format, CultureInfo.InvariantCulture));
+		public string ToString(string format) => Mathf.Join(format, x, y);
 	}
 
 	[Serializable, JsonObject(MemberSerialization.OptIn)]
@@ -77,7 +77,7 @@ namespace UnityEngine
 		public override bool Equals(object o) => o is Vector3 v && Equals(v);
 		public override int GetHashCode() => HashCode.Combine(x, y, z);
 		public override string ToString() => ToString("F1");
-		public string ToString(string format) => string.Format(CultureInfo.InvariantCulture, "({0}, {1}, {2})", x.ToString(format, CultureInfo.InvariantCulture), y.ToString(format, CultureInfo.InvariantCulture), z.ToString(format, CultureInfo.InvariantCulture));
+		public string ToString(string format) => Mathf.Join(format, x, y, z);
 	}
 
 	[Serializable, JsonObject(MemberSerialization.OptIn)]
@@ -94,7 +94,7 @@ namespace UnityEngine
 		public override bool Equals(object o) => o is Vector4 v && Equals(v);
 		public override int GetHashCode() => HashCode.Combine(x, y, z, w);
 		public override string ToString() => ToString("F1");
-		public string ToString(string format) => string.Format(CultureInfo.InvariantCulture, "({0}, {1}, {2}, {3})", x.ToString(format, CultureInfo.InvariantCulture), y.ToString(format, CultureInfo.InvariantCulture), z.ToString(format, CultureInfo.InvariantCulture), w.ToString(format, CultureInfo.InvariantCulture));
+		public string ToString(string format) => Mathf.Join(format, x, y, z, w);
 	}
 
 	[Serializable, JsonObject(MemberSerialization.OptIn)]
@@ -173,7 +173,7 @@ namespace UnityEngine
 		public override bool Equals(object o) => o is Quaternion q && Equals(q);
 		public override int GetHashCode() => HashCode.Combine(x, y, z, w);
 		public override string ToString() => ToString("F1");
-		public string ToString(string format) => string.Format(CultureInfo.InvariantCulture, "({0}, {1}, {2}, {3})", x.ToString(format, CultureInfo.InvariantCulture), y.ToString(format, CultureInfo.InvariantCulture), z.ToString(format, CultureInfo.InvariantCulture), w.ToString(format, CultureInfo.InvariantCulture));
+		public string ToString(string format) => Mathf.Join(format, x, y, z, w);
 	}
 
 	[Serializable, JsonObject(MemberSerialization.OptIn)]
@@ -202,7 +202,7 @@ namespace UnityEngine
 		public override bool Equals(object o) => o is Color c && Equals(c);
 		public override int GetHashCode() => HashCode.Combine(r, g, b, a);
 		public override string ToString() => ToString("F3");
-		public string ToString(string format) => string.Format(CultureInfo.InvariantCulture, "RGBA({0}, {1}, {2}, {3})", r.ToString(format, CultureInfo.InvariantCulture), g.ToString(format, CultureInfo.InvariantCulture), b.ToString(format, CultureInfo.InvariantCulture), a.ToString(format, CultureInfo.InvariantCulture));
+		public string ToString(string format) => "RGBA" + Mathf.Join(format, r, g, b, a);
 	}
 
 	[Serializable, JsonObject(MemberSerialization.OptIn)]
@@ -369,6 +369,9 @@ namespace UnityEngine
 	public static class Mathf
 	{
 		public const float PI = (float)Math.PI;
+
+		// "(x, y, ...)", each part in the format given, as the vectors print themselves.
+		internal static string Join(string format, params float[] parts) => "(" + string.Join(", ", Array.ConvertAll(parts, p => p.ToString(format, CultureInfo.InvariantCulture))) + ")";
 
 		public static float Sin(float f) => (float)Math.Sin(f);
 		public static float Cos(float f) => (float)Math.Cos(f);
