@@ -10,11 +10,12 @@ public class AnalyticsTests
 	static string LogFile(GameRun run) { return Directory.GetFiles(Path.Combine(run.Root, "PersistentData"), "actions-*.log").Single(); }
 
 	[Fact]
-	public void ATypedResetLandsInTheActionLogAndQuittingEndsTheSession()
+	public void TypingResetRestartsAtTheGameTitleWithANewRunInTheLogThatQuittingCloses()
 	{
 		using (var run = new GameRun())
 		{
-			run.Do("keys reset");
+			run.Do("keys res");
+			run.Do("keys et");
 			Assert.StartsWith("scene: RePresentTitle", run.Look());
 			Assert.Throws<IOException>(() => File.Open(LogFile(run), FileMode.Open, FileAccess.Read, FileShare.None));
 			run.Do("quit");

@@ -131,20 +131,4 @@ public class FrontEndTests
 			Assert.StartsWith("scene: RePresentTitle", run.Look());
 		}
 	}
-
-	[Fact]
-	public void TypingResetRestartsAtTheGameTitleWithANewRun()
-	{
-		using (var run = new GameRun())
-		{
-			object analytics = run.Get(run.Instance("GameControl"), "analytics");
-			analytics.GetType().GetField("useConsoleOutput").SetValue(analytics, true);
-			analytics.GetType().GetMethod("Initialize").Invoke(analytics, null);
-			run.Do("keys res");
-			string output = run.Do("keys et");
-			Assert.Contains("[Analytics] Begin Run", output);
-			Assert.StartsWith("scene: RePresentTitle", run.Look());
-			Assert.Equal("", run.Errors);
-		}
-	}
 }
