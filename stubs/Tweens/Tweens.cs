@@ -62,7 +62,7 @@ public class iTween : MonoBehaviour
 
 	void Update()
 	{
-		if (args == null || Time.time < start) return;
+		if (args == null) return;
 		float k = duration <= 0f ? 1f : Mathf.Clamp01((Time.time - start) / duration);
 		object v = value(Ease(args["easeType"] is EaseType e ? e : EaseType.easeOutCubic, k));
 		apply?.Invoke(v);
