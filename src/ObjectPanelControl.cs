@@ -191,13 +191,13 @@ public class ObjectPanelControl : MonoBehaviour {
 		List<string> scriptList = searchedList;
 
 		// Page count is rounded up: 25 matches over 12 buttons gives 3 pages, the last showing one
-		// item. With no matches the count is 0, and windowNum ends at -1.
+		// item. With no matches the count is 0, and windowNum stays at 0.
 		int numForThisCategory = Mathf.CeilToInt(scriptList.Count * 1f / buttonList.Count);
 		// Paging past the last page wraps to the first, and before the first wraps to the last.
 		if (windowNum >= numForThisCategory)
 			windowNum = 0;
 		if (windowNum < 0)
-			windowNum = numForThisCategory - 1;
+			windowNum = Mathf.Max(numForThisCategory - 1, 0);
 		
 		int index = windowNum * buttonList.Count;
 		for (var n = 0; n < buttonList.Count; n++) {

@@ -102,6 +102,11 @@ public class SceneCreatorTests
 			look = run.Look();
 			Assert.Contains(Palette + "/Table: image: Table", look);
 			Assert.DoesNotContain(Palette + "[1]", look);
+			// With no match, the hidden previous-page arrow's job keeps the first (empty) page.
+			run.Do("type " + Book + "Search zzz");
+			Ssli(run).book.objectPanelControl.prevHit();
+			Assert.Equal(0, (int)Ssli(run).book.objectPanelControl.windowNum);
+			Assert.DoesNotContain(Palette, run.Look());
 			Assert.Equal("", run.Errors);
 		}
 	}
