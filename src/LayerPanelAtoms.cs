@@ -649,6 +649,7 @@ public class LayerPanelAtoms : MonoBehaviour {
 			int num = 0;
 			bool isGood = true;
 			bool changeName = (tempName != nameSee);
+			nameSee = tempName;
 			while (isGood) {
 				//check this name
 				isGood = false;

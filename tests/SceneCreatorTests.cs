@@ -278,6 +278,9 @@ public class SceneCreatorTests
 			run.Do("mouseup 0");
 			Assert.Equal("Background,Cup,Sign(1),Sign,Health,Board", Names(run));
 			Assert.Equal("", O(run, "Cup").myParentName);
+			// A typed name is cleaned before it is made unique.
+			run.Do("type " + Lines + "[5]/Object/NameField Sig n");
+			Assert.Equal("Background,Cup,Sign(1),Sign,Health,Sign(2)", Names(run));
 
 			run.Do("key Escape");
 			Assert.Contains("\"actionTarget\": \"Sign(1)\"", Saved(run, "01_Room.json"));
