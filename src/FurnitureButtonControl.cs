@@ -123,10 +123,10 @@ public GameObject buttonTextHolder;
 			return;
 		}
 
-		// Example, furniture sprite 200x100: 83/200 = 0.415 and 46/100 = 0.46, so the scale is
-		// 0.415.
-		float wideRat = imageHeight / wide;
-		float highRat = imageWidth / high;
+		// Example, furniture sprite 200x100: 46/200 = 0.23 and 83/100 = 0.83, so the scale is
+		// 0.23.
+		float wideRat = imageWidth / wide;
+		float highRat = imageHeight / high;
 
 		s = Mathf.Min(wideRat, highRat);
 		// Sprites are only ever shrunk; SVGs may be scaled up to fill the slot.
