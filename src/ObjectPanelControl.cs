@@ -5,7 +5,7 @@ using System;
 
 /// <summary>
 /// Pages a fixed grid of twelve buttons over the asset list of one category, filtered by a
-/// case-insensitive regex search, and remembers the last page of each category in PlayerPrefs.
+/// case-insensitive text search, and remembers the last page of each category in PlayerPrefs.
 /// </summary>
 public class ObjectPanelControl : MonoBehaviour {
 	public List<FurnitureButtonControl> buttonList;
@@ -253,10 +253,9 @@ public class ObjectPanelControl : MonoBehaviour {
 		searchString = incoming;
 		searchedList = new List<string>();
 		for (var n = 0; n < scriptList.Count; n++) {
-			// The search text is used as a regular expression, so characters such as '.', '*' or
-			// '(' act as pattern syntax, and an invalid pattern makes Regex.IsMatch throw. An
-			// empty search matches every name.
-			bool isMatch = System.Text.RegularExpressions.Regex.IsMatch(scriptList [n], searchString, System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+			// The search text is escaped, so characters such as '.', '*' or '(' match themselves
+			// and no typed text makes Regex.IsMatch throw. An empty search matches every name.
+			bool isMatch = System.Text.RegularExpressions.Regex.IsMatch(scriptList [n], System.Text.RegularExpressions.Regex.Escape(searchString), System.Text.RegularExpressions.RegexOptions.IgnoreCase);
 			if (isMatch)
 				searchedList.Add (scriptList [n]);
 		}
