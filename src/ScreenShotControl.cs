@@ -118,6 +118,9 @@ public class ScreenShotControl : MonoBehaviour {
             // take the image that is rendered by the camera and just save it to player prefs
     mainCamera.Render();
     facade.gameObject.SetActive(false);
+    // The first read and its sprite served only the facade; the thumbnail keeps testTexture2.
+    Destroy(facade.sprite);
+    Destroy(testTexture1);
     SaveToPrefs.changeSceneThumbnail(GameControl.instance.projectName, GameControl.instance.sceneName, testTexture2);
     Debug.Log("done with screenshot");
   }
