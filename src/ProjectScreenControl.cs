@@ -260,7 +260,7 @@ public class ProjectScreenControl : MonoBehaviour {
 		myObj.SetActive(true);
 		myObj.transform.localScale = Vector3.one;
 		ConfirmPanelControl cpc = myObj.GetComponent<ConfirmPanelControl>();
-		cpc.showIt(projectName, reallyDeleteProject, SaveToPrefs.grabProjectByName(GameControl.instance.projectName));
+		cpc.showIt(projectName, reallyDeleteProject, SaveToPrefs.grabProjectByName(projectName));
 	}
 
 	/// <summary>
@@ -302,7 +302,7 @@ public class ProjectScreenControl : MonoBehaviour {
 		myObj.SetActive(true);
 		myObj.transform.localScale = Vector3.one;
 		ConfirmPanelControl cpc = myObj.GetComponent<ConfirmPanelControl>();
-		cpc.showIt(sceneName, reallyDeleteScene, SaveToPrefs.grabSceneByName(GameControl.instance.projectName, sceneName));
+		cpc.showIt(sceneName, reallyDeleteScene, SaveToPrefs.grabSceneByName(projectName, sceneName));
 	}
 
 	public void reallyDeleteScene(string sceneName){

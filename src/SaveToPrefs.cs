@@ -441,13 +441,18 @@ public class SaveToPrefs : ScriptableObject {
 				string theJSON = mod.recreateJSON();
 				Debug.Log (oldTitle + ", " + newTitle);
 				// The new info file is written before the old one is deleted, so a failure in
-				// between leaves both files and no info file is lost.
+				// between leaves both files and no info file is lost; a title that cleans to the same
+				// name keeps its one file.
 				writeToFile (mainDirectory + Path.DirectorySeparatorChar + mod.pathName + Path.DirectorySeparatorChar + "00_" + GetProjectPathTitle (newTitle) + ".json", theJSON);
-				File.Delete (mainDirectory + Path.DirectorySeparatorChar + mod.pathName + Path.DirectorySeparatorChar + "00_" + GetProjectPathTitle (oldTitle) + ".json");
+				if (GetProjectPathTitle (newTitle) != GetProjectPathTitle (oldTitle)) {
+					File.Delete (mainDirectory + Path.DirectorySeparatorChar + mod.pathName + Path.DirectorySeparatorChar + "00_" + GetProjectPathTitle (oldTitle) + ".json");
+				}
 
 				// The folder is moved after the info file changes, because both file paths use the
 				// old pathName.
-				Directory.Move (mainDirectory + Path.DirectorySeparatorChar + mod.pathName, mainDirectory + Path.DirectorySeparatorChar + newPath);
+				if (mod.pathName != newPath) {
+					Directory.Move (mainDirectory + Path.DirectorySeparatorChar + mod.pathName, mainDirectory + Path.DirectorySeparatorChar + newPath);
+				}
 
 
 
@@ -616,14 +621,14 @@ public class SaveToPrefs : ScriptableObject {
 				}
 
 				File.Move (mainDirectory + Path.DirectorySeparatorChar + mod.pathName + Path.DirectorySeparatorChar + mod2.pathName + ".json",
-					mainDirectory + Path.DirectorySeparatorChar + mod.pathName + Path.DirectorySeparatorChar + prefixN + newTitle + ".json");
+					mainDirectory + Path.DirectorySeparatorChar + mod.pathName + Path.DirectorySeparatorChar + prefixN + GetProjectPathTitle (newTitle) + ".json");
 				string oldThumbnail = mainDirectory + Path.DirectorySeparatorChar + mod.pathName + Path.DirectorySeparatorChar + mod2.pathName + ".png";
-				string newThumbnail = mainDirectory + Path.DirectorySeparatorChar + mod.pathName + Path.DirectorySeparatorChar + prefixN + newTitle + ".png";
+				string newThumbnail = mainDirectory + Path.DirectorySeparatorChar + mod.pathName + Path.DirectorySeparatorChar + prefixN + GetProjectPathTitle (newTitle) + ".png";
 				// A scene may have no thumbnail yet, so the PNG is moved only when present.
 				if (File.Exists (oldThumbnail)) {
 					File.Move (oldThumbnail, newThumbnail);
 				}
-				mod2.pathName = prefixN + newTitle; //does not rename in project info JSON file, will be done upon save
+				mod2.pathName = prefixN + GetProjectPathTitle (newTitle); //does not rename in project info JSON file, will be done upon save
 
 
 				mod2.jsonText = SceneStates.changeTitleInScene (mod2, newTitle);
@@ -718,47 +723,53 @@ public class SaveToPrefs : ScriptableObject {
 	//now THAT we always loop through all projects by index, we can just rename them all
 	//check project info file to always make sure prefixes match AND match project
 	public static void RenameAllProjects(){
-		for (int i = 0; i < projectList.Count; i++) {
+		// A project whose target is still another project's folder waits for a later pass, so
+		// after an insert the projects move up from the last one.
+		for (int pass = 0; pass < projectList.Count; pass++) {
+			for (int i = 0; i < projectList.Count; i++) {
 
-			string origPath = projectList [i].pathName;
-			string newPath = GetProjectPrefix(i) + GetProjectPathTitle (projectList [i].title);
-			if (origPath != newPath) {
-				Debug.Log (origPath + " .. " + newPath);
-				ProjectInfo mod2 = projectList [i];
-				// An existing folder at the target name is deleted with all its contents before
-				// the move.
-				if (Directory.Exists (mainDirectory + Path.DirectorySeparatorChar + newPath)) {
-					//we have a problem! two projects have the same name!!
-					Directory.Delete (mainDirectory + Path.DirectorySeparatorChar + newPath, true);
+				string origPath = projectList [i].pathName;
+				string newPath = GetProjectPrefix(i) + GetProjectPathTitle (projectList [i].title);
+				if (origPath != newPath && !projectList.Exists (p => p.pathName == newPath)) {
+					Debug.Log (origPath + " .. " + newPath);
+					ProjectInfo mod2 = projectList [i];
+					// An existing folder at the target name that no project holds (such as the one
+					// createProject makes while loading) is deleted with all its contents first.
+					if (Directory.Exists (mainDirectory + Path.DirectorySeparatorChar + newPath)) {
+						//we have a problem! two projects have the same name!!
+						Directory.Delete (mainDirectory + Path.DirectorySeparatorChar + newPath, true);
+					}
+					Directory.Move (getProjectFolderPath(mod2), mainDirectory + Path.DirectorySeparatorChar + newPath);
+					mod2.pathName = newPath;
+					projectList[i] = mod2;
 				}
-				// Works in index order, so a project moving down can clear the folder of a project
-				// later in the list.
-				Directory.Move (getProjectFolderPath(mod2), mainDirectory + Path.DirectorySeparatorChar + newPath);
-				mod2.pathName = newPath;
-				projectList[i] = mod2;
 			}
 		}
 	}
 	//in this case, we need a project, so we can find where its stored and save out its state
 	public static void RenameAllScenesInProject(ProjectInfo thePI){
-		for (int i = 0; i < thePI.sceneList.Count; i++) {
-			string origPath = thePI.sceneList [i].pathName;
-			// Builds the same prefixed name addScene uses, from position i+1.
-			string newPath = GetProjectPrefix (i + 1) + GetProjectPathTitle (thePI.sceneList [i].title);
+		// A scene whose target is still another scene's file waits for a later pass, as in
+		// RenameAllProjects.
+		for (int pass = 0; pass < thePI.sceneList.Count; pass++) {
+			for (int i = 0; i < thePI.sceneList.Count; i++) {
+				string origPath = thePI.sceneList [i].pathName;
+				// Builds the same prefixed name addScene uses, from position i+1.
+				string newPath = GetProjectPrefix (i + 1) + GetProjectPathTitle (thePI.sceneList [i].title);
 
-			if (origPath != newPath) {
-				SceneInfo mod = thePI.sceneList [i];
-				// Directory.Move on a file path also renames a single file.
-				Directory.Move (getSceneInfoPath(thePI, mod), getProjectFolderPath(thePI) + Path.DirectorySeparatorChar + newPath + ".json");
+				if (origPath != newPath && !thePI.sceneList.Exists (s => s.pathName == newPath)) {
+					SceneInfo mod = thePI.sceneList [i];
+					// Directory.Move on a file path also renames a single file.
+					Directory.Move (getSceneInfoPath(thePI, mod), getProjectFolderPath(thePI) + Path.DirectorySeparatorChar + newPath + ".json");
 
-				string oldThumbnail = mainDirectory + Path.DirectorySeparatorChar + thePI.pathName + Path.DirectorySeparatorChar + mod.pathName + ".png";
-				string newThumbnail = mainDirectory + Path.DirectorySeparatorChar + thePI.pathName + Path.DirectorySeparatorChar + newPath + ".png";
-				if (File.Exists (oldThumbnail)) {
-					File.Move (oldThumbnail, newThumbnail);
+					string oldThumbnail = mainDirectory + Path.DirectorySeparatorChar + thePI.pathName + Path.DirectorySeparatorChar + mod.pathName + ".png";
+					string newThumbnail = mainDirectory + Path.DirectorySeparatorChar + thePI.pathName + Path.DirectorySeparatorChar + newPath + ".png";
+					if (File.Exists (oldThumbnail)) {
+						File.Move (oldThumbnail, newThumbnail);
+					}
+
+					mod.pathName = newPath; //does not rename in project info JSON file, will be done upon save
+					thePI.sceneList [i] = mod;
 				}
-
-				mod.pathName = newPath; //does not rename in project info JSON file, will be done upon save
-				thePI.sceneList [i] = mod;
 			}
 		}
 		// Throws when the project title is not found, since the index is -1.
@@ -772,9 +783,9 @@ public class SaveToPrefs : ScriptableObject {
 			SceneInfo incomingSI = thePI.sceneList [i];
 			string after = incomingSI.jsonText;
 
-			// Plain text replacement across the whole JSON, so any substring equal to oldName
-			// changes too, not just variable references.
-			incomingSI.jsonText = incomingSI.jsonText.Replace (oldName, newName);
+			// Replaced only inside the JSON's strings, where the braced references ("{hp}") stand,
+			// so the JSON's own braces stay as they are.
+			incomingSI.jsonText = System.Text.RegularExpressions.Regex.Replace (incomingSI.jsonText, "\"(?:[^\"\\\\]|\\\\.)*\"", m => m.Value.Replace (oldName, newName));
 
 			// Only scenes whose text actually changed are saved.
 			if (after != incomingSI.jsonText) {

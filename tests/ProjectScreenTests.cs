@@ -26,6 +26,10 @@ public class ProjectScreenTests
 			run.Do("type Canvas/TitleInput Gamma");
 			Assert.Contains("Canvas/TitleText: Gamma", run.Look());
 			Assert.False(Directory.Exists(Dir(run, "00_Alpha")));
+			// A title that cleans to the same folder name keeps the folder and its info file.
+			run.Do("type Canvas/TitleInput Gamma!");
+			Assert.Contains("Canvas/TitleText: Gamma!", run.Look());
+			Assert.True(File.Exists(Path.Combine(Dir(run, "00_Gamma"), "00_Gamma.json")));
 			run.Do("type Canvas/DescriptionInput About it");
 			run.Do("choose Canvas/InitialSceneDropdown 1");
 			run.Do("click Canvas/PublishButton");
@@ -49,15 +53,15 @@ public class ProjectScreenTests
 			Assert.Contains("SceneButton(Clone)[1]/TitleText: Intro copy 1", run.Look());
 			Assert.True(File.Exists(Path.Combine(Dir(run, "00_Alpha"), "03_Outro.json")));
 
-			foreach (string title in new[] { "", "Alpha", "Outro", "Opening" })
+			foreach (string title in new[] { "", "Alpha", "Outro", "Open Day" })
 			{
 				Assert.Contains("SceneButton(Clone)[0]/TitleText: Intro", run.Look());
 				run.Do("click " + Holder + "SceneButton(Clone)[0]/EditNameButton");
 				run.Do("type " + Holder + "SceneButton(Clone)[0]/TitleInput " + title);
 			}
-			Assert.True(File.Exists(Path.Combine(Dir(run, "00_Alpha"), "01_Opening.json")));
-			Assert.Contains("\"nextScript\": \"Opening\"", Read(run, "00_Alpha/03_Outro.json"));
-			Assert.Contains("\"initial_scene\":\"Opening\"", Read(run, "00_Alpha/00_Alpha.json"));
+			Assert.True(File.Exists(Path.Combine(Dir(run, "00_Alpha"), "01_OpenDay.json")));
+			Assert.Contains("\"nextScript\": \"Open Day\"", Read(run, "00_Alpha/03_Outro.json"));
+			Assert.Contains("\"initial_scene\":\"Open Day\"", Read(run, "00_Alpha/00_Alpha.json"));
 
 			run.Do("click " + Holder + "SceneButton(Clone)[1]");
 			run.Do("key Delete");
@@ -90,7 +94,8 @@ public class ProjectScreenTests
 	[Fact]
 	public void GlobalVariablesAreAddedEditedAndDeleted()
 	{
-		using (var run = new GameRun(root => GameRun.WriteProject(root, "00_Alpha", "Alpha", "", "{\"name\":\"score\",\"value\":\"1\",\"type\":\"Int\",\"kind\":\"Independent\"}"), "projectScreen"))
+		using (var run = new GameRun(root => GameRun.WriteProject(root, "00_Alpha", "Alpha", "", "{\"name\":\"score\",\"value\":\"1\",\"type\":\"Int\",\"kind\":\"Independent\"}",
+			"01_Intro", GameRun.Scene("Intro", "{\"0\":{\"type\":\"dialogue\",\"index\":\"0\",\"next\":\"-1\",\"content\":\"Hello {score}\",\"owner\":\"\"}}")), "projectScreen"))
 		{
 			const string V = "Canvas/VariablePanel/";
 			run.Do("click " + V + "Buttons/AddVariableButton");
@@ -109,6 +114,13 @@ public class ProjectScreenTests
 			run.Do("key Delete");
 			Assert.DoesNotContain("lives", Read(run, "00_Alpha/00_Alpha.json"));
 			Assert.Contains("score", Read(run, "00_Alpha/00_Alpha.json"));
+			// A rename changes the references in the scenes' text, through an emptied name too, and not the JSON's braces.
+			run.Do("click " + V + "ScrollView/AtomHolder/LayerLine(Clone)[0]/GlobalVar");
+			run.Do("click " + V + "ScrollView/AtomHolder/LayerLine(Clone)[0]/GlobalVar");
+			run.Do("type " + V + "VariableEditor/NameInput");
+			run.Do("type " + V + "VariableEditor/NameInput points");
+			Assert.Contains("Hello {points}", Read(run, "00_Alpha/01_Intro.json"));
+			Assert.Contains("\"characterManipulations\": {}", Read(run, "00_Alpha/01_Intro.json"));
 			// The screen's delete button deletes the project through the confirm panel.
 			run.Do("click Canvas/DeleteButton");
 			run.Do("click Canvas/ConfirmPanel(Clone)/YesButton");
@@ -135,6 +147,26 @@ public class ProjectScreenTests
 			Assert.True(File.Exists(Path.Combine(Dir(run, "00_Alpha"), "02_New.json")));
 			object vars = GameRun.Call(run.GameType("VariableControl"), "getVariableAtom", "score");
 			Assert.Equal("3", vars.GetType().GetMethod("writeValue").Invoke(vars, null));
+		}
+	}
+
+	[Fact]
+	public void FoldersWhoseTitlesCleanAlikeKeepTheirFilesWhenOneIsInserted()
+	{
+		using (var run = new GameRun(root => {
+			GameRun.WriteProject(root, "00_A", "A", "", null);
+			GameRun.WriteProject(root, "01_MyGame", "My Game", "", null, "01_Intro", GameRun.Scene("Intro"), "02_OpenDay", GameRun.Scene("Open Day"), "03_OpenDay", GameRun.Scene("OpenDay"));
+			GameRun.WriteProject(root, "02_MyGame", "MyGame", "", null, "01_Two", GameRun.Scene("Two"));
+		}))
+		{
+			run.Do("click " + Holder + "ProjectButton(Clone)[2]/DuplicateButton");
+			Assert.True(File.Exists(Path.Combine(Dir(run, "03_MyGame"), "01_Two.json")));
+			Assert.True(File.Exists(Path.Combine(Dir(run, "02_MyGame"), "03_OpenDay.json")));
+			run.Do("click " + Holder + "ProjectButton(Clone)[1]/EditButton");
+			run.Do("click " + Holder + "SceneButton(Clone)[0]/DuplicateButton");
+			Assert.Contains("SceneButton(Clone)[1]/TitleText: Intro copy 1", run.Look());
+			Assert.Contains("\"title\": \"OpenDay\"", Read(run, "02_MyGame/04_OpenDay.json"));
+			Assert.Equal("", run.Errors);
 		}
 	}
 
