@@ -229,14 +229,14 @@ class EquationNode {
 
 	/// <summary>
 	/// Replaces each "{name}" with the variable's text. An unknown name is left as written, and the
-	/// search resumes just past its opening brace.
+	/// search resumes just past its opening brace; each closing brace is sought from its opener.
 	/// </summary>
 	public string getStringValue(string incoming) {
 		bool doLoop = true;
 		int beforSpot = 0;
 		while (doLoop) {
 			int bracketSpot = VariableParser.firstLocationOfChar('{', incoming, false, false, beforSpot);
-			int closeSpot = VariableParser.firstLocationOfChar('}', incoming, false, false, beforSpot);
+			int closeSpot = VariableParser.firstLocationOfChar('}', incoming, false, false, bracketSpot + 1);
 			if (bracketSpot < beforSpot || closeSpot < bracketSpot) {
 				doLoop = false;
 			} else {
@@ -260,7 +260,7 @@ class EquationNode {
 		int beforSpot = 0;
 		while (doLoop) {
 			int bracketSpot = VariableParser.firstLocationOfChar('{', incoming, false, false, beforSpot);
-			int closeSpot = VariableParser.firstLocationOfChar('}', incoming, false, false, beforSpot);
+			int closeSpot = VariableParser.firstLocationOfChar('}', incoming, false, false, bracketSpot + 1);
 			if (bracketSpot < beforSpot || closeSpot < bracketSpot) {
 				doLoop = false;
 			} else {

@@ -161,8 +161,8 @@ public class GameControl : MonoBehaviour
 
     public void SetFloat(string name, float floatValue) {
 
-        // Dictionary.Add throws if the name is already set.
-        floatTable.Add(name, floatValue);
+        // A name that is already set takes the new value.
+        floatTable[name] = floatValue;
 
         
 

@@ -469,9 +469,13 @@ public class ObjectControl : MonoBehaviour {
 	}
 
 	public IEnumerator rotateToCoroutine(float a, float time, string easing, ActionStateNode asn) {
-		// eulerAngles.z comes back in 0 to 360, so a current angle of -30 reads as 330 and turning
-		// to 0 sweeps back through 330 degrees rather than 30.
+		// eulerAngles.z comes back in 0 to 360, so a current angle of -30 would read as 330; while the
+		// transform still holds the last angle set, that angle is the start. RotateBy's target is
+		// already the 0 to 360 reading plus its angle, so it starts from that reading.
 		float initialAngle = gameObject.transform.localRotation.eulerAngles.z;
+		if ((asn == null || asn.actionEnum != Actions.RotateBy) && Mathf.Abs(Quaternion.Euler(0, 0, myRotation).eulerAngles.z - initialAngle) < 0.01f) {
+			initialAngle = myRotation;
+		}
 		float finalAngle = a;
 		float totalTime = time;
 
@@ -784,7 +788,7 @@ public class ObjectControl : MonoBehaviour {
 
 	public void typeText(string newText, float lettersPerSecond, ActionStateNode asn = null) {
 		lettersPerSecond = Mathf.Abs(lettersPerSecond);
-		if (lettersPerSecond == 0) {
+		if (lettersPerSecond == 0 || newText == null) {
 			if (newText != null) {
 				if (myText != null) {
 					myText.text = newText;
@@ -805,7 +809,7 @@ public class ObjectControl : MonoBehaviour {
 	}
 
 	public IEnumerator typeTextCoroutine(string newText, float lettersPerSecond, ActionStateNode asn) {
-		// newText must not be null on this path; only the zero-speed path checks for null.
+		// typeText sends a null newText (the action's default text) to the zero-speed path instead.
 		int totalLetters = newText.Length;
 		float lettersNow = 0;
 		//while typing is still going on
@@ -826,6 +830,9 @@ public class ObjectControl : MonoBehaviour {
 				myInputField.text = toWriteString;
 			}
 			yield return null;
+			if (this == null) {
+				yield break;
+			}
 		}
 
 		//for tags after all typing has ended

@@ -222,7 +222,7 @@ public class ScenarioRunnerTests
 			"14" + A + "15|actionTarget=Btn|actionName=Visibility|action_hidden=true",
 			"15" + A + "16|actionTarget=Hero|actionName=ZOrder|action_z-order=move_to_front",
 			"16" + A + "17|actionTarget=Btn|actionName=ChangeParent|action_parent-name=Panel",
-			"17|dialogue|-1|content=done" })))
+			"17" + A + "18|actionTarget=Sign|actionName=TypeText|action_type-speed=10|advance_mode=WhenCompleted", "18|dialogue|-1|content=done" })))
 		{
 			const string Hero = "{Hero.posx},{Hero.posy} {Hero.width}x{Hero.height} {Hero.rotation}";
 			Assert.Equal("100,50 200x80 90", Expr(run, Hero));
@@ -241,6 +241,27 @@ public class ScenarioRunnerTests
 		}
 	}
 
+	// A timed RotateTo starts from the angle last set, even a negative one; a RotateBy turns by its own angle.
+	[Fact]
+	public void TimedRotationsTakeTheTurnTheyAreGiven()
+	{
+		System.Func<int, string, string, string> rotate = (i, kind, angle) => i + "|action|" + (i + 1) + "|actionTarget=Hero|actionName=Rotate" + kind + "|action_angle=" + angle +
+			(i % 2 == 0 ? "|action_time=1|action_easing=linear|advance_mode=WhenCompleted" : "|action_time=0|advance_mode=Instantly");
+		using (var run = Run(None, ("Main", new[] { Obj("Hero") }, new[] { rotate(1, "To", "-10"), rotate(2, "To", "0"), rotate(3, "To", "-20"), rotate(4, "By", "30"),
+			"5|dialogue|-1|content=done" })))
+		{
+			run.Do("click Canvas/ScrollView/ButtonHolder/ProjectButton(Clone)/PlayButton");
+			for (int i = 0; i < 25; i++)
+			{
+				float angle = float.Parse(Expr(run, "{Hero.rotation}"), System.Globalization.CultureInfo.InvariantCulture);
+				Assert.True(angle >= 339.9f || angle <= 10.1f, angle + " at step " + i);
+				run.Do("wait 0.1");
+			}
+			Shows(run, Box + "done");
+			Assert.Equal("10", Expr(run, "{Hero.rotation}"));
+		}
+	}
+
 	[Fact]
 	public void VariablesAndIfBranchesFollowTheirExpressions()
 	{
@@ -248,10 +269,10 @@ public class ScenarioRunnerTests
 			"1|variable|2|owner={score}|newValue={score} * 3 + 1", "2|variable|3|owner={Hero.posx}|newValue=({score} - 2) * 10",
 			"3|variable|4|owner={word}|newValue={word} there", "4|variable|5|owner={flag}|newValue={score} >= 7",
 			"5|if|-1|choices=-1~~{score} < 5~-~6~~{word} == HI THERE~-~-1~~true~-~",
-			"6|dialogue|7|content={score} {Hero.posx} {word} {flag}",
+			"6|dialogue|7|content={nope} {score} {Hero.posx} {word} {flag}",
 			"7|if|-1|isRandom=True|choices=8~~false~-~9~~false~-~", "8|dialogue|-1|content=heads", "9|dialogue|-1|content=tails" })))
 		{
-			Shows(run, Box + "7 50 hi there True");
+			Shows(run, Box + "{nope} 7 50 hi there True");
 			run.Do("click SceneCanvas/ScreenClick");
 			run.Do("wait 1");
 			string look = Shows(run);

@@ -183,6 +183,8 @@ public class StandaloneTests
 		gc.SetFloat("speed", 2.5f);
 		Assert.True(gc.FloatHasKey("speed"));
 		Assert.Equal(2.5f, gc.GetFloat("speed"));
+		gc.SetFloat("speed", 4f);
+		Assert.Equal(4f, gc.GetFloat("speed"));
 		gc.ToggleCanMakeLines(false);
 		Assert.False(GameControl.canMakeLines);
 		gc.scriptIndex.Add("Intro");
