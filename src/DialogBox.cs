@@ -540,6 +540,10 @@ public class DialogBox : MonoBehaviour
                 }
 
             }
+            // Hidden and object-shown choices made no button, so the buttons made move down to end
+            // at the lowest position.
+            for (int b = choiceButtons.Count - numberOfChoicesMade; b < choiceButtons.Count; b++)
+                choiceButtons[b].GetComponent<RectTransform>().anchoredPosition -= new Vector2(0, startPos.y + objectSize - lowestYPos);
 
             // Next stays disabled until a choice is clicked. setChosenText enables it again.
             DisableNextButton();

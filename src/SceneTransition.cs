@@ -42,11 +42,10 @@ public class SceneTransition : MonoBehaviour {
         leadInText.alignment = TextAnchor.MiddleCenter;
         leadInText.rectTransform.anchoredPosition = new Vector2(0, leadInText.rectTransform.anchoredPosition.y);
         leadInText.text = string.Empty;
-        // "None"/"none" means no message: the panel hides with no text.
+        // "None"/"none" means no message: the panel hides with no text, as below.
         if (message == "None" || message == "none")
         {
             message = string.Empty;
-            StartCoroutine(HideRoutine(string.Empty));
         }
         if (!hiding) {
             if (topLevelPanel.fillAmount > 0) {

@@ -89,11 +89,11 @@ public class VariableControl : MonoBehaviour {
 			return;
 		}
 
-		// A missing name comes back as a fresh atom of type None, so this returns before anything
-		// is written to the registry.
+		// A missing name comes back as a fresh atom of type None, and the random and numbered word
+		// names are not in the registry, so this returns before anything is written to it.
 		theName = cleanVariableName(theName);
 		VariableAtom theVA = VariableControl.getVariableAtom(theName);
-		if (theVA.type == VarType.None)
+		if (theVA.type == VarType.None || !VariableControl.globalVariables.ContainsKey(theName))
 			return;
 
 		if (theVA.type == VarType.Float)
