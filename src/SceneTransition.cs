@@ -42,10 +42,13 @@ public class SceneTransition : MonoBehaviour {
         leadInText.alignment = TextAnchor.MiddleCenter;
         leadInText.rectTransform.anchoredPosition = new Vector2(0, leadInText.rectTransform.anchoredPosition.y);
         leadInText.text = string.Empty;
-        // "None"/"none" means no message: the panel hides with no text, as below.
+        // "None"/"none" means no message: the panel hides with no text, unless it is hidden or
+        // a hide is already running.
         if (message == "None" || message == "none")
         {
             message = string.Empty;
+            if (!hiding && topLevelPanel.fillAmount > 0)
+                StartCoroutine(HideRoutine(string.Empty));
         }
         if (!hiding) {
             if (topLevelPanel.fillAmount > 0) {
