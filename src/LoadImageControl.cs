@@ -226,11 +226,11 @@ public class LoadImageControl : MonoBehaviour {
 				{
 					GameControl.instance.StartCoroutine(loadFolder(baseURL, myHierarchy+thisFileName));
 				}
-				else if(thisFileName.Substring(thisFileName.Length-4,4).ToLower()==".png"  || thisFileName.Substring(thisFileName.Length-4,4).ToLower()==".jpg" )
+				else if(thisFileName.ToLower().EndsWith(".png")  || thisFileName.ToLower().EndsWith(".jpg") )
 				{
 					addImage( baseURL, myHierarchy, thisFileName);
 				}
-				else if(thisFileName.Substring(thisFileName.Length-4,4).ToLower()==".txt" || thisFileName.Substring(thisFileName.Length-4,4).ToLower()==".svg")
+				else if(thisFileName.ToLower().EndsWith(".txt") || thisFileName.ToLower().EndsWith(".svg"))
 				{
 
 					addSVGImage( baseURL, myHierarchy, thisFileName);

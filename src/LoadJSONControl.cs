@@ -70,7 +70,7 @@ public class LoadJSONControl : MonoBehaviour {
 					GameControl.instance.StartCoroutine(loadFolder(myHierarchy + thisFileName));
 				}
 				
-				else if(thisFileName.Substring(thisFileName.Length-5, 5).ToLower() == ".json") {   // I found a JSON file, so add it
+				else if(thisFileName.ToLower().EndsWith(".json")) {   // I found a JSON file, so add it
 					yield return GameControl.instance.StartCoroutine(addJson(myHierarchy, thisFileName));
 				}
 			}

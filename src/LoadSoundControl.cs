@@ -51,7 +51,7 @@ public class LoadSoundControl : MonoBehaviour {
 					GameControl.instance.StartCoroutine ( loadFolder (myHierarchy + thisFileName) );
 				}
 				
-				else if(thisFileName.Substring(thisFileName.Length-4, 4).ToLower() == ".ogg") {   // I found a sound file, so add it
+				else if(thisFileName.ToLower().EndsWith(".ogg")) {   // I found a sound file, so add it
 					addSound(myHierarchy, thisFileName);
 				}
 			}

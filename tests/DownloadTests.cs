@@ -43,9 +43,11 @@ public class DownloadTests
 	{
 		Put(f, "game-assets/art/Objects/Food/red cup.png", Png(20, 10));
 		Put(f, "game-assets/art/Objects/star.svg", Svg);
+		Put(f, "game-assets/art/Objects/a.x", "x");
 		Put(f, "game-assets/art/Button/go.txt", Svg);
 		Put(f, "storage/users/u1/art/Objects/mine.png", Png(4, 4));
 		Put(f, "game-assets/sound/music/theme.ogg", Ogg(3));
+		Put(f, "game-assets/sound/music/a.x", "x");
 	}
 
 	[Fact]
@@ -119,6 +121,7 @@ public class DownloadTests
 		{
 			Put(f, "game-assets/users/ann/ann_proj_s1.json", Scene1);
 			Put(f, "game-assets/users/ann/notes.txt", "x");
+			Put(f, "game-assets/users/ann/a.md", "x");
 			Put(f, "game-assets/scriptor/s1.json", Scene1);
 			Put(f, "game-assets/scriptor/s2.json", Scene2);
 		}, root =>
