@@ -182,8 +182,8 @@ public class ResourceLibrary : MonoBehaviour {
     /// </summary>
     public List<string> GetStringList(string targetTag="", string notTag="") {
         List<string> returnList = new List<string>();
-        // An excluded tag resets the count to zero here, so one excluded tag removes an image
-        // however many targets it matched.
+        // An excluded tag sets the count below any reach, so one excluded tag removes an image
+        // however many targets it matched, before or after it.
         string[] targetTags = targetTag.Split('/');
         string[] notTags = notTag.Split('/');
         int found = 0;
@@ -197,7 +197,7 @@ public class ResourceLibrary : MonoBehaviour {
                 }
                 foreach(string targ in notTags) {
                     if (s == targ) {
-                        found = 0;
+                        found = int.MinValue;
                     }
                 }
             }
@@ -239,7 +239,7 @@ public class ResourceLibrary : MonoBehaviour {
                 }
                 foreach (string targ in notTags) {
                     if (s == targ) {
-                        found = 0;
+                        found = int.MinValue;
                     }
                 }
             }
@@ -266,7 +266,7 @@ public class ResourceLibrary : MonoBehaviour {
                 }
                 foreach (string targ in notTags) {
                     if (s == targ) {
-                        found = 0;
+                        found = int.MinValue;
                     }
                 }
             }

@@ -83,6 +83,7 @@ public class DownloadTests
 			Assert.Equal(new[] { "Objects", "Food" }, (string[])rlib.getTagList("red cup"));
 			Assert.Equal(new[] { "Button" }, (string[])rlib.getTagList("go"));
 			Assert.Subset(new HashSet<string>((List<string>)rlib.GetStringList("Objects")), new HashSet<string> { "mine", "red cup", "star" });
+			Assert.Empty((List<string>)rlib.GetStringList("Food", "Objects"));
 			Assert.Equal(3f, (float)rlib.GetSVG("go").canvasRectangle.width);
 			Assert.False(rlib.GetImage("red cup").imageLoaded);
 			Assert.Equal(10, (int)rlib.GetSprite("red cup").texture.width);
