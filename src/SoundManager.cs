@@ -57,8 +57,9 @@ public class SoundManager : MonoBehaviour {
     {
         huntingBackgroundMusic = false;
         themeSong.volume = volume;
-        // Same non-empty name resumes the paused clip instead of restarting it.
-        if (name == backgroundMusicName && name != string.Empty)
+        // Same non-empty name resumes the paused clip instead of restarting it, once the clip is in
+        // place; one still downloading is looked up and hunted again.
+        if (name == backgroundMusicName && name != string.Empty && themeSong.clip != null && themeSong.clip == GameControl.instance.resources.GetAudioClip(name))
         {
             themeSong.UnPause();
         }
@@ -137,7 +138,7 @@ public class SoundManager : MonoBehaviour {
         // Clearing huntingLoop1 first ends any earlier hunt so it cannot overwrite this clip.
         huntingLoop1 = false;
         loop1.volume = volume;
-        if (name == loop1Name && name != string.Empty)
+        if (name == loop1Name && name != string.Empty && loop1.clip != null && loop1.clip == GameControl.instance.resources.GetAudioClip(name))
         {
             loop1.UnPause();
         }

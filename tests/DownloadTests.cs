@@ -105,8 +105,12 @@ public class DownloadTests
 			s.Run.Do("wait 0.1");
 			Assert.Null(rlib.GetSound("theme").audioClip);
 			gc.sound.playBackgroundMusic("theme", 1f);
+			gc.sound.playBackgroundMusic("theme", 1f);
+			gc.sound.playLoop1("theme", 1f);
+			gc.sound.playLoop1("theme", 1f);
 			s.Run.Do("wait 0.3");
 			Assert.True(gc.sound.themeSong.isPlaying);
+			Assert.True(gc.sound.loop1.isPlaying);
 			Assert.Equal(3f, (float)gc.sound.themeSong.clip.length);
 			Assert.Equal("", s.Run.Errors);
 		}
