@@ -280,7 +280,7 @@ public class LoadImageControl : MonoBehaviour {
 		if(rlib.Has(assetName)) return;
 
 		if( myHierarchy.Length >= 1) myHierarchy = myHierarchy.Remove(myHierarchy.Length-1);
-		rlib.Add(assetName,(SVGAsset)null,myHierarchy.Split('/'),baseURL+'/'+myHierarchy+'/'+thisFileName);
+		rlib.Add(assetName,(SVGAsset)null,myHierarchy.Split('/'),baseURL+myHierarchy+'/'+thisFileName);
 
 		downloadSVG(rlib.GetSVG_obj(assetName));
 	}
@@ -301,7 +301,7 @@ public class LoadImageControl : MonoBehaviour {
 		yield return www;
 		// Decrement straight after the wait, so the wait loops see the download as finished.
 		openDownloads--;
-		if(www!=null)
+		if(www.error==null)
 		{
 			// 4x4 is a placeholder; LoadImageIntoTexture resizes the texture to the image.
 			Texture2D tex=new Texture2D(4, 4, TextureFormat.ARGB32, false);
@@ -331,7 +331,7 @@ public class LoadImageControl : MonoBehaviour {
 		yield return www;
 		openDownloads--;
 
-		if(www!=null)
+		if(www.error==null)
 		{
 			SVGAsset myNewSprite = SVGAsset.Load(www.text);
 
@@ -379,7 +379,7 @@ public class LoadImageControl : MonoBehaviour {
 		WWW www = new WWW(theURL);
 		yield return www;
 		openDownloads--;
-		if(www!=null)
+		if(www.error==null)
 		{
 			Texture2D tex=new Texture2D(4, 4, TextureFormat.ARGB32, false);
 
@@ -420,7 +420,7 @@ public class LoadImageControl : MonoBehaviour {
 		yield return www;
 		openDownloads--;
 
-		if(www!=null)
+		if(www.error==null)
 		{
 
 			SVGAsset myNewSprite = SVGAsset.Load(www.text);

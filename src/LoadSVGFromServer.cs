@@ -58,17 +58,21 @@ public class LoadSVGFromServer : MonoBehaviour {
 
 
 		yield return connection;
-		if (!loadSVGFile) {
+		// A failed request sets no graphic.
+		if (connection.error == null && !loadSVGFile) {
 			var texture = connection.assetBundle;
 			SVGAsset asset = texture.LoadAsset (assetName) as SVGAsset;
+			// Unloading the bundle keeps its loaded asset, so other objects can load the bundle again.
+			texture.Unload(false);
 			rend.vectorGraphics = asset;
 			gameObject.AddComponent<BoxCollider2D>();
 		}
-		else{
+		else if (connection.error == null) {
 			SVGAsset asset = SVGAsset.Load(connection.text);
 			rend.vectorGraphics = asset;
 			gameObject.AddComponent<BoxCollider2D>();
 		}
+		connection.Dispose();
 	}
 
 	public void SetSVGOnceLoaded(SVGRenderer renderer)

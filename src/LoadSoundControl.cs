@@ -91,11 +91,11 @@ public class LoadSoundControl : MonoBehaviour {
         yield return www;
         openDownloads--;
 
-        if (www != null)
+        if (www.error == null)
         {
             theSound.soundLoaded = true;
             Debug.Log("about to load sound: " + theSound.path);
-            theSound.audioClip = www.GetAudioClipCompressed(false, AudioType.AUDIOQUEUE);
+            theSound.audioClip = www.GetAudioClipCompressed(false, AudioType.OGGVORBIS);
             Debug.Log("done loading sound");
         }
         
@@ -109,7 +109,7 @@ public class LoadSoundControl : MonoBehaviour {
 		
 		yield return data;
 
-		AudioClip ac = data.GetAudioClipCompressed(false, AudioType.AUDIOQUEUE);
+		AudioClip ac = data.GetAudioClipCompressed(false, AudioType.OGGVORBIS);
 		if(ac != null) {
 			ac.name = "mySoundFile.ogg";
 			gameObject.GetComponent<AudioSource>().clip = ac;
@@ -133,7 +133,7 @@ public class LoadSoundControl : MonoBehaviour {
         yield return www;
         openDownloads--;
 
-        if (www != null)
+        if (www.error == null)
         {
             Debug.Log("loaded sound at: " + pathName);
             theSound.audioClip = www.GetAudioClip();

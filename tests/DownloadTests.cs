@@ -116,6 +116,36 @@ public class DownloadTests
 		}
 	}
 
+	[Fact]
+	public void DownloadsDecodeOggAndAFailedOneLeavesItsEntryAsItWas()
+	{
+		using (var s = new Served(Catalogue))
+		{
+			dynamic gc = s.Gc, rlib = gc.resources, images = rlib.myLoadImageControl, sounds = rlib.myLoadSoundControl;
+			string art = "http://www.art-assets.example/game-assets/art/";
+			images.reloadImage(art + "Objects/Food/red%20cup.png");
+			images.reloadImage(art + "Gone/red%20cup.png");
+			dynamic svg = Activator.CreateInstance(s.Run.GameType("ResourceLibrary+SVG"));
+			svg.path = art + "gone.svg";
+			images.downloadSVG(svg);
+			sounds.setItUp();
+			dynamic theme = Activator.CreateInstance(s.Run.GameType("ResourceLibrary+Sound")), gone = Activator.CreateInstance(s.Run.GameType("ResourceLibrary+Sound"));
+			theme.path = "music/theme.ogg";
+			gone.path = "music/gone.ogg";
+			gc.StartCoroutine(sounds.downloadSoundScenarioRunner(theme));
+			gc.StartCoroutine(sounds.downloadSoundScenarioRunner(gone));
+			s.Run.Do("wait 0.1");
+			Assert.Equal(3f, (float)theme.audioClip.length);
+			Assert.False(gone.soundLoaded);
+			sounds.downloadSound(gone);
+			s.Run.Do("wait 0.1");
+			Assert.False(gone.soundLoaded);
+			Assert.Equal(20, (int)rlib.GetSprite("red cup").texture.width);
+			Assert.False(svg.imageLoaded);
+			Assert.Equal("", s.Run.Errors);
+		}
+	}
+
 	const string Scene1 = "{\"dictNodes\":{\"0\":{\"type\":\"sound\",\"clipName\":\"theme\"},\"1\":{\"type\":\"end\",\"nextScript\":\"s2\"}},\"scene\":{\"title\":\"s1\",\"background\":\"bg1\",\"furniture\":[{\"image\":\"chair\",\"objectType\":\"Object\"}]}}";
 	const string Scene2 = "{\"dictNodes\":{\"0\":{\"type\":\"end\",\"nextScript\":\"None\"}},\"scene\":{\"background\":\"bg2\",\"furniture\":[]}}";
 
@@ -168,6 +198,10 @@ public class DownloadTests
 			s.Run.Do("wait 0.1");
 			Assert.Equal(3f, (float)rend.vectorGraphics.canvasRectangle.width);
 			Assert.Same(rend.vectorGraphics, image.vectorGraphics);
+			dynamic other = ((dynamic)Activator.CreateInstance(s.Run.GameType("UnityEngine.GameObject"), "Other")).AddComponent(s.Run.GameType("SVGImporter.SVGRenderer"));
+			other.gameObject.AddComponent(s.Run.GameType("LoadSVGFromServer")).bundleName = "gone";
+			s.Run.Do("wait 0.1");
+			Assert.Null(other.vectorGraphics);
 			Assert.Equal("", s.Run.Errors);
 		}
 	}

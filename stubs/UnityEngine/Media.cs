@@ -346,6 +346,7 @@ namespace UnityEngine
 		public string[] assetNames = new string[0];
 		public string[] GetAllAssetNames() { return assetNames; }
 		public Object LoadAsset(string name) { return null; }
+		public void Unload(bool unloadAllLoadedObjects) { DestroyImmediate(this); }
 	}
 
 	public class Resources
@@ -482,7 +483,12 @@ namespace UnityEngine
 		public AssetBundle assetBundle { get { return null; } }
 		public void LoadImageIntoTexture(Texture2D tex) { tex.LoadImage(bytes); }
 		public AudioClip GetAudioClip() { return AudioClip.FromBytes(bytes, Path.GetFileNameWithoutExtension(url)); }
-		public AudioClip GetAudioClipCompressed(bool threeD, AudioType type) { return GetAudioClip(); }
+		// Decodes as the type given, as the engine does: data of another type (AUDIOQUEUE is iOS's hardware decoder) gives no clip.
+		public AudioClip GetAudioClipCompressed(bool threeD, AudioType type)
+		{
+			AudioType of = bytes.Length >= 4 && Encoding.ASCII.GetString(bytes, 0, 4) == "OggS" ? AudioType.OGGVORBIS : AudioType.WAV;
+			return type == AudioType.UNKNOWN || type == of ? GetAudioClip() : null;
+		}
 		public void Dispose() { }
 		public static string UnEscapeURL(string s) { return Uri.UnescapeDataString((s ?? "").Replace('+', ' ')); }
 	}
