@@ -126,5 +126,6 @@ public class AnalyticsDataCollector : MonoBehaviour
         if(www.error != null) {
            Debug.Log("Web error: " + www.error);
         }
+        www.Dispose();
     }
 }

@@ -95,7 +95,7 @@ public class ResourceLibrary : MonoBehaviour {
         }
         foreach (Image image in images) {
             if (image.name == name) {
-                if (image.sprite != null) {
+                if (image.sprite != null && image.imageLoaded) {
                     return new Vector2(image.sprite.texture.width, image.sprite.texture.height);
                 }
             }
@@ -413,18 +413,19 @@ public class ResourceLibrary : MonoBehaviour {
     }
 
     /// <summary>
-    /// When the sprite is missing or not loaded, a download starts and a 10 by 10 placeholder named
-    /// after the entry is returned at once. Each call while loading starts another download and
-    /// makes a new texture.
+    /// When the sprite is missing, a download starts and a 10 by 10 placeholder named after the
+    /// entry is kept and returned at once. Later calls while loading get the same placeholder and
+    /// start no other download.
     /// </summary>
     Sprite grabSprite(Image fromImage) {
-        if (fromImage.sprite != null && fromImage.imageLoaded) {
+        if (fromImage.sprite != null) {
             return fromImage.sprite;
         }
         else {
             myLoadImageControl.downloadTexture(fromImage);
             Sprite placeSprite = Sprite.Create(new Texture2D(10, 10, TextureFormat.DXT1, false), new Rect(0.0f, 0.0f, 10, 10), new Vector2(0.5f, 0.5f));
             placeSprite.name = fromImage.name;
+            fromImage.sprite = placeSprite;
             return placeSprite;
         }
     }
