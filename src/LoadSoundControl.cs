@@ -73,7 +73,7 @@ public class LoadSoundControl : MonoBehaviour {
 		// We have to take care of URL-encoded spaces as well
 		tagName = Regex.Replace(tagName, "%20", " ");
 		
-		if(rlib.Has(tagName)) {
+		if(rlib.GetSound(tagName) != null) {
 			return;
 		}
 		

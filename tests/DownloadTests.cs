@@ -45,6 +45,7 @@ public class DownloadTests
 		Put(f, "game-assets/art/Objects/star.svg", Svg);
 		Put(f, "game-assets/art/Objects/a.x", "x");
 		Put(f, "game-assets/art/Button/go.txt", Svg);
+		Put(f, "game-assets/art/Button/theme.png", Png(2, 2));
 		Put(f, "storage/users/u1/art/Objects/mine.png", Png(4, 4));
 		Put(f, "game-assets/sound/music/theme.ogg", Ogg(3));
 		Put(f, "game-assets/sound/music/a.x", "x");
