@@ -51,7 +51,7 @@ public class LoadSoundControl : MonoBehaviour {
 					GameControl.instance.StartCoroutine ( loadFolder (myHierarchy + thisFileName) );
 				}
 				
-				else if(thisFileName.Substring(thisFileName.Length-4, 4).ToLower() == ".ogg") {   // I found a sound file, so add it
+				else if(thisFileName.ToLower().EndsWith(".ogg")) {   // I found a sound file, so add it
 					addSound(myHierarchy, thisFileName);
 				}
 			}
@@ -73,7 +73,7 @@ public class LoadSoundControl : MonoBehaviour {
 		// We have to take care of URL-encoded spaces as well
 		tagName = Regex.Replace(tagName, "%20", " ");
 		
-		if(rlib.Has(tagName)) {
+		if(rlib.GetSound(tagName) != null) {
 			return;
 		}
 		
@@ -91,11 +91,11 @@ public class LoadSoundControl : MonoBehaviour {
         yield return www;
         openDownloads--;
 
-        if (www != null)
+        if (www.error == null)
         {
             theSound.soundLoaded = true;
             Debug.Log("about to load sound: " + theSound.path);
-            theSound.audioClip = www.GetAudioClipCompressed(false, AudioType.AUDIOQUEUE);
+            theSound.audioClip = www.GetAudioClipCompressed(false, AudioType.OGGVORBIS);
             Debug.Log("done loading sound");
         }
         
@@ -109,7 +109,7 @@ public class LoadSoundControl : MonoBehaviour {
 		
 		yield return data;
 
-		AudioClip ac = data.GetAudioClipCompressed(false, AudioType.AUDIOQUEUE);
+		AudioClip ac = data.GetAudioClipCompressed(false, AudioType.OGGVORBIS);
 		if(ac != null) {
 			ac.name = "mySoundFile.ogg";
 			gameObject.GetComponent<AudioSource>().clip = ac;
@@ -133,7 +133,7 @@ public class LoadSoundControl : MonoBehaviour {
         yield return www;
         openDownloads--;
 
-        if (www != null)
+        if (www.error == null)
         {
             Debug.Log("loaded sound at: " + pathName);
             theSound.audioClip = www.GetAudioClip();

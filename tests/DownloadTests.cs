@@ -43,9 +43,12 @@ public class DownloadTests
 	{
 		Put(f, "game-assets/art/Objects/Food/red cup.png", Png(20, 10));
 		Put(f, "game-assets/art/Objects/star.svg", Svg);
+		Put(f, "game-assets/art/Objects/a.x", "x");
 		Put(f, "game-assets/art/Button/go.txt", Svg);
+		Put(f, "game-assets/art/Button/theme.png", Png(2, 2));
 		Put(f, "storage/users/u1/art/Objects/mine.png", Png(4, 4));
 		Put(f, "game-assets/sound/music/theme.ogg", Ogg(3));
+		Put(f, "game-assets/sound/music/a.x", "x");
 	}
 
 	[Fact]
@@ -81,6 +84,7 @@ public class DownloadTests
 			Assert.Equal(new[] { "Objects", "Food" }, (string[])rlib.getTagList("red cup"));
 			Assert.Equal(new[] { "Button" }, (string[])rlib.getTagList("go"));
 			Assert.Subset(new HashSet<string>((List<string>)rlib.GetStringList("Objects")), new HashSet<string> { "mine", "red cup", "star" });
+			Assert.Empty((List<string>)rlib.GetStringList("Food", "Objects"));
 			Assert.Equal(3f, (float)rlib.GetSVG("go").canvasRectangle.width);
 			Assert.False(rlib.GetImage("red cup").imageLoaded);
 			Assert.Equal(10, (int)rlib.GetSprite("red cup").texture.width);
@@ -102,9 +106,43 @@ public class DownloadTests
 			s.Run.Do("wait 0.1");
 			Assert.Null(rlib.GetSound("theme").audioClip);
 			gc.sound.playBackgroundMusic("theme", 1f);
+			gc.sound.playBackgroundMusic("theme", 1f);
+			gc.sound.playLoop1("theme", 1f);
+			gc.sound.playLoop1("theme", 1f);
 			s.Run.Do("wait 0.3");
 			Assert.True(gc.sound.themeSong.isPlaying);
+			Assert.True(gc.sound.loop1.isPlaying);
 			Assert.Equal(3f, (float)gc.sound.themeSong.clip.length);
+			Assert.Equal("", s.Run.Errors);
+		}
+	}
+
+	[Fact]
+	public void DownloadsDecodeOggAndAFailedOneLeavesItsEntryAsItWas()
+	{
+		using (var s = new Served(Catalogue))
+		{
+			dynamic gc = s.Gc, rlib = gc.resources, images = rlib.myLoadImageControl, sounds = rlib.myLoadSoundControl;
+			string art = "http://www.art-assets.example/game-assets/art/";
+			images.reloadImage(art + "Objects/Food/red%20cup.png");
+			images.reloadImage(art + "Gone/red%20cup.png");
+			dynamic svg = Activator.CreateInstance(s.Run.GameType("ResourceLibrary+SVG"));
+			svg.path = art + "gone.svg";
+			images.downloadSVG(svg);
+			sounds.setItUp();
+			dynamic theme = Activator.CreateInstance(s.Run.GameType("ResourceLibrary+Sound")), gone = Activator.CreateInstance(s.Run.GameType("ResourceLibrary+Sound"));
+			theme.path = "music/theme.ogg";
+			gone.path = "music/gone.ogg";
+			gc.StartCoroutine(sounds.downloadSoundScenarioRunner(theme));
+			gc.StartCoroutine(sounds.downloadSoundScenarioRunner(gone));
+			s.Run.Do("wait 0.1");
+			Assert.Equal(3f, (float)theme.audioClip.length);
+			Assert.False(gone.soundLoaded);
+			sounds.downloadSound(gone);
+			s.Run.Do("wait 0.1");
+			Assert.False(gone.soundLoaded);
+			Assert.Equal(20, (int)rlib.GetSprite("red cup").texture.width);
+			Assert.False(svg.imageLoaded);
 			Assert.Equal("", s.Run.Errors);
 		}
 	}
@@ -119,6 +157,7 @@ public class DownloadTests
 		{
 			Put(f, "game-assets/users/ann/ann_proj_s1.json", Scene1);
 			Put(f, "game-assets/users/ann/notes.txt", "x");
+			Put(f, "game-assets/users/ann/a.md", "x");
 			Put(f, "game-assets/scriptor/s1.json", Scene1);
 			Put(f, "game-assets/scriptor/s2.json", Scene2);
 		}, root =>
@@ -160,6 +199,10 @@ public class DownloadTests
 			s.Run.Do("wait 0.1");
 			Assert.Equal(3f, (float)rend.vectorGraphics.canvasRectangle.width);
 			Assert.Same(rend.vectorGraphics, image.vectorGraphics);
+			dynamic other = ((dynamic)Activator.CreateInstance(s.Run.GameType("UnityEngine.GameObject"), "Other")).AddComponent(s.Run.GameType("SVGImporter.SVGRenderer"));
+			other.gameObject.AddComponent(s.Run.GameType("LoadSVGFromServer")).bundleName = "gone";
+			s.Run.Do("wait 0.1");
+			Assert.Null(other.vectorGraphics);
 			Assert.Equal("", s.Run.Errors);
 		}
 	}
