@@ -104,6 +104,7 @@ public class ChoiceStateNode : StateNode
         type = s.type;
         inputMultiline = s.inputMultiline;
         choiceType = s.choiceType;
+        variableToChange = s.variableToChange;
 		openResponseButton = s.openResponseButton;
 		openResponseTextObject = s.openResponseTextObject;
 		prompted = s.prompted;

@@ -71,9 +71,9 @@ public class EventStateNode : StateNode {
     {
 		if (customEventName != null) { customEventName = customEventName.Replace("{" + origName + ".", "{" + newName + "."); }
 		if (eventDetails != null) {
-			// Object names are replaced as plain text only for ObjectClick events, where eventDetails
-			// is the object name itself.
-			if (eventType == EventTypeEnum.ObjectClick) { eventDetails = eventDetails.Replace(origName, newName); }
+			// The object name is replaced only for ObjectClick events, where eventDetails is the
+			// object name itself.
+			if (eventType == EventTypeEnum.ObjectClick && eventDetails == origName) { eventDetails = newName; }
 		}
     }
 

@@ -43,7 +43,8 @@ public class StateNode {
 		done = s.done;
 		type = s.type;
 		name = s.name;
-		defaultAdvanceModes();
+		advanceMode = s.advanceMode;
+		advanceTime = s.advanceTime;
 	}
 
 	public virtual void reset() {

@@ -376,9 +376,9 @@ public class StickerControl_Choice : MonoBehaviour{
 
 	public void promptToggleChanged(bool value){
 		if(value == true){
-			// The prompt is marked as present by content of two spaces, and as absent by an empty
-			// string.
-			sn.content = "  ";
+			// The prompt takes the field's text, which stays while the toggle is off; an empty field
+			// is marked as present by content of two spaces, and an absent prompt by an empty string.
+			sn.content = contentField.text != string.Empty ? contentField.text : "  ";
 			sn.prompted = true;
 		}
 		else{

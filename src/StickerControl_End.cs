@@ -27,7 +27,7 @@ public class StickerControl_End : MonoBehaviour {
 		
 		List<string> dropDownContent = new List<string>();
 		// "None" takes index 0, so scene i shows at dropdown index i + 1. If sn.nextScript names
-		// no saved scene, the selection falls back to "None".
+		// no saved scene, the selection and the node fall back to "None".
 		dropDownContent.Add ("None");
 		int switchToDropdownFromScene = 0;
 		List<SceneInfo> sceneInfoList = SaveToPrefs.grabSceneInfoList (GameControl.instance.projectName);
@@ -42,8 +42,10 @@ public class StickerControl_End : MonoBehaviour {
 		
 		nextScriptDropdown.ClearOptions();
 		nextScriptDropdown.AddOptions(dropDownContent);
-		// This is set before the listener is added, so loading does not write sn.nextScript back.
+		// This is set before the listener is added, so loading does not write sn.nextScript back
+		// through it; the line after stores the shown scene, "None" for one that is not saved.
 		nextScriptDropdown.value = switchToDropdownFromScene;
+		sn.nextScript = dropDownContent[switchToDropdownFromScene];
 		
 		nextScriptDropdown.onValueChanged.AddListener(delegate{nextScriptChanged(nextScriptDropdown.value);});
 		

@@ -170,9 +170,10 @@ public class StickerControl_Event : MonoBehaviour
 	{
 		sn.eventType = (EventTypeEnum)Enum.Parse(typeof(EventTypeEnum),eventTypeDropdown.options[value].text);
 
-		// The option list has to be rebuilt for the new type. sn.eventDetails is kept and only
-		// reselected if it appears among the new options.
+		// The option list has to be rebuilt for the new type. sn.eventDetails is reselected if it
+		// appears among the new options; otherwise it takes the option shown, the first.
 		setDetailDropdown();
+		if(eventDetailDropdown.options.Count > 0) { detailsChanged(eventDetailDropdown.value); }
 
 		redoDependencies();
 	}

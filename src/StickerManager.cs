@@ -681,7 +681,7 @@ public class StickerManager : MonoBehaviour {
         // Rewrites links inside the pasted group to the new indices. Links that point outside the
         // group become -1, so a paste never joins into stickers that were not copied.
         foreach (StickerControl stickerControl in copiedStickers) {
-            if (stickerControl.myStateNode.next > 0) {
+            if (stickerControl.myStateNode.next >= 0) {
                 if (updatingIndexList.ContainsKey(stickerControl.myStateNode.next)) {
                     stickerControl.myStateNode.next = updatingIndexList[stickerControl.myStateNode.next];
                 } else {

@@ -135,9 +135,10 @@ public class VariablePanelControl : MonoBehaviour {
 
 	public void setVariableFromEditPanel() {
 		string cleanName = VariableControl.cleanVariableName(nameInput.text);
-		// Renaming removes both the old key and any variable already using the new name, so a
-		// rename silently replaces that other variable.
+		// A rename to a name another variable already uses gets a number added, as in the variable
+		// editor, so that other variable is kept.
 		if (editingVPA.myVA.name != cleanName) {
+			cleanName = VariableControl.makeVariableNameUnique(cleanName);
 			VariableControl.globalVariables.Remove(editingVPA.myVA.name);
 			VariableControl.globalVariables.Remove(cleanName);
 			VariableControl.globalVariables.Add(cleanName, editingVPA.myVA);

@@ -86,8 +86,8 @@ public class VariableStateNode : StateNode
     }
 
     /// <summary>
-    /// Only names followed by "." are renamed, so members of the object change while an unrelated
-    /// name that merely starts the same way does not. For example, "door" to "gate" turns
+    /// Only braced names followed by "." are renamed, so members of the object change while an
+    /// unrelated name that merely starts or ends the same way does not. For example, "door" to "gate" turns
     /// "{door.open}" into "{gate.open}". Braces are added to owner only when it has at least two
     /// characters.
     /// </summary>
@@ -107,7 +107,7 @@ public class VariableStateNode : StateNode
                 }
             }
            
-            this.owner = this.owner.Replace(origName + ".", newName + ".");
+            this.owner = this.owner.Replace("{" + origName + ".", "{" + newName + ".");
         }
         if (this.newValue != null)
         {

@@ -228,6 +228,67 @@ public class ScriptorTests
 	}
 
 	[Fact]
+	public void APastedLinkToTheNodeWithIndexZeroFollowsItsCopy()
+	{
+		using (var run = Open(Node(5, "action", 200, 650), Node(0, "dialogue", 500, 650, ",\"content\":\"a\""), Node(1, "dialogue", 800, 650, ",\"next\":\"0\",\"content\":\"b\"")))
+		{
+			// A clicked sticker moves to the end of its siblings, so the second click's Dialogue[0] is the other one.
+			Do(run, "click " + H + "Dialogue[0]", "hold LeftShift", "click " + H + "Dialogue[0]", "release LeftShift", "hold LeftControl", "key C", "mouse 400 300", "key V", "release LeftControl");
+			dynamic stickers = Stickers(run);
+			Assert.Equal(5, stickers.Count);
+			Assert.Equal(stickers[3].myStateNode.index, stickers[4].myStateNode.next);
+			Assert.Equal("", run.Errors);
+		}
+	}
+
+	// Nothing in the game calls the node copy constructors, so they are called directly.
+	[Fact]
+	public void ACopiedNodeKeepsItsAdvanceModeAndItsResponseVariable()
+	{
+		using (var run = Open(Node(0, "action", 200, 650), Node(1, "action", 500, 650, ",\"advance_mode\":\"AfterTime_2.5\""),
+			Node(2, "choice", 800, 650, ",\"choiceType\":\"open_response\",\"variable\":\"answer\",\"choices\":\"\"")))
+		{
+			dynamic copy = Activator.CreateInstance(run.GameType("StateNode"), (object)Stickers(run)[1].myStateNode);
+			Assert.Equal("AfterTime 2.5", copy.advanceMode + " " + copy.advanceTime);
+			dynamic choice = Activator.CreateInstance(run.GameType("ChoiceStateNode"), (object)Stickers(run)[2].myStateNode);
+			Assert.Equal("answer", choice.variableToChange);
+		}
+	}
+
+	// What a sticker shows is what its node keeps: a new event type's first key, no next scene for one not saved,
+	// the prompt typed before it was turned off and on.
+	[Fact]
+	public void EachStickerKeepsWhatItShows()
+	{
+		using (var run = Open(Node(0, "action", 200, 650), Node(1, "event", 500, 650, ",\"eventType\":\"ObjectClick\",\"eventDetails\":\"Box\""),
+			Node(2, "end", 800, 650, ",\"nextScript\":\"Gone\",\"transitionText\":\"Later\""), Node(3, "choice", 500, 300, ",\"choices\":\"\"")))
+		{
+			string c = H + "Player Choice/Content/";
+			Assert.DoesNotContain(H + "End Scene/Content/InputField(Clone)", run.Look());
+			Do(run, "choose " + H + "Event/Content/Dropdown(Clone)[0] 2", "click " + c + "Toggle(Clone)[0]", "type " + c + "InputField(Clone)[0] Pick one",
+				"click " + c + "Toggle(Clone)[0]", "click " + c + "Toggle(Clone)[0]", "click Canvas/SharedNav/TopBar/ScriptButton");
+			string saved = Saved(run);
+			foreach (string pair in new[] { "\"eventDetails\":\"A\"", "\"nextScript\":\"None\"", "\"content\":\"Pickone\"" })
+				Assert.Contains(pair, saved);
+			Assert.Equal("", run.Errors);
+		}
+	}
+
+	[Fact]
+	public void RenamingAnObjectLeavesReferencesToAnotherWhoseNameEndsTheSame()
+	{
+		using (var run = Open(Node(0, "action", 200, 650), Node(1, "variable", 500, 650, ",\"owner\":\"{BigBox.value}\",\"newValue\":\"{Box.value}\""),
+			Node(2, "event", 800, 650, ",\"eventType\":\"ObjectClick\",\"eventDetails\":\"BigBox\"")))
+		{
+			Do(run, "click Canvas/SharedNav/TopBar/LayoutButton", "type Canvas/LayerPanel/Atoms/LayerLine(Clone)[1]/Object/NameField Crate", "click Canvas/SharedNav/TopBar/ScriptButton");
+			string saved = Saved(run);
+			foreach (string pair in new[] { "\"owner\":\"{BigBox.value}\",\"newValue\":\"{Crate.value}\"", "\"eventDetails\":\"BigBox\"" })
+				Assert.Contains(pair, saved);
+			Assert.Equal("", run.Errors);
+		}
+	}
+
+	[Fact]
 	public void PansAndZoomsAndSavesTheViewWithTheScene()
 	{
 		using (var run = Open(Node(0, "action", 200, 650)))
@@ -347,6 +408,10 @@ public class ScriptorTests
 			Assert.Contains(lines + "VariableLine(Clone)[1]/Name: lives", run.Look());
 			Do(run, "click " + lines + "VariableLine(Clone)[0]", "click " + editor + "DeleteButton");
 			Assert.DoesNotContain("score", Saved(run, "00_Proj"));
+			// A rename to a name in use keeps the other variable.
+			Do(run, "click " + lines + "AddVariableLine(Clone)", "click " + lines + "VariableLine(Clone)[0]", "type " + editor + "NameInput lives", "click " + editor + "SetButton");
+			Assert.Contains("{\"name\":\"lives\",\"value\":\"7\"", Saved(run, "00_Proj"));
+			Assert.Contains("{\"name\":\"lives1\"", Saved(run, "00_Proj"));
 			Assert.Equal("", run.Errors);
 		}
 	}
