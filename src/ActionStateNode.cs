@@ -431,7 +431,7 @@ public class ActionStateNode : StateNode {
         {
             actionName = "MoveTo";
             setUpParameterDictionary();
-            if (parameterList.Count > 0)
+            if (parameterList[0] != string.Empty)
             {
                 float width = 0;
                 float.TryParse(parameterList[0], out width);

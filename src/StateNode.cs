@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 [System.Serializable]
@@ -86,8 +87,8 @@ public class StateNode {
 		dict.Add("next", next.ToString());
 		dict.Add("tru", tru.ToString());
 		dict.Add("index", index.ToString());
-		dict.Add("posX", posX.ToString());
-		dict.Add("posY", posY.ToString());
+		dict.Add("posX", posX.ToString(CultureInfo.InvariantCulture));
+		dict.Add("posY", posY.ToString(CultureInfo.InvariantCulture));
 		// AfterTime saves its delay in the same value, for example "AfterTime_2.5"; fromDict reads
 		// the text after the underscore.
 		if(advanceMode == AdvanceMode.AfterTime) { dict.Add("advance_mode", advanceMode.ToString() + "_" + advanceTime); }
@@ -105,10 +106,10 @@ public class StateNode {
 		if (dict.ContainsKey("next")) { next = int.Parse(dict["next"]); }
 		if (dict.ContainsKey("tru")) { tru = bool.Parse(dict["tru"]); }
 		if (dict.ContainsKey("index")) { index = int.Parse(dict["index"]); }
-		// float.Parse and ToString use the current culture, so positions saved under one decimal
-		// separator may fail to load under another.
-		if (dict.ContainsKey("posX")) { posX = float.Parse(dict["posX"]); }
-		if (dict.ContainsKey("posY")) { posY = float.Parse(dict["posY"]); }
+		// Positions are written with a dot and read with either separator, so a file saved under
+		// one culture loads the same under another.
+		if (dict.ContainsKey("posX")) { posX = float.Parse(dict["posX"].Replace(',', '.'), CultureInfo.InvariantCulture); }
+		if (dict.ContainsKey("posY")) { posY = float.Parse(dict["posY"].Replace(',', '.'), CultureInfo.InvariantCulture); }
 		done = false;
 
 		if (dict.ContainsKey("type")) { type = dict["type"]; }

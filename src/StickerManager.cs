@@ -117,7 +117,7 @@ public class StickerManager : MonoBehaviour {
         if (theSC != null) {
             // With Shift held (or during a forced multi-select) a click toggles this sticker in
             // the selection and leaves the others untouched.
-            if (Input.GetKey(KeyCode.LeftShift) || Input.GetKeyDown(KeyCode.RightShift) || forceSelectMultiple) {
+            if (Input.GetKey(KeyCode.LeftShift) || Input.GetKey(KeyCode.RightShift) || forceSelectMultiple) {
                 nvpc.setHighlighted("");
                 if (selectedStickers.Contains(theSC)) {
                     selectedStickers.Remove(theSC);
@@ -639,10 +639,10 @@ public class StickerManager : MonoBehaviour {
         Vector2 sum = Vector2.zero;
         for (int i = 0; i < copiedStickerStatic.Count; i++) {
             float temp;
-            if (copiedStickerStatic[i].ContainsKey("posX") && float.TryParse(copiedStickerStatic[i]["posX"], out temp)) {
+            if (copiedStickerStatic[i].ContainsKey("posX") && float.TryParse(copiedStickerStatic[i]["posX"], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out temp)) {
                 sum.x += temp;
             }
-            if (copiedStickerStatic[i].ContainsKey("posY") && float.TryParse(copiedStickerStatic[i]["posY"], out temp)) {
+            if (copiedStickerStatic[i].ContainsKey("posY") && float.TryParse(copiedStickerStatic[i]["posY"], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out temp)) {
                 sum.y += temp;
             }
         }

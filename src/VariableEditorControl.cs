@@ -109,7 +109,7 @@ public class VariableEditorControl : MonoBehaviour {
         }
         else
         {
-            //Changing the name of local variable, no changes to script or project
+            //Renamed from the project screen: no script is open, so only the project's saved scenes change
             SaveToPrefs.replaceVariableNames("{" + variableName + "}", "{" + newName + "}", GameControl.instance.projectName);
         }
         // Updated only after the replacements above, which still need the old name.
