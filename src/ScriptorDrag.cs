@@ -45,8 +45,9 @@ public class ScriptorDrag : MonoBehaviour {
       return;
     }
 
-    // With no saved view the slider is dropped, so later zooms are no longer clamped or mirrored
-    // to it.
+    // With no saved view the default zoom is set without the slider, which is then taken back, so
+    // later zooms are still clamped and mirrored to it.
+    Slider keptSlider = zoomSlider;
     zoomSlider = null;
     if(bookNavigation != null){ // in novel engine
       setScale(0.5f, Vector2.zero);
@@ -55,6 +56,7 @@ public class ScriptorDrag : MonoBehaviour {
       // The offset is multiplied by scaleValue, which setScale has just updated to 0.58.
       moveTransform.anchoredPosition = new Vector2(-200*scaleValue, -200*scaleValue);
     }
+    zoomSlider = keptSlider;
   }
 
   public void mouseDown() {
